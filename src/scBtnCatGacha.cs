@@ -1,0 +1,67 @@
+using UnityEngine;
+using WELRIRIO;
+using Model;
+using HDModel;
+
+public class scBtnCatGacha : MonoBehaviour
+{
+    [SerializeField]
+    UILabel lb_price;
+    [SerializeField]
+    GameObject Shiner;
+    [SerializeField]
+    UITweener TweenForOK;
+    [SerializeField]
+    GameObject ActualButton;
+    void OnEnable()
+    {
+        lb_price.text = 200.ToString("N0");
+    }
+
+    public void GachaACat()
+    {
+        CatInfo c = GameSystem.Instance.TryGachaCat_AndSaveAfter();
+        GameSystem.Instance.GachaACat(c).VPlay();
+        scSingleToneForMB<scField>.Instance.GetOrCreateCat_OnlyFromSaveData(c.RefID);
+    }
+
+    public void GachaClicked()
+    {
+        if(StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.CatCoin) < 200L)
+        {
+            scMessageNoty.Instance.MessageStart("NotEnoughCatCoinForGacha".LocaleIt(200) );
+        }
+        else
+        {
+            StatusHolder<SaveData>.Instance.AddMoney(Defines.ResourceType.CatCoin, -200L);
+            GachaACat();
+        }
+    }
+
+    void Start()
+    {
+        RefreshState();
+    }
+    void RefreshState()
+    {
+        bool can_gacha = StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.CatCoin) >= 200L;
+        Shiner.SetActiveSmart(can_gacha);
+        ActualButton.SetActiveSmart(can_gacha);
+        if(TweenForOK.enabled != can_gacha)
+        {
+            TweenForOK.ResetToBeginning();
+            TweenForOK.enabled = can_gacha;
+        }
+    }
+
+    float accumtime = 0;
+    void Update()
+    {
+        accumtime += Time.deltaTime;
+        if(accumtime > 1.0f )
+        {
+            accumtime = 0;
+            RefreshState();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+using WELRIRIO;
+
+public class scCameraForFrontEffect : scSingleToneForMB<scCameraForFrontEffect>
+{
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+using WELRIRIO;
+
+
+public class scCatCoinIndicator : scSingleToneForMB<scCatCoinIndicator>
+{
+    public GameObject Icon;
+    public GameObject AddBtn;
+}

@@ -1,0 +1,8 @@
+using WELRIRIO;
+using UnityEngine;
+using UnityEngineInternal;
+
+public class scFieldTargetCatYPositioner : scSingleToneForMB<scFieldTargetCatYPositioner>
+{
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+using WELRIRIO;
+
+public class scFishIndicator : scSingleToneForMB<scFishIndicator>
+{
+    public GameObject Icon;
+    public GameObject AddBtn;
+}

@@ -1,0 +1,93 @@
+using UnityEngine;
+using System;
+using WELRIRIO;
+using ZO.Util;
+
+[RequireComponent(typeof(UILabel))]
+public class scLocaleObjectForUILabel : MonoBehaviour
+{
+    public String CurrentKey;
+    public object[] CurrentObjects;
+    
+    private UILabel _mylabel;
+
+    private DelegateParam<object[]> ParamWordsGenerator = null;
+    
+    [SerializeField]
+    UILabel mylabel
+    {
+        get
+        {
+            if (_mylabel == null)
+            {
+                _mylabel = this.GetComponent<UILabel>();
+            }
+            return this._mylabel;
+        }
+    }
+
+    void OnEnable()
+    {
+        if (mylabel == null)
+        {
+        }
+        if (!GameInitializer.NowLoading)
+        {
+            SetTerm(CurrentKey, CurrentObjects);
+        }
+    }
+
+    public void SetTerm(string key, params object[] paramwords)
+    {
+        CurrentKey = key;
+        CurrentObjects = paramwords;
+        this.Refresh();
+    }
+
+    public void SetTerm(string key, DelegateParam<object[]> generator)
+    {
+        CurrentKey = key;
+        ParamWordsGenerator = generator;
+        this.Refresh();
+    }
+
+    public void SetTerm(string key, DelegateParam<object> generator)
+    {
+        CurrentKey = key;
+        ParamWordsGenerator = () => new object[] {generator()};
+        this.Refresh();
+    }
+
+    public void ClearKey()
+    {
+        CurrentKey = string.Empty;
+        CurrentObjects = new object[0];
+    }
+
+    public void Refresh()
+    {
+        string targetstr = string.Empty;
+        bool isTryGetSucceed = WELRIRIO.SingleTone<LocaleTable>.Instance.TryGet(CurrentKey, out targetstr);
+        if (isTryGetSucceed)
+        {
+            if (ParamWordsGenerator != null) CurrentObjects = ParamWordsGenerator();
+            if (CurrentObjects == null || CurrentObjects.Length == 0)
+            {
+                mylabel.text = targetstr; 
+            }
+            else
+            {
+                mylabel.text = String.Format(targetstr, CurrentObjects);
+            }
+        }
+        else
+        {
+        }
+    }
+
+    void Update()
+    {
+        if (ParamWordsGenerator != null) Refresh();
+    }
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+using WELRIRIO;
+
+public class scScoreIndicatorLaserTarget : scSingleToneForMB<scScoreIndicatorLaserTarget>
+{
+}
