@@ -1,0 +1,187 @@
+// Stands in for the ad SDKs (GoogleMobileAds.Api, UnityEngine.Advertisements, AppLovin, Model.HDOfferwall) and UniRx's IObservable/TimeInterval.
+using System;
+using UnityEngine;
+
+// Ads load in a later frame; showing one pauses the application for EnginePlayer.AdSeconds (EnginePlayer.ShowFullScreenAd).
+namespace GoogleMobileAds.Api
+{
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public Builder AddTestDevice(string deviceId) { return this; }
+            public AdRequest Build() { return new AdRequest(); }
+        }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize(320, 50);
+        public static readonly AdSize SmartBanner = new AdSize(-1, -2);
+        public AdSize(int width, int height) { Width = width; Height = height; }
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+    }
+
+    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+
+    public class RewardBasedVideoAd
+    {
+        static RewardBasedVideoAd instance;
+        public static RewardBasedVideoAd Instance { get { return instance ?? (instance = new RewardBasedVideoAd()); } }
+        internal static void ResetState() { instance = null; }
+
+        bool loaded;
+
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<Reward> OnAdRewarded;
+
+        public bool IsLoaded() { return loaded; }
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            EnginePlayer.Later(() => {
+                if (EnginePlayer.AdsFail) {
+                    loaded = false;
+                    if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                    return;
+                }
+                loaded = true;
+                if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
+            });
+        }
+
+        // Opens, pauses the application like a full-screen video, then rewards and closes.
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
+            if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
+            EnginePlayer.ShowFullScreenAd(() => {
+                if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+                if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+            });
+        }
+    }
+
+    public class BannerView
+    {
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public void LoadAd(AdRequest request)
+        {
+            EnginePlayer.Later(() => { if (!EnginePlayer.AdsFail && OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty); });
+        }
+        public bool Visible { get; private set; }
+        public void Show() { Visible = true; }
+        public void Hide() { Visible = false; }
+        public void Destroy() { Visible = false; }
+    }
+
+    public class InterstitialAd
+    {
+        bool loaded, destroyed;
+
+        public InterstitialAd(string adUnitId) { }
+
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public void LoadAd(AdRequest request)
+        {
+            EnginePlayer.Later(() => {
+                if (destroyed) return;
+                if (EnginePlayer.AdsFail) {
+                    if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                    return;
+                }
+                loaded = true;   // already true when OnAdLoaded fires
+                if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
+            });
+        }
+
+        public bool IsLoaded() { return loaded; }
+
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
+            EnginePlayer.ShowFullScreenAd(() => { if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty); });
+        }
+
+        public void Destroy() { loaded = false; destroyed = true; }
+    }
+}
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+    public enum PlacementState { Ready, NotAvailable, Disabled, Waiting, NoFill }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback { get; set; }
+    }
+
+    public static class Advertisement
+    {
+        public static bool isInitialized { get; private set; }
+        internal static void ResetState() { isInitialized = false; }
+
+        public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
+        public static bool IsReady() { return isInitialized && !EnginePlayer.AdsFail; }
+        public static bool IsReady(string placementId) { return IsReady(); }
+        public static PlacementState GetPlacementState() { return !isInitialized ? PlacementState.NotAvailable : EnginePlayer.AdsFail ? PlacementState.NoFill : PlacementState.Ready; }
+        public static PlacementState GetPlacementState(string placementId) { return GetPlacementState(); }
+
+        public static void Show(string placementId, ShowOptions options)
+        {
+            Action<ShowResult> cb = options == null ? null : options.resultCallback;
+            if (EnginePlayer.AdsFail) {
+                EnginePlayer.Later(() => { if (cb != null) cb(ShowResult.Failed); });
+                return;
+            }
+            EnginePlayer.ShowFullScreenAd(() => { if (cb != null) cb(ShowResult.Finished); });
+        }
+    }
+}
+
+namespace UniRx
+{
+    public interface IObservable<T> { }
+    public struct TimeInterval<T>
+    {
+        public T Value { get; private set; }
+        public TimeSpan Interval { get; private set; }
+    }
+}
+
+namespace Model
+{
+    // The game's wrapper of the TNK and Tapjoy offerwalls: nothing opens, a line says what would.
+    public static class HDOfferwall
+    {
+        public static void Init() { }
+        public static void ShowTnk() { Console.WriteLine("[Offerwall] The TNK offerwall would open here."); }
+        public static void ShowTapjoy() { Console.WriteLine("[Offerwall] The Tapjoy offerwall would open here."); }
+    }
+}
+
+public static class AppLovin
+{
+    public static void InitializeSdk() { }
+}
