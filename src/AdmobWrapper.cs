@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
-using AdsType = ZO.Defines.AdsType;
-using AdsResultType = ZO.Defines.AdsResultType;
+using AdsType = WELRIRIO.Defines.AdsType;
+using AdsResultType = WELRIRIO.Defines.AdsResultType;
 using GoogleMobileAds.Api;
 
 public class AdmobWrapper : AdsWrapper {

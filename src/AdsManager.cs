@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using AdsType = ZO.Defines.AdsType;
-using AdsResultType = ZO.Defines.AdsResultType;
+using AdsType = WELRIRIO.Defines.AdsType;
+using AdsResultType = WELRIRIO.Defines.AdsResultType;
 
 public class AdsManager : MonoBehaviour
 {
@@ -40,6 +40,7 @@ public class AdsManager : MonoBehaviour
 		try {
 			m_adsSources = new List<AdsWrapper> ();
 			m_adsSources.Add (new AdmobWrapper ());
+			m_adsSources.Add (new UnityAdsWrapper ());
 			for (int i = 0; i < m_adsSources.Count; i++) {
 				m_adsSources [i].InitAds (Version);
 			}

@@ -1,6 +1,6 @@
 using System;
-using AdsType = ZO.Defines.AdsType;
-using AdsResultType = ZO.Defines.AdsResultType;
+using AdsType = WELRIRIO.Defines.AdsType;
+using AdsResultType = WELRIRIO.Defines.AdsResultType;
 
 ///
 ///   광고 처리 연산 인터페이스

@@ -1,6 +1,5 @@
 using WELRIRIO;
 using System.Collections;
-using Request.ToGameServer;
 
 public class CloudSaveLoad : SingleTone<CloudSaveLoad> {
 

@@ -21,7 +21,7 @@ public class GameInitializer : MonoBehaviour
         {
             loaded = true;
 
-            JALRINIX.Patten.Singleton<HDSound>.Instance.Initialize();
+            HDSound.Instance.Initialize();
 
             Application.runInBackground      = true;
             Screen.sleepTimeout             = SleepTimeout.NeverSleep;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using WELRIRIO;
 
-using EvriRen;
+using HDModel;
 
 
 public class ISOCodeGetter

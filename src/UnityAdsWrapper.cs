@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 using UnityEngine.Advertisements;
 
-using AdsType = ZO.Defines.AdsType;
-using AdsResultType = ZO.Defines.AdsResultType;
+using AdsType = WELRIRIO.Defines.AdsType;
+using AdsResultType = WELRIRIO.Defines.AdsResultType;
 
 public class UnityAdsWrapper : AdsWrapper
 {

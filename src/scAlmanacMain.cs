@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using HDModel;
 using WELRIRIO;
-using ZO.RefTable;
-using ZO.Util;
+using static WELRIRIO.RefTable;
+using static WELRIRIO.Util;
 
 public class scAlmanacMain : scSingleToneForMB<scAlmanacMain>
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using HDModel;
 using WELRIRIO;
-using ZO.RefTable;
+using static WELRIRIO.RefTable;
 
 public class scAlmanacSingleCat : MonoBehaviour
 {

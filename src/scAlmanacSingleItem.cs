@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using HDModel;
 using WELRIRIO;
-using ZO.RefTable;
-using ZO.Util;
+using static WELRIRIO.RefTable;
+using static WELRIRIO.Util;
 using UnityObject = UnityEngine.Object;
 
 public class scAlmanacSingleItem : MonoBehaviour

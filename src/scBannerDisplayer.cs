@@ -1,4 +1,3 @@
-using GoogleMobileAds.Api;
 using UnityEngine;
 using WELRIRIO;
 using System;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EvriRen;
+using HDModel;
 using WELRIRIO;
 
 public class scBattleEffectResourceGain : MonoBehaviour

@@ -52,7 +52,7 @@ public class scBtnInterstitial : scEventRecver
 
     public void Refresh()
     {
-        bool r = EvriRen.StatusHolder<SaveData>.Instance.IsCoinFactoryAvail_AndRefresh();
+        bool r = HDModel.StatusHolder<SaveData>.Instance.IsCoinFactoryAvail_AndRefresh();
         GNoty.SetActiveSmart(
             r
             );

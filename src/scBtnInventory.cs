@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using WELRIRIO;
-using EvriRen;
+using HDModel;
 
 public class scBtnInventory : scEventRecverSingleton<scBtnInventory>
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using WELRIRIO;
-using Stage;
 
 public class scBurningSoul : scAbsObjectPoolIgnoreNotBake
 {

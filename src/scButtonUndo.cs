@@ -1,6 +1,6 @@
 using UnityEngine;
 using WELRIRIO;
-using ZO.Defines;
+using static WELRIRIO.Defines;
 
 public class scButtonUndo : MonoBehaviour
 {
@@ -11,6 +11,6 @@ public class scButtonUndo : MonoBehaviour
     {
         UndoState state = scSingleToneForMB<scPuzzleMain>.Instance.CanRevert();
 
-        btnUndo.SetActiveSmart(state == UndoState.Available || state == UndoState.NotEnoughUndoPrice || state == UndoState.NotEnoughReturnPrice);
+        btnUndo.SetActiveSmart(state == UndoState.OK || state == UndoState.NotEnoughUndoPrice || state == UndoState.NotEnoughReturnPrice);
     }
 }

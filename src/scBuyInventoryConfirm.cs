@@ -1,9 +1,9 @@
 using UnityEngine;
 using HDModel;
 using WELRIRIO;
-using ZO.Defines;
-using ZO.RefTable;
-using ZO.Util;
+using static WELRIRIO.Defines;
+using static WELRIRIO.RefTable;
+using static WELRIRIO.Util;
 using UnityObject = UnityEngine.Object;
 
 public class scBuyInventoryConfirm : scSingleToneForMB<scBuyInventoryConfirm>

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using WELRIRIO;
-using EvriRen;
+using HDModel;
 
 
 

@@ -2,8 +2,8 @@ using UnityEngine;
 using System;
 using HDModel;
 using WELRIRIO;
-using ZO.Defines;
-using ZO.Util;
+using static WELRIRIO.Defines;
+using static WELRIRIO.Util;
 using UnityObject = UnityEngine.Object;
 
 

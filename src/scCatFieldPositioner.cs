@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using WELRIRIO;
-using ZO.Util;
+using static WELRIRIO.Util;
 
 public class scCatFieldPositioner : scSingleToneForMB<scCatFieldPositioner>
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using HDModel;
 using WELRIRIO;
-using ZO.Util;
+using static WELRIRIO.Util;
 using UnityObject = UnityEngine.Object;
 
 public class scCatNameChanger : scSingleToneForMB<scCatNameChanger>

@@ -2,9 +2,9 @@ using UnityEngine;
 using System;
 using HDModel;
 using WELRIRIO;
-using ZO.Defines;
-using ZO.RefTable;
-using ZO.Util;
+using static WELRIRIO.Defines;
+using static WELRIRIO.RefTable;
+using static WELRIRIO.Util;
 using UnityObject = UnityEngine.Object;
 using System.Text.RegularExpressions;
 

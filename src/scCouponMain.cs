@@ -21,15 +21,15 @@ public class scCouponMain : scSingleToneForMB<scCouponMain> {
         string coupon = this.lb_input.text.ToUpper().ZipString();
         if (coupon == "eNpz9nB1DHEL9fFxdXNzdQ4BACH/BEY=")
         {
-            EvriRen.StatusHolder<SaveData>.Instance.CheatFullEffect = !EvriRen.StatusHolder<SaveData>.Instance.CheatFullEffect;
+            HDModel.StatusHolder<SaveData>.Instance.CheatFullEffect = !HDModel.StatusHolder<SaveData>.Instance.CheatFullEffect;
         }
         else if (coupon == "eNpz9nB1DPH1D3J1dgxx8/d3AQAm0ASZ")
         {
-            EvriRen.StatusHolder<SaveData>.Instance.AddMoney(Defines.ResourceType.CatCoin, 10000);
+            HDModel.StatusHolder<SaveData>.Instance.AddMoney(Defines.ResourceType.CatCoin, 10000);
         }
         else if (coupon == "eNpz9nB1DPH1D3J1dgxx8wz2AAAmygSb")
         {
-            EvriRen.StatusHolder<SaveData>.Instance.AddMoney(Defines.ResourceType.Fish, 10000);
+            HDModel.StatusHolder<SaveData>.Instance.AddMoney(Defines.ResourceType.Fish, 10000);
         }
         else if(coupon == "eNpz9nB1DPH29PHxjQx29XEDACKMBGI=")
         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using WELRIRIO;
-using EvriRen;
+using HDModel;
 
 
 

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using HDModel;
 using WELRIRIO;
-using ZO.Defines;
-using ZO.Util;
+using static WELRIRIO.Defines;
+using static WELRIRIO.Util;
 using UnityObject = UnityEngine.Object;
 
 public class scField : scSingleToneForMB<scField>

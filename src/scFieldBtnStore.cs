@@ -2,10 +2,9 @@ using System.Collections.Generic;
 using HDModel;
 using UnityEngine;
 using WELRIRIO;
-using ZO.Defines;
-using ZO.RefTable;
-using ZO.Util;
-using Debug=ZO.Log;
+using static WELRIRIO.Defines;
+using static WELRIRIO.RefTable;
+using static WELRIRIO.Util;
 
 public class scFieldBtnStore : scEventRecver
 {

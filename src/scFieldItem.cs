@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using HDModel;
 using WELRIRIO;
-using ZO.Defines;
-using ZO.RefTable.StaticDataTable;
-using Constant=ZO.RefTable.Constant;
-using Debug=ZO.Log;
+using static WELRIRIO.Defines;
 
 
 public class scFieldItem : scEventRecver

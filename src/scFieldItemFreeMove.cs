@@ -4,8 +4,7 @@ using UnityEngine;
 using WELRIRIO;
 using UnityRandom = UnityEngine.Random;
 using UnityMathf = UnityEngine.Mathf;
-using ZO.Defines;
-using ZO.RefTable.StaticDataTable;
+using static WELRIRIO.Defines;
 
 public class scFieldItemFreeMove : MonoBehaviour
 {

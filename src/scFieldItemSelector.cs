@@ -1,7 +1,7 @@
 using HDModel;
 using UnityEngine;
 using WELRIRIO;
-using ZO.Util;
+using static WELRIRIO.Util;
 
 public class scFieldItemSelector : MonoBehaviour
 {

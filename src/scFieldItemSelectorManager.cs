@@ -1,6 +1,6 @@
 using HDModel;
 using WELRIRIO;
-using ZO.Util;
+using static WELRIRIO.Util;
 
 public class scFieldItemSelectorManager : scEventRecverSingleton<scFieldItemSelectorManager>
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using WELRIRIO;
-using Util = ZO.Util;
+using Util = WELRIRIO.Util;
 
 public class scFieldScrollManager : scEventRecverSingleton<scFieldScrollManager>
 {

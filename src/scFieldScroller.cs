@@ -1,6 +1,6 @@
 using UnityEngine;
 using WELRIRIO;
-using ZO.Util;
+using static WELRIRIO.Util;
 
 public class scFieldScroller : scSingleToneForMB<scFieldScroller>
 {

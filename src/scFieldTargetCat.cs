@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using WELRIRIO;
 using UnityEngine;
-using ZO.Defines;
+using static WELRIRIO.Defines;
 
 public class scFieldTargetCat : scEventRecverSingleton<scFieldTargetCat>
 {

@@ -1,6 +1,5 @@
 using WELRIRIO;
 using UnityEngine;
-using UnityEngineInternal;
 
 public class scFieldTargetCatYPositioner : scSingleToneForMB<scFieldTargetCatYPositioner>
 {

@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using WELRIRIO;
-using Util = ZO.Util;
+using Util = WELRIRIO.Util;
 
 // UI 숨겼다 보이기.
 public class scFieldUIHideSwitch : scEventRecverSingleton<scFieldUIHideSwitch>

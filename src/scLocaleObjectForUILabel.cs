@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using WELRIRIO;
-using ZO.Util;
+using static WELRIRIO.Util;
 
 [RequireComponent(typeof(UILabel))]
 public class scLocaleObjectForUILabel : MonoBehaviour

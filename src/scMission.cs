@@ -2,8 +2,8 @@ using System;
 using System.Collections;
 using WELRIRIO;
 using UnityEngine;
-using ZO.Defines;
-using Util = ZO.Util;
+using static WELRIRIO.Defines;
+using Util = WELRIRIO.Util;
 
 public class scMission : scEventRecverSingleton<scMission>
 {

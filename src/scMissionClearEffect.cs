@@ -1,8 +1,7 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 using WELRIRIO;
-using EvriRen;
+using HDModel;
 
 
 public class scMissionClearEffect : MonoBehaviour

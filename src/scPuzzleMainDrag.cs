@@ -1,5 +1,6 @@
 using UnityEngine;
 using WELRIRIO;
+using HDModel;
 
 public class scPuzzleMainDrag : scSingleToneForMB<scPuzzleMainDrag>
 {

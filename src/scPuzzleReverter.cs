@@ -29,7 +29,7 @@ public class scPuzzleReverter : scSingleToneForMB<scPuzzleReverter> {
             }
             info.Btn1Clicked = () =>
             {
-                EvriRen.StatusHolder<SaveData>.Instance.AddMoney(Defines.ResourceType.CatCoin, -(scPuzzleMain.Instance.RevertCatcoinReturnAmount() + 5));
+                HDModel.StatusHolder<SaveData>.Instance.AddMoney(Defines.ResourceType.CatCoin, -(scPuzzleMain.Instance.RevertCatcoinReturnAmount() + 5));
                 scPuzzleMain.Instance.RegisterRevert();
             };
             scDialog.Create(info);

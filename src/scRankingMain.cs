@@ -37,7 +37,7 @@ public class scRankingMain : scEventRecverSingleton<scRankingMain> {
     {
         this.CurrentShowingRankingType = rt;
         lsTabs.VRunEach(v => v.Chosen.SetActiveSmart(v.MyRankingType == rt));
-        Initialize(rt, EvriRen.StatusHolder<SaveData>.Instance.TopRankings);
+        Initialize(rt, HDModel.StatusHolder<SaveData>.Instance.TopRankings);
     }
 
     public void SetMyRanking(int ranking, int score, decimal percentage)
@@ -133,11 +133,11 @@ public class scRankingMain : scEventRecverSingleton<scRankingMain> {
             this.Clear();
         }
 
-        RankingData rdd = EvriRen.StatusHolder<SaveData>.Instance.MyRankingFromServer;
+        RankingData rdd = HDModel.StatusHolder<SaveData>.Instance.MyRankingFromServer;
         int rankingold = rdd.GetRanking(rt);
         float percentage = rdd.GetRankingRatio(rt);
 
-        this.SetMyRanking(rankingold, EvriRen.StatusHolder<SaveData>.Instance.MyLastSentScore.GetValue((int)rt, 0), (decimal)percentage);
+        this.SetMyRanking(rankingold, HDModel.StatusHolder<SaveData>.Instance.MyLastSentScore.GetValue((int)rt, 0), (decimal)percentage);
         
     }
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using WELRIRIO;
-using ZO.Defines;
+using static WELRIRIO.Defines;
 using HDModel;
 
 public class scResourceGainPopup : scSingleToneForMB<scResourceGainPopup>
@@ -56,7 +56,7 @@ public class scResourceGainPopup : scSingleToneForMB<scResourceGainPopup>
 		{
 			switch (r.Key)
 			{
-				case ResourceType.Coin:
+				case ResourceType.CatCoin:
 					StatusHolder<SaveData>.Instance.AddMoney(r.Key, r.Value);
 					break;
 			}
@@ -144,7 +144,7 @@ public class scResourceGainPopup : scSingleToneForMB<scResourceGainPopup>
             gr.MyActionConfirm = new Request.ToGameServer.ActionConfirm();
         
         gr.GachaResultItems.Clear();
-        gr.GachaResultItems.Add(totals);
+        gr.GachaResultItems.AddRange(totals);
 
 
         return gr;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 using WELRIRIO;
 using System;
-using WELRIRIO.RefTable;
+using static WELRIRIO.RefTable;
 using Util = WELRIRIO.Util;
 
     /// <summary>
@@ -46,7 +46,7 @@ public class scSettingMain : scSingleToneForMB<scSettingMain> {
         scSoundPlayer.MuteSFX(true, true);
         this.gSFXOFF.SetActiveSmart(true);
         this.gSFXON.SetActiveSmart(false);
-        EvriRen.StatusHolder<SaveData>.Instance.SettingSFXOff = true;
+        HDModel.StatusHolder<SaveData>.Instance.SettingSFXOff = true;
     }
 
     public void SFXON()
@@ -54,7 +54,7 @@ public class scSettingMain : scSingleToneForMB<scSettingMain> {
         scSoundPlayer.MuteSFX(false, true);
         this.gSFXOFF.SetActiveSmart(false);
         this.gSFXON.SetActiveSmart(true);
-        EvriRen.StatusHolder<SaveData>.Instance.SettingSFXOff = false;
+        HDModel.StatusHolder<SaveData>.Instance.SettingSFXOff = false;
     }
 
     public void BGMON()
@@ -75,10 +75,10 @@ public class scSettingMain : scSingleToneForMB<scSettingMain> {
     {
         this.Content.SetActiveSmart(true);
         scBackButtonStack.Instance.PushBackbuttonAction(this, Close);
-        this.gBGMON.SetActiveSmart(!EvriRen.StatusHolder<SaveData>.Instance.SettingMusicOff);
-        this.gBGMOFF.SetActiveSmart(EvriRen.StatusHolder<SaveData>.Instance.SettingMusicOff);
-        this.gSFXON.SetActiveSmart(!EvriRen.StatusHolder<SaveData>.Instance.SettingSFXOff);
-        this.gSFXOFF.SetActiveSmart(EvriRen.StatusHolder<SaveData>.Instance.SettingSFXOff);
+        this.gBGMON.SetActiveSmart(!HDModel.StatusHolder<SaveData>.Instance.SettingMusicOff);
+        this.gBGMOFF.SetActiveSmart(HDModel.StatusHolder<SaveData>.Instance.SettingMusicOff);
+        this.gSFXON.SetActiveSmart(!HDModel.StatusHolder<SaveData>.Instance.SettingSFXOff);
+        this.gSFXOFF.SetActiveSmart(HDModel.StatusHolder<SaveData>.Instance.SettingSFXOff);
         this.RefreshCooldown();
     }
     public void Close()
@@ -123,11 +123,11 @@ public class scSettingMain : scSingleToneForMB<scSettingMain> {
         {
 
 
-            bool canbuy = EvriRen.StatusHolder<SaveData>.Instance.CooldownedPurchaseLog.CanBuy(this.notyItem.Index.Value, this.notyItem.Cooldown);
+            bool canbuy = HDModel.StatusHolder<SaveData>.Instance.CooldownedPurchaseLog.CanBuy(this.notyItem.Index.Value, this.notyItem.Cooldown);
             this.gBlockAdv.SetActiveSmart(!canbuy);
             if (!canbuy)
             {
-                string strTimeLeft = EvriRen.StatusHolder<SaveData>.Instance.CooldownedPurchaseLog.LeftCooldown(this.notyItem.Index.Value, this.notyItem.Cooldown).ToReadableString();
+                string strTimeLeft = HDModel.StatusHolder<SaveData>.Instance.CooldownedPurchaseLog.LeftCooldown(this.notyItem.Index.Value, this.notyItem.Cooldown).ToReadableString();
                 this.lbAdvLeftTime.text = string.Format(LocaleTable.Instance.Get("StoreCooldownLeft"), strTimeLeft);
             }
         }

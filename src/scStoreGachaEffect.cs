@@ -1,6 +1,5 @@
 using UnityEngine;
 using WELRIRIO;
-using UnityEngine.SocialPlatforms;
 
 public class scStoreGachaEffect : MonoBehaviour
 {

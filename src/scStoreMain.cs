@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using WELRIRIO.RefTable;
+using static WELRIRIO.RefTable;
 using UnityEngine;
 using Defines = WELRIRIO.Defines;
 using Util = WELRIRIO.Util;
@@ -78,7 +78,7 @@ public class scStoreMain : scSingleToneForMB<scStoreMain> {
 
         grid.Reposition();
         scrollView.ResetPosition();
-        RemoveBannerWhenPurchase.SetActiveSmart(EvriRen.StatusHolder<SaveData>.Instance.BannerAdvertisementDisabled == false);
+        RemoveBannerWhenPurchase.SetActiveSmart(HDModel.StatusHolder<SaveData>.Instance.BannerAdvertisementDisabled == false);
     }
 
 }

@@ -59,7 +59,7 @@ namespace Model
                 currLanguage = to;
                 PlayerPrefs.SetInt("CurrentLanguage", (int)to);
                 DynamicFontHelper.ChangeFont();
-                EvriRen.NonMonoSingleton<TextManager>.Instance.UpdateAllTranslators();
+                HDModel.NonMonoSingleton<TextManager>.Instance.UpdateAllTranslators();
             }
         }
     }

@@ -6,7 +6,6 @@ using HDModel;
 using UnityEngine;
 using UnityEngine.Networking;
 using WELRIRIO;
-using ZOEnum;
 
 namespace Request {
     public class ToIAPServer {

@@ -1,8 +1,5 @@
 using ANMiniJSON;
 using HDModel;
-using HDModel.Map;
-using HDModel.Map.Component;
-using HDModel.Stage;
 using Model;
 using System;
 using System.Collections;
@@ -13,7 +10,7 @@ using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
 using WELRIRIO;
-using ZO.Util;
+using static WELRIRIO.Util;
 using static WELRIRIO.scAbsRestAPIserver;
 
 namespace Request
@@ -252,8 +249,8 @@ namespace Request
 				{
 					case 0:
 						scSingleToneForMB<scMessageNoty>.Instance.MessageStart("CloudLoadSuccess".LocaleIt());
-						var resultstring = Convert.ToString(recv.GetValue("bytes", string.Empty));
-						var resultbyte = Convert.FromBase64String(resultstring);
+						var resultstring = System.Convert.ToString(recv.GetValue("bytes", string.Empty));
+						var resultbyte = System.Convert.FromBase64String(resultstring);
 						DataManagerBase.Instance.IsApplyingCloudLoad = true;
 						DataManagerBase.Instance.LoadResult(CloudSaveResult.LoadSuccess, resultbyte);
 
@@ -316,7 +313,7 @@ namespace Request
 					prm("playTime", (int)StatusHolder<SaveData>.Instance.TotalPlayedSeconds),
 					prm("maxLevel", 0),
 					prm("appVersion", 30),
-					prm("bytes", Convert.ToBase64String(sendbytes)),
+					prm("bytes", System.Convert.ToBase64String(sendbytes)),
 					prm("token", LoginCache.CloudToken),
 				prm("action_count", StatusHolder<SaveData>.Instance.ClientActionCount),
 					prm("locale", ISOCodeGetter.ISO),

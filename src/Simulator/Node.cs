@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ANMiniJSON;
 using WELRIRIO;
-using ZOEnum;
 
 namespace Simulator {
     public class Node {

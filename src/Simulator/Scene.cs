@@ -4,7 +4,6 @@ using UnityEngine;
 using ANMiniJSON;
 using HDModel;
 using WELRIRIO;
-using ZOEnum;
 
 namespace Simulator {
     public class Scene {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using RefTable;
+using static WELRIRIO.RefTable;
 using UnityEngine;
 
 namespace WELRIRIO

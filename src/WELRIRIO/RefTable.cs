@@ -3,10 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using HDModel;
-using Defines;
+using static WELRIRIO.Defines;
 using UnityEngine;
 using System.Collections;
-using Util;
+using static WELRIRIO.Util;
 
 
 namespace WELRIRIO
@@ -643,7 +643,7 @@ Home,
                 {
                 	var gt=(Defines.StoreGoodsType)reader.getInt();
                 	var ga=reader.getInt();
-                	if(gt!=StoreGoodsType.Invalid)
+                	if(gt!=StoreGoodsType.None)
                 	{
                 		Goods.Add(new SingleGood(gt,ga));
                 	}

@@ -69,7 +69,7 @@ namespace WELRIRIO {
 		public bool SettingSFXOff;
 		public bool SettingMusicOff;
 
-		int RunCount;
+		public int RunCount;
 		////이 앱으로 지금까지 실행된 횟수.
 
 

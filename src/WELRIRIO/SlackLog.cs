@@ -1,7 +1,7 @@
-using Defines;
+using static WELRIRIO.Defines;
 using System;
 using System.Collections.Generic;
-using Util;
+using static WELRIRIO.Util;
 
 namespace WELRIRIO
 {

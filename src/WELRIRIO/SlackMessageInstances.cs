@@ -1,7 +1,7 @@
-using Defines;
+using static WELRIRIO.Defines;
 using System.Collections;
 using UnityEngine;
-using Util;
+using static WELRIRIO.Util;
 
 namespace WELRIRIO
 {

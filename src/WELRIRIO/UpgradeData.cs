@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using HDModel;
-using Defines;
+using static WELRIRIO.Defines;
 using UnityEngine;
-using Util;
+using static WELRIRIO.Util;
 
 namespace WELRIRIO
 {

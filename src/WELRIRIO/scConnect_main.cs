@@ -2,12 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections;
-using Defines;
+using static WELRIRIO.Defines;
 using HDModel;
 using Model;
 using Request;
-using Request.ToGameServer;
-using Request.ToIAPServer;
+using static Request.ToGameServer;
 using WELRIRIO;
 
 namespace WELRIRIO {

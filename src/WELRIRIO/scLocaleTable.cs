@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Model;
 using HDModel;
-using RefTable;
+using static WELRIRIO.RefTable;
 
 namespace WELRIRIO
 {

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// A panel that effects are placed on.
+public interface IEffectPanel
+{
+	Transform GetTransform();
+}
