@@ -1,0 +1,190 @@
+// "MainScene": the field with the cats and the targeted cat, the indicators, the daily mission and the 2048 board.
+// Local units under the UI root: the screen is 720 x 1280, (0, 0) its centre.
+using System.Collections.Generic;
+using UnityEngine;
+using WELRIRIO;
+using static SceneKit;
+
+public static class MainScene
+{
+	public static void Build()
+	{
+		Transform ui = Scenes.UIRoot();
+
+		// pointer first, so that its Update runs before the ones that read it
+		Make<scTouchInputter>("TouchInput", ui);
+		Make<scGameManager>("GameManager", ui);
+		Prefabs.Fill(Make<scPrefabs>("Prefabs", ui));
+		Make<scBackButtonStack>("BackButtonStack", ui);
+		Make<scMessageNoty>("MessageNoty", ui);
+		Make<scBannerDisplayer>("BannerDisplayer", ui);   // a restored game that is over shows an ad banner at once
+		Make<scCatCollectionBuff>("CollectionBuff", ui);
+		Make<scEffectPanelBack>("EffectPanelBack", ui);
+
+		Field(ui);
+		Indicators(ui);
+		Mission(ui);
+		Board(ui);
+
+		Make<scEffectPanelFront>("EffectPanelFront", ui);
+
+		// ---- Panels: one line each, building the panel from its own file src/Scenes/<Panel>.cs ----
+		ResourceGainPopup.Build(ui);
+		// (later issues add their panels here)
+
+		Make<scEffectPanelFrontOfUI>("EffectPanelFrontOfUI", ui);
+	}
+
+	// The scrolling home field: backgrounds, the cats, the targeted cat on its left, and the scroll limits.
+	// Tapping "Field" deselects the cat; pressing it scrolls.
+	static void Field(Transform ui)
+	{
+		var field = Make<scField>("Field", ui, 0f, 380f);
+		var scroll = field.gameObject.AddComponent<scFieldScrollManager>();
+		var scroller = field.gameObject.AddComponent<scFieldScroller>();
+		var selectors = field.gameObject.AddComponent<scFieldItemSelectorManager>();
+		var trigger = field.gameObject.AddComponent<UIEventTrigger>();
+		On(trigger.onPress, selectors, "WhenFieldPressed");
+		On(trigger.onPress, scroll, "WhenPressElement");
+		On(trigger.onRelease, selectors, "WhenFieldReleased");
+		On(trigger.onRelease, scroll, "WhenReleaseElement");
+		On(trigger.onClick, selectors, "WhenFieldClicked");
+		field.Content = field.gameObject;
+
+		// what scrolls: backgrounds, cats and the targeted cat, all in the pivot's space
+		var pivot = Obj("FieldPivot", field);
+		Set(scroll, "movePivot", pivot.transform);
+		Set(scroller, "Pivot", pivot.transform);
+
+		var background = Make<scBackground>("Background", pivot);
+		background.Content = background.gameObject;
+		background.Pivot = background.transform;
+		var homes = new List<UIWidget>();
+		for (int i = 0; i < 4; i++)
+			homes.Add(Sprite("Home" + i, background, "home_bg" + i, 720, 360, i * 720f, 0f));
+		Set(scroll, "originalScrollElements", homes);
+		Set(scroll, "scrollElements", new List<UIWidget>());
+
+		var cats = Obj("Cats", pivot);
+		field.CatParent = cats.transform;
+		var catArea = Make<scCatFieldPositioner>("CatArea", pivot);
+		Set(catArea, "leftup", Obj("CatLeftUp", catArea).transform);
+		Set(catArea, "rightbottom", Obj("CatRightBottom", catArea).transform);
+
+		TargetCat(field, pivot, scroll);
+
+		Set(scroll, "RelativeLimitLeft", Obj("RelativeLimitLeft", pivot).transform);
+		Set(scroll, "RelativeLimitRight", Obj("RelativeLimitRight", pivot).transform);
+		Set(scroll, "RelativeEndLeft", Obj("RelativeEndLeft", pivot).transform);
+		Set(scroll, "RelativeEndRight", Obj("RelativeEndRight", pivot).transform);
+		scroll.CatMoveLimitLeft = Obj("CatMoveLimitLeft", pivot).transform;
+		scroll.CatMoveLimitRight = Obj("CatMoveLimitRight", pivot).transform;
+		Set(scroll, "inner_temp_positioner", Obj("InnerTempPositioner", pivot).transform);
+		scroll.AlwaysCenter = Obj("AlwaysCenter", pivot).transform;
+		scroll.ScrollX = true;
+
+		// fixed in the view: the screen's edges and the drag positions
+		scroll.AbsoluteLimitLeft = Obj("AbsoluteLimitLeft", field, -360f, 0f).transform;
+		scroll.AbsoluteLimitRight = Obj("AbsoluteLimitRight", field, 360f, 0f).transform;
+		Set(scroll, "tempPositionerBegin", Obj("TempPositionerBegin", field).transform);
+		Set(scroll, "tempPositionerCurrent", Obj("TempPositionerCurrent", field).transform);
+
+		field.Positioner = Positioner("FieldPositioner", field, -360f, 180f, 360f, -180f);
+		field.Positioner_Cat = Positioner("CatPositioner", field, -360f, 60f, 360f, -140f);
+		Set(field, "DeletedItems", Obj("DeletedItems", field, 0f, 0f, false).transform);
+
+		// show / hide the UI over the field (screenshot mode)
+		var hide = Make<scFieldUIHideSwitch>("FieldUI", ui, 300f, 220f);
+		Set(hide, "BtnShow", Button("ShowUI", hide, hide, "WhenShowClicked", 0f, 100f).gameObject);
+		Set(hide, "BtnHide", Button("HideUI", hide, hide, "WhenHideClicked").gameObject);
+	}
+
+	static scFieldPositioner Positioner(string name, Object parent, float left, float up, float right, float down)
+	{
+		var p = Make<scFieldPositioner>(name, parent);
+		p.Content = p.gameObject;
+		Set(p, "LeftUp", Obj(name + "LeftUp", p, left, up).transform);
+		Set(p, "RightBottom", Obj(name + "RightBottom", p, right, down).transform);
+		return p;
+	}
+
+	// The cat to feed: its picture, satiety and time left; "Adopt" shows once it is full.
+	static void TargetCat(scField field, GameObject pivot, scFieldScrollManager scroll)
+	{
+		var target = Make<scFieldTargetCat>("TargetCat", pivot, -720f, 0f);
+		target.Content = target.gameObject;
+		Set(scroll, "TargetCat_background", Sprite("TargetCatBackground", target, "target_bg", 720, 360));
+		var contentPivot = Obj("TargetCatPivot", target);
+		Set(target, "ContentPivot", contentPivot.transform);
+		Set(target, "catSpine", Prefabs.FieldItem("TargetCatPicture", contentPivot));
+		Set(target, "lbLeftTime", Label("TargetCatTimeLabel", target, "", 0f, 150f));
+		Set(target, "lbPercentage", Label("TargetCatSatietyLabel", target, "", 0f, 120f));
+		Set(target, "Gauge", Make<scGauge>("TargetCatGauge", target, 0f, 100f));
+		var adopt = Button("Adopt", target, target, "AdoptionClicked", 0f, -140f);
+		adopt.gameObject.SetActive(false);
+		Set(target, "Adoptable", new[] { adopt.gameObject });
+		Set(target, "NotyStandard", Obj("TargetCatNotyStandard", target).transform);
+
+		// the note at the right edge while the targeted cat is scrolled out of view
+		var noty = Obj("TargetCatNoty", field, 320f, 0f, false);
+		Set(target, "NotyObject", noty);
+		Set(target, "lbPercentage_forNoty", Label("TargetCatNotyLabel", noty));
+		Make<scFieldTargetCatYPositioner>("TargetCatY", field, 0f, -40f);
+	}
+
+	// Cat coins, fish, the score and the highscore at the top.
+	static void Indicators(Transform ui)
+	{
+		var coin = ScoreBoard("CatCoin", ui, scSingleScoreBoard.WhatPointing.CatCoin, -250f).gameObject.AddComponent<scCatCoinIndicator>();
+		coin.Icon = Sprite("CatCoinIcon", coin, "icon_catcoin", 40, 40, -60f, 0f).gameObject;
+		coin.AddBtn = Sprite("AddCatCoin", coin, "btn_add", 40, 40, 60f, 0f).gameObject;
+		var fish = ScoreBoard("Fish", ui, scSingleScoreBoard.WhatPointing.Fish, -60f).gameObject.AddComponent<scFishIndicator>();
+		fish.Icon = Sprite("FishIcon", fish, "icon_fish", 40, 40, -60f, 0f).gameObject;
+		fish.AddBtn = Sprite("AddFish", fish, "btn_add", 40, 40, 60f, 0f).gameObject;
+		ScoreBoard("Score", ui, scSingleScoreBoard.WhatPointing.CurrentScore, 130f);
+
+		var high = Make<scSingleHighscoreBoard>("Highscore", ui, 280f, 600f);
+		high.Content = high.gameObject;
+		Set(high, "lbScore", Label("HighscoreLabel", high, "0"));
+	}
+
+	// A scSingleScoreBoard following what, with its label "<name>Label".
+	static scSingleScoreBoard ScoreBoard(string name, Transform ui, scSingleScoreBoard.WhatPointing what, float x)
+	{
+		var board = Make<scSingleScoreBoard>(name, ui, x, 600f);
+		board.Follows = what;
+		board.LaserTarget = board.transform;
+		Set(board, "lb_text", Label(name + "Label", board));
+		return board;
+	}
+
+	static void Mission(Transform ui)
+	{
+		var mission = Make<scMission>("Mission", ui, 0f, 140f);
+		Set(mission, "spr_back", Sprite("MissionBack", mission, "mission_back", 600, 60));
+		Set(mission, "lb_missionText", Label("MissionLabel", mission));
+	}
+
+	// The 2048 board: Cell0..Cell15 in index order (row by row from the top left), the layer for moving blocks,
+	// the game-over screen and the drag area that turns a swipe into a move.
+	static void Board(Transform ui)
+	{
+		var puzzle = Make<scPuzzleMain>("Puzzle", ui, 0f, -300f);
+		puzzle.Content = puzzle.gameObject;
+		var slots = Obj("Slots", puzzle);
+		for (int i = 0; i < 16; i++) {
+			var slot = Obj("Slot" + i, slots, -240f + (i % 4) * 160f, 240f - (i / 4) * 160f);
+			puzzle.ListParents.Add(slot.transform);
+			puzzle.ListPuzzleItems.Add(Prefabs.PuzzleNode("Cell" + i, slot));
+		}
+		puzzle.temporalyParent = Obj("Moving", puzzle).transform;
+		var over = Obj("GameOver", puzzle, 0f, 0f, false);
+		Label("GameOverLabel", over, "Game Over");
+		Set(puzzle, "GameOverScreen", over);
+
+		var drag = Make<scPuzzleMainDrag>("DragArea", ui, 0f, -300f);
+		var trigger = drag.gameObject.AddComponent<UIEventTrigger>();
+		On(trigger.onPress, drag, "WhenDragBegin");
+		On(trigger.onRelease, drag, "WhenDragEnd");
+	}
+}
