@@ -7,40 +7,6 @@ using Xunit;
 
 public class StartTests : GameTest
 {
-	// Loads the first scene; GameInitializer goes on to "pre_start" only once per process, so later starts go there directly.
-	static void StartGame()
-	{
-		Scenes.RegisterAll();
-		EnginePlayer.LoadScene("Init");
-		Frames(1);
-		if (EnginePlayer.ActiveScene == "Init")
-			EnginePlayer.LoadScene("pre_start");
-		RunUntil(() => scGameManager.Instance != null && scGameManager.Instance.Initialized && !scNetworkLoading.Instance.IsLoading);
-	}
-
-	// A new process on the same data folder.
-	static void Restart()
-	{
-		EnginePlayer.ResetAll();
-		StatusHolder<SaveData>.RemoveInstance();
-		LoginCache.IsLoginSucceeded = false;
-		SingleTone<LoginCache>.Instance.TimeFromLogin = null;
-		StartGame();
-	}
-
-	static List<int> Board()
-	{
-		return scPuzzleMain.Instance.ListPuzzleItems.ConvertAll(c => c.Number);
-	}
-
-	static GameObject Active(string name)
-	{
-		foreach (GameObject go in EnginePlayer.SceneObjects())
-			if (go.name == name && go.activeInHierarchy)
-				return go;
-		return null;
-	}
-
 	[Fact]
 	public void NewGameThenRestoredFromTheSave()
 	{

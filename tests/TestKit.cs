@@ -51,6 +51,40 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
+	// Loads the first scene; GameInitializer goes on to "pre_start" only once per process, so later starts go there directly.
+	protected static void StartGame()
+	{
+		Scenes.RegisterAll();
+		EnginePlayer.LoadScene("Init");
+		Frames(1);
+		if (EnginePlayer.ActiveScene == "Init")
+			EnginePlayer.LoadScene("pre_start");
+		RunUntil(() => scGameManager.Instance != null && scGameManager.Instance.Initialized && !scNetworkLoading.Instance.IsLoading);
+	}
+
+	// A new process on the same data folder.
+	protected static void Restart()
+	{
+		EnginePlayer.ResetAll();
+		StatusHolder<SaveData>.RemoveInstance();
+		LoginCache.IsLoginSucceeded = false;
+		SingleTone<LoginCache>.Instance.TimeFromLogin = null;
+		StartGame();
+	}
+
+	protected static System.Collections.Generic.List<int> Board()
+	{
+		return scPuzzleMain.Instance.ListPuzzleItems.ConvertAll(c => c.Number);
+	}
+
+	protected static GameObject Active(string name)
+	{
+		foreach (GameObject go in EnginePlayer.SceneObjects())
+			if (go.name == name && go.activeInHierarchy)
+				return go;
+		return null;
+	}
+
 	/// Starts the tables and the save as scConnect_main does, without the scenes.
 	protected static void LoadTablesAndSave()
 	{
