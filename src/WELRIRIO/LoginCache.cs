@@ -13,12 +13,12 @@ namespace WELRIRIO
 		public NetworkTime TimeFromLogin;
 		public string GCMToken = string.Empty;
 
-		private readonly Dictionary<int, Dictionary<string, object>> detailRankings = new Dictionary<int, Dictionary<string, object>>();
+		/// Rankers' stats (ToGameServer.RankerDetail), keyed by uid.
+		public readonly Dictionary<int, Dictionary<string, object>> DetailRankings = new Dictionary<int, Dictionary<string, object>>();
 
-		/// Caches one ranker's stats, keyed by uid.
 		public void AddDetailRankingJSON(int uid, Dictionary<string, object> info)
 		{
-			detailRankings[uid] = info;
+			DetailRankings[uid] = info;
 		}
 
 		public static string UserNickname = RefTable.StubValues.TempNickName;
