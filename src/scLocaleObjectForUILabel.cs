@@ -6,7 +6,7 @@ using static WELRIRIO.Util;
 [RequireComponent(typeof(UILabel))]
 public class scLocaleObjectForUILabel : MonoBehaviour
 {
-    public String CurrentKey;
+    public String CurrentKey = "";
     public object[] CurrentObjects;
     
     private UILabel _mylabel;

@@ -67,7 +67,7 @@ namespace WELRIRIO {
             yield return null;
             if(StatusHolder<SaveData>.Instance.LocaleOverrided == false) // 오버라이드 되지 않았다면 한번 체크해.
                 StatusHolder<SaveData>.Instance.CurrentLocale = (int)Application.systemLanguage;
-            SingleTone<LocaleTable>.Instance.ChangeLanguage((SystemLanguage)StatusHolder<SaveData>.Instance.CurrentLocale);
+            SingleTone<LocaleTable>.Instance.ChangeLanguage((SystemLanguage)StatusHolder<SaveData>.Instance.CurrentLocale, false);
 
             CoroutineClass sign = null;
             if (ExtensionMethods.IsNullOrEmptyStr(StatusHolder<SaveData>.Instance.ClientUUID)) {
