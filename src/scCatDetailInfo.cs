@@ -34,6 +34,7 @@ public class scCatDetailInfo : scSingleToneForMB<scCatDetailInfo>
     public void Refresh(CatInfo ci = null)
     {
         if (ci != null) CurrentCat = ci;
+        if (CurrentCat == null) return; // the name changer refreshes it after naming an adopted cat, before any detail was shown
         spi.Clear();
         spi.Create(CurrentCat.Data_Raw.prefabName, CurrentCat.Data_Raw.prefabSkin, SpineAnimationName.Waiting, 100f, scSpineRenderStage.Pair.ScaleSync.X, true);
 

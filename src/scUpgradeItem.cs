@@ -25,7 +25,7 @@ public class scUpgradeItem : MonoBehaviour
         int price = StatusHolder<SaveData>.Instance.GetUpgradePrice(MyNumber);
 
         int cur_sati = RefTable.GetSatietyPointForNumber(cur, MyNumber);
-        int next_sati = RefTable.GetSatietyPointForNumber(next, MyNumber);
+        int next_sati = next > RefTable.UpgradeMaxLevel.Value ? cur_sati : RefTable.GetSatietyPointForNumber(next, MyNumber);
         
         long shortage = price - StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.Fish);
 

@@ -30,6 +30,19 @@ public static class MainScene
 
 		// ---- Panels: one line each, building the panel from its own file src/Scenes/<Panel>.cs ----
 		ResourceGainPopup.Build(ui);
+		PuzzleButtons.Build(ui);
+		CatDetail.Build(ui);
+		Almanac.Build(ui);
+		UpgradePanel.Build(ui);
+		InventoryPanel.Build(ui);
+		CoinFactoryPanel.Build(ui);
+		Store.Build(ui);
+		Banners.Build(ui);
+		RankingPanel.Build(ui);
+		NicknamePanel.Build(ui);
+		SettingsPanel.Build(ui);
+		LanguagePanel.Build(ui);
+		CouponPanel.Build(ui);
 		// (later issues add their panels here)
 
 		Make<scEffectPanelFrontOfUI>("EffectPanelFrontOfUI", ui);
@@ -97,6 +110,7 @@ public static class MainScene
 		var hide = Make<scFieldUIHideSwitch>("FieldUI", ui, 300f, 220f);
 		Set(hide, "BtnShow", Button("ShowUI", hide, hide, "WhenShowClicked", 0f, 100f).gameObject);
 		Set(hide, "BtnHide", Button("HideUI", hide, hide, "WhenHideClicked").gameObject);
+		Make<scButtonHideManager>("ButtonHideManager", ui);   // the buttons' scButtonHider report presses to it
 	}
 
 	static scFieldPositioner Positioner(string name, Object parent, float left, float up, float right, float down)

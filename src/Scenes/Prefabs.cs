@@ -45,6 +45,11 @@ public static class Prefabs
 		p.Effects.missionClearEffect = missionClear;
 		p.Effects.BlockCombined = blockCombined;
 		// ---- later issues: one line each for the prefabs of their panels, e.g. p.PrefabStoreSingleItem = ...;
+		p.PrefabStoreSingleItem = Store.ItemPrefab();
+		p.PrefabUpgradeSingleItem = UpgradePanel.ItemPrefab();
+		p.PrefabEffectGacha = CatGachaEffect.Prefab();
+		p.PrefabAlmanacSingleItem = Almanac.ItemPrefab();
+		p.PrefabRankingSingleItem = RankingPanel.ItemPrefab();
 	}
 
 	static bool Intact()

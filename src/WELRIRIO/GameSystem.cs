@@ -156,6 +156,8 @@ namespace WELRIRIO
 			{
 				case Defines.StorePriceType.CatCoin:
 					return Defines.ResourceType.CatCoin;
+				case Defines.StorePriceType.Fish:
+					return Defines.ResourceType.Fish;
 				default:
 					return Defines.ResourceType.CountOf;
 			}
@@ -189,7 +191,8 @@ namespace WELRIRIO
 			switch (pt)
 			{
 				case Defines.StorePriceType.CatCoin:
-					return HDModel.StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.CatCoin);
+				case Defines.StorePriceType.Fish:
+					return HDModel.StatusHolder<SaveData>.Instance.GetMoney(PriceTypeToResourceType(pt));
 
 				default:
 					return 0;

@@ -128,7 +128,7 @@ namespace WELRIRIO {
             scNetworkLoading.Instance.Background = true;
             scNetworkLoading.Instance.BackgroundSprite.alpha = 1.0f;
 
-            yield return null;
+            yield return sign;
             SceneManager.LoadScene("MainScene");
             yield return null;
             Model.HDOfferwall.Init();

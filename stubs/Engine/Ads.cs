@@ -3,6 +3,7 @@ using System;
 using UnityEngine;
 
 // Ads load in a later frame; showing one pauses the application for EnginePlayer.AdSeconds (EnginePlayer.ShowFullScreenAd).
+// Nothing is drawn: a line on the console says what shows.
 namespace GoogleMobileAds.Api
 {
     public class AdRequest
@@ -70,6 +71,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
             if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
+            Console.WriteLine("[Ad] AdMob rewarded video (" + EnginePlayer.AdSeconds + " s)");
             EnginePlayer.ShowFullScreenAd(() => {
                 if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
                 if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
@@ -86,8 +88,8 @@ namespace GoogleMobileAds.Api
             EnginePlayer.Later(() => { if (!EnginePlayer.AdsFail && OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty); });
         }
         public bool Visible { get; private set; }
-        public void Show() { Visible = true; }
-        public void Hide() { Visible = false; }
+        public void Show() { if (!Visible) Console.WriteLine("[Ad] AdMob banner shown"); Visible = true; }
+        public void Hide() { if (Visible) Console.WriteLine("[Ad] AdMob banner hidden"); Visible = false; }
         public void Destroy() { Visible = false; }
     }
 
@@ -120,6 +122,7 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
+            Console.WriteLine("[Ad] AdMob interstitial (" + EnginePlayer.AdSeconds + " s)");
             EnginePlayer.ShowFullScreenAd(() => { if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty); });
         }
 
@@ -155,6 +158,7 @@ namespace UnityEngine.Advertisements
                 EnginePlayer.Later(() => { if (cb != null) cb(ShowResult.Failed); });
                 return;
             }
+            Console.WriteLine("[Ad] Unity Ads video (" + EnginePlayer.AdSeconds + " s)");
             EnginePlayer.ShowFullScreenAd(() => { if (cb != null) cb(ShowResult.Finished); });
         }
     }
