@@ -17,14 +17,6 @@ public class ScreenTests : GameTest, IClassFixture<ServerFixture>
 		this.server = server;
 		ServerFixture.PointGameAt(server.Root);
 		EnginePlayer.AdSeconds = 0f;
-		// a dialog left open by an earlier test (its stack is static)
-		((System.Collections.IList)typeof(scDialog).GetField("DialogStacks", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-	}
-
-	public override void Dispose()
-	{
-		EnginePlayer.LocalUserId = "local-player";
-		base.Dispose();
 	}
 
 	static SaveData Save { get { return StatusHolder<SaveData>.Instance; } }

@@ -18,8 +18,6 @@ public class ServerTests : GameTest, IClassFixture<ServerFixture>
 	{
 		this.server = server;
 		ServerFixture.PointGameAt(server.Root);
-		SingleTone<LoginGooglePlay>.Instance.LoginSucceeded = false;
-		((IList)typeof(scDialog).GetField("DialogStacks", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		var director = new GameObject("Director");
 		UnityEngine.Object.DontDestroyOnLoad(director);
 		director.AddComponent<Director>();
@@ -29,12 +27,6 @@ public class ServerTests : GameTest, IClassFixture<ServerFixture>
 		noty = SceneKit.Make<scMessageNoty>("MessageNoty", ui);
 		ResourceGainPopup.Build(ui);
 		LoadTablesAndSave();
-	}
-
-	public override void Dispose()
-	{
-		EnginePlayer.LocalUserId = "local-player";
-		base.Dispose();
 	}
 
 	class NickListener : scEventRecver

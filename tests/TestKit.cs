@@ -26,6 +26,10 @@ public abstract class GameTest : IDisposable
 		LoginCache.UID = -1;
 		LoginCache.IsLoginSucceeded = false;
 		SingleTone<LoginCache>.Instance.TimeFromLogin = null;
+		SingleTone<LoginGooglePlay>.Instance.LoginSucceeded = false;
+		EnginePlayer.LocalUserId = "local-player";
+		// a dialog left open by an earlier test: its stack is static, as a new process would have it empty
+		((System.Collections.IList)typeof(scDialog).GetField("DialogStacks", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 	}
 
 	public virtual void Dispose()

@@ -11,7 +11,7 @@ public static class Almanac
 
 	public static void Build(Transform ui)
 	{
-		var common = scCommonButtonEvents.Instance != null ? scCommonButtonEvents.Instance : Make<scCommonButtonEvents>("CommonButtons", ui);
+		var common = ui.GetComponentInChildren<scCommonButtonEvents>(true);
 		var button = Button("Almanac", ui, common, "OpenAlmanac", -310f, 480f);
 		var hider = button.gameObject.AddComponent<scButtonHider>();
 		hider.ShowLocalPos = button.transform.localPosition;

@@ -10,8 +10,6 @@ public static class Banners
 	public static void Build(Transform ui)
 	{
 		var common = ui.GetComponentInChildren<scCommonButtonEvents>(true);
-		if (common == null)
-			common = Make<scCommonButtonEvents>("CommonButtons", ui);
 		var displayer = ui.GetComponentInChildren<scBannerDisplayer>(true);
 
 		Make<scGoogleAdmobManager>("AdmobManager", ui);

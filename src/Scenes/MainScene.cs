@@ -19,6 +19,7 @@ public static class MainScene
 		Make<scMessageNoty>("MessageNoty", ui);
 		Make<scBannerDisplayer>("BannerDisplayer", ui);   // a restored game that is over shows an ad banner at once
 		Make<scCatCollectionBuff>("CollectionBuff", ui);
+		Make<scCommonButtonEvents>("CommonButtons", ui);   // what the buttons that open panels run
 		Make<scEffectPanelBack>("EffectPanelBack", ui);
 
 		Field(ui);
@@ -43,7 +44,6 @@ public static class MainScene
 		SettingsPanel.Build(ui);
 		LanguagePanel.Build(ui);
 		CouponPanel.Build(ui);
-		// (later issues add their panels here)
 
 		Make<scEffectPanelFrontOfUI>("EffectPanelFrontOfUI", ui);
 	}

@@ -14,8 +14,6 @@ public static class RankingPanel
 	public static void Build(Transform ui)
 	{
 		var common = ui.GetComponentInChildren<scCommonButtonEvents>(true);
-		if (common == null)
-			common = Make<scCommonButtonEvents>("CommonButtons", ui);
 		Hider(Button("Ranking", ui, common, "OpenRanking", -310f, 380f));
 
 		var main = Make<scRankingMain>("RankingPanel", ui);

@@ -10,8 +10,6 @@ public static class SettingsPanel
 	public static void Build(Transform ui)
 	{
 		var common = ui.GetComponentInChildren<scCommonButtonEvents>(true);
-		if (common == null)
-			common = Make<scCommonButtonEvents>("CommonButtons", ui);
 		RankingPanel.Hider(Button("Settings", ui, common, "OpenSetting", 310f, 480f));
 
 		var main = Make<scSettingMain>("SettingsPanel", ui);

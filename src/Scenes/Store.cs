@@ -12,8 +12,6 @@ public static class Store
 	public static void Build(Transform ui)
 	{
 		var common = ui.GetComponentInChildren<scCommonButtonEvents>(true);
-		if (common == null)
-			common = Make<scCommonButtonEvents>("CommonButtons", ui);
 
 		// the field's buttons, between the mission and the board
 		var store = Button("Store", ui, common, "OpenStore", -280f, 60f);

@@ -10,8 +10,7 @@ public static class UpgradePanel
 
 	public static void Build(Transform ui)
 	{
-		scCommonButtonEvents events = scCommonButtonEvents.Instance != null
-			? scCommonButtonEvents.Instance : Make<scCommonButtonEvents>("CommonButtonEvents", ui);
+		var events = ui.GetComponentInChildren<scCommonButtonEvents>(true);
 		Button("FoodUpgrade", ui, events, "OpenFoodUpgrade", -280f, -600f);
 
 		var main = Make<scUpgradeMain>("UpgradeMain", ui);
