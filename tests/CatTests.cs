@@ -10,8 +10,6 @@ public class CatTests : GameTest
 {
 	static SaveData Save { get { return StatusHolder<SaveData>.Instance; } }
 
-	static string Text(string name) { return Active(name).GetComponent<UILabel>().text; }
-
 	// A cat owned and put on the field, as the store's gacha button does.
 	static scFieldItem Own(int refid)
 	{

@@ -22,14 +22,6 @@ public class ScreenTests : GameTest, IClassFixture<ServerFixture>
 	static SaveData Save { get { return StatusHolder<SaveData>.Instance; } }
 	static string Message { get { return scMessageNoty.Instance.Message; } }
 
-	static void Tap(string name)
-	{
-		GameObject go = Active(name);
-		Assert.True(go != null, name + " is not on the screen");
-		EnginePlayer.Tap(go);
-		Frames(2);
-	}
-
 	static void Type(string input, string text)
 	{
 		Active(input).GetComponent<UILabel>().text = text;

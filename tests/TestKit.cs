@@ -89,6 +89,18 @@ public abstract class GameTest : IDisposable
 		return null;
 	}
 
+	/// A tap on the active object of that name, as the player's; then a few frames.
+	protected static void Tap(string name, int frames = 5)
+	{
+		GameObject go = Active(name);
+		if (go == null) throw new InvalidOperationException(name + " is not on the screen");
+		EnginePlayer.Tap(go);
+		Frames(frames);
+	}
+
+	/// The text of the active label of that name.
+	protected static string Text(string name) { return Active(name).GetComponent<UILabel>().text; }
+
 	/// Starts the tables and the save as scConnect_main does, without the scenes.
 	protected static void LoadTablesAndSave()
 	{

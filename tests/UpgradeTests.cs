@@ -19,12 +19,6 @@ public class UpgradeTests : GameTest
 		return SceneKit.FindBelow(root.transform, child).gameObject.activeInHierarchy;
 	}
 
-	static void Tap(string name)
-	{
-		EnginePlayer.Tap(Active(name));
-		Frames(2);
-	}
-
 	static void OpenFoodUpgrade()
 	{
 		Tap("UpgradeClose");
