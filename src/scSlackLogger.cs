@@ -4,36 +4,13 @@ using UnityEngine;
 
 // Posts short reports to the maker's Slack channel. Lives on its own DontDestroyOnLoad object,
 // created on first use of Instance.
-public class scSlackLogger : MonoBehaviour
+public class scSlackLogger : WELRIRIO.scAutoSingleton<scSlackLogger>
 {
 	const string FallbackAppName = "CatHome2048";
 
-	static scSlackLogger instance;
-
-	public static scSlackLogger Instance
+	protected override bool KeepAcrossScenes
 	{
-		get
-		{
-			if (instance == null)
-			{
-				var go = new GameObject("scSlackLogger");
-				DontDestroyOnLoad(go);
-				instance = go.AddComponent<scSlackLogger>();
-			}
-			return instance;
-		}
-	}
-
-	void Awake()
-	{
-		if (instance == null)
-			instance = this;
-	}
-
-	void OnDestroy()
-	{
-		if (instance == this)
-			instance = null;
+		get { return true; }
 	}
 
 	// only makes sure the logger exists

@@ -3,20 +3,8 @@ using UnityEngine;
 namespace WELRIRIO
 {
 	// Shakes its own transform (the camera it sits on) back and forth around its rest position.
-	public class scCameraShaker : MonoBehaviour
+	public class scCameraShaker : scAutoSingleton<scCameraShaker>
 	{
-		static scCameraShaker instance;
-
-		public static scCameraShaker Instance
-		{
-			get
-			{
-				if (instance == null)
-					instance = new GameObject("scCameraShaker").AddComponent<scCameraShaker>();
-				return instance;
-			}
-		}
-
 		Vector3 rest;
 		Vector2 dir;
 		float power;
@@ -25,18 +13,6 @@ namespace WELRIRIO
 		float termLeft;
 		float sign = 1f;
 		bool shaking;
-
-		void Awake()
-		{
-			if (instance == null)
-				instance = this;
-		}
-
-		void OnDestroy()
-		{
-			if (instance == this)
-				instance = null;
-		}
 
 		// Moves ±dir*power, flipping every `term` seconds, for `time` seconds.
 		public void Shake(Vector2 dir, float power, float time, float term)

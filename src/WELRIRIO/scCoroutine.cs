@@ -6,32 +6,15 @@ namespace WELRIRIO
 {
 	// The global coroutine runner. Lives on its own DontDestroyOnLoad object, created on first use,
 	// and steps every running CoroutineClass once per frame (in its Update).
-	public class scCoroutine : MonoBehaviour
+	public class scCoroutine : scAutoSingleton<scCoroutine>
 	{
-		static scCoroutine instance;
-
-		public static scCoroutine Instance
+		protected override bool KeepAcrossScenes
 		{
-			get
-			{
-				if (instance == null)
-				{
-					var go = new GameObject("scCoroutine");
-					DontDestroyOnLoad(go);
-					instance = go.AddComponent<scCoroutine>();
-				}
-				return instance;
-			}
+			get { return true; }
 		}
 
 		readonly List<CoroutineClass> running = new List<CoroutineClass>();
 		readonly List<CoroutineClass> stepping = new List<CoroutineClass>();
-
-		void Awake()
-		{
-			if (instance == null)
-				instance = this;
-		}
 
 		// Starts e: runs its first step now and returns the handle.
 		public CoroutineClass Begin(IEnumerator e)
@@ -71,13 +54,12 @@ namespace WELRIRIO
 			running.RemoveAll(c => !c.br);
 		}
 
-		void OnDestroy()
+		protected override void OnDestroy()
 		{
 			foreach (var cc in running.ToArray())
 				cc.Stop();
 			running.Clear();
-			if (instance == this)
-				instance = null;
+			base.OnDestroy();
 		}
 	}
 }

@@ -6,20 +6,8 @@ namespace WELRIRIO
 {
 	// Runs callbacks later: after a delay in game time, or once a condition holds (polled each frame).
 	// Created on first use in the current scene, so pending calls end with the scene.
-	public class scDelayedInvoker : MonoBehaviour
+	public class scDelayedInvoker : scAutoSingleton<scDelayedInvoker>
 	{
-		static scDelayedInvoker instance;
-
-		public static scDelayedInvoker Instance
-		{
-			get
-			{
-				if (instance == null)
-					instance = new GameObject("scDelayedInvoker").AddComponent<scDelayedInvoker>();
-				return instance;
-			}
-		}
-
 		class Entry
 		{
 			public float due;
@@ -28,18 +16,6 @@ namespace WELRIRIO
 		}
 
 		readonly List<Entry> entries = new List<Entry>();
-
-		void Awake()
-		{
-			if (instance == null)
-				instance = this;
-		}
-
-		void OnDestroy()
-		{
-			if (instance == this)
-				instance = null;
-		}
 
 		public void Register<T>(float delay, Util.DelegateParam<T> f)
 		{

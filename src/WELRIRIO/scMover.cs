@@ -11,20 +11,8 @@ namespace WELRIRIO
 
 	// Tweens objects over game time. The int "lerp" is the easing power: 1 is linear, higher powers
 	// start faster and slow down towards the end (ease-out: 1 - (1 - t)^power).
-	public class scMover : MonoBehaviour
+	public class scMover : scAutoSingleton<scMover>
 	{
-		static scMover instance;
-
-		public static scMover Instance
-		{
-			get
-			{
-				if (instance == null)
-					instance = new GameObject("scMover").AddComponent<scMover>();
-				return instance;
-			}
-		}
-
 		public class Mover
 		{
 			internal GameObject go;
@@ -112,18 +100,6 @@ namespace WELRIRIO
 		}
 
 		readonly List<Mover> movers = new List<Mover>();
-
-		void Awake()
-		{
-			if (instance == null)
-				instance = this;
-		}
-
-		void OnDestroy()
-		{
-			if (instance == this)
-				instance = null;
-		}
 
 		public Mover MoveToTargetLocal(GameObject go, Vector3 localTarget, float time, int lerp, bool b = false)
 		{

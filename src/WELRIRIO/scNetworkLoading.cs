@@ -5,27 +5,11 @@ namespace WELRIRIO
 {
 	// The blocking "loading" overlay: shown while any coroutine handed to LoadingForWhile runs.
 	// Lives on its own DontDestroyOnLoad object, created on first use of Instance.
-	public class scNetworkLoading : MonoBehaviour
+	public class scNetworkLoading : scAutoSingleton<scNetworkLoading>
 	{
-		static scNetworkLoading instance;
-
-		public static bool HasInstance
+		protected override bool KeepAcrossScenes
 		{
-			get { return instance != null; }
-		}
-
-		public static scNetworkLoading Instance
-		{
-			get
-			{
-				if (instance == null)
-				{
-					var go = new GameObject("scNetworkLoading");
-					DontDestroyOnLoad(go);
-					instance = go.AddComponent<scNetworkLoading>();
-				}
-				return instance;
-			}
+			get { return true; }
 		}
 
 		public GameObject Overlay;        // active while loading
@@ -36,10 +20,9 @@ namespace WELRIRIO
 		bool logo = true;
 		bool background = true;
 
-		void Awake()
+		protected override void Awake()
 		{
-			if (instance == null)
-				instance = this;
+			base.Awake();
 			if (Overlay == null)
 			{
 				Overlay = new GameObject("NetworkLoading");
@@ -57,12 +40,6 @@ namespace WELRIRIO
 				Logo.transform.parent = Overlay.transform;
 			}
 			Refresh();
-		}
-
-		void OnDestroy()
-		{
-			if (instance == this)
-				instance = null;
 		}
 
 		public bool IsLoading

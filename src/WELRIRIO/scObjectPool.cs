@@ -8,35 +8,11 @@ namespace WELRIRIO
 	// Objects that carry a scAbsObjectPoolIgnoreNotBake component are not kept: they are instantiated
 	// and destroyed for real (their Start/OnDestroy do the setup and cleanup).
 	// Created on first use in the current scene; the kept instances end with the scene.
-	public class scObjectPool : MonoBehaviour
+	public class scObjectPool : scAutoSingleton<scObjectPool>
 	{
-		static scObjectPool instance;
-
-		public static scObjectPool Instance
-		{
-			get
-			{
-				if (instance == null)
-					instance = new GameObject("scObjectPool").AddComponent<scObjectPool>();
-				return instance;
-			}
-		}
-
 		readonly Dictionary<GameObject, List<GameObject>> free = new Dictionary<GameObject, List<GameObject>>();
 		readonly Dictionary<GameObject, GameObject> prefabOf = new Dictionary<GameObject, GameObject>();
 		readonly HashSet<GameObject> pooled = new HashSet<GameObject>();
-
-		void Awake()
-		{
-			if (instance == null)
-				instance = this;
-		}
-
-		void OnDestroy()
-		{
-			if (instance == this)
-				instance = null;
-		}
 
 		// true if o exists and is not sitting in the pool
 		public static bool IsAlive(Object o)
@@ -51,9 +27,9 @@ namespace WELRIRIO
 					return true;
 				go = c.gameObject;
 			}
-			if (instance == null)
+			if (!HasInstance)
 				return true;
-			return !instance.pooled.Contains(go);
+			return !Instance.pooled.Contains(go);
 		}
 
 		public T CreatedPooled<T>(GameObject parent, T prefab) where T : Component

@@ -5,39 +5,16 @@ namespace WELRIRIO
 {
 	// Plays sound effects (nothing is audible here: it remembers what was played) and switches
 	// music and effects on and off through HDSound.
-	public class scSoundPlayer : MonoBehaviour
+	public class scSoundPlayer : scAutoSingleton<scSoundPlayer>
 	{
-		static scSoundPlayer instance;
-
-		public static scSoundPlayer Instance
+		protected override bool KeepAcrossScenes
 		{
-			get
-			{
-				if (instance == null)
-				{
-					var go = new GameObject("scSoundPlayer");
-					DontDestroyOnLoad(go);
-					instance = go.AddComponent<scSoundPlayer>();
-				}
-				return instance;
-			}
+			get { return true; }
 		}
 
 		// the last sound played, and how many were played
 		public eSOUND LastSound { get; private set; }
 		public int PlayCount { get; private set; }
-
-		void Awake()
-		{
-			if (instance == null)
-				instance = this;
-		}
-
-		void OnDestroy()
-		{
-			if (instance == this)
-				instance = null;
-		}
 
 		// a muted effect is not played
 		public void PlayNear(eSOUND sound)
