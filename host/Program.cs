@@ -189,8 +189,9 @@ static class Program
 			Console.WriteLine("[host] nothing called " + name + " is on the screen");
 			return;
 		}
-		if (Cover(go) != null) {
-			Console.WriteLine("[host] " + Cover(go) + " covers " + name);
+		string cover = Cover(go);
+		if (cover != null) {
+			Console.WriteLine("[host] " + cover + " covers " + name);
 			return;
 		}
 		Vector3 pos = ScreenPos(go);
@@ -218,8 +219,9 @@ static class Program
 			Console.WriteLine("[host] there is nothing to swipe on the screen");
 			return true;
 		}
-		if (Cover(area) != null) {
-			Console.WriteLine("[host] " + Cover(area) + " covers the board");
+		string cover = Cover(area);
+		if (cover != null) {
+			Console.WriteLine("[host] " + cover + " covers the board");
 			return true;
 		}
 		UIEventTrigger[] triggers = area.GetComponents<UIEventTrigger>();
@@ -278,7 +280,7 @@ class ScreenPrinter
 	bool loading;
 	string dialog = "";
 	string board = "";
-	readonly Dictionary<int, KeyValuePair<string, string>> labels = new Dictionary<int, KeyValuePair<string, string>>();
+	Dictionary<int, KeyValuePair<string, string>> labels = new Dictionary<int, KeyValuePair<string, string>>();
 
 	public void PrintEvents()
 	{
@@ -311,7 +313,7 @@ class ScreenPrinter
 		foreach (var kv in labels)
 			if (!now.ContainsKey(kv.Key))
 				Console.WriteLine("[label] " + kv.Value.Key + " is gone");
-		Remember(now);
+		labels = now;
 		string b = Board();
 		if (b != board) {
 			board = b;
@@ -326,7 +328,7 @@ class ScreenPrinter
 		Console.WriteLine("== " + EnginePlayer.ActiveScene + (loading ? " (loading)" : "") + " ==");
 		foreach (var kv in now)
 			Console.WriteLine("[label] " + kv.Value.Key + ": " + kv.Value.Value);
-		Remember(now);
+		labels = now;
 		board = Board();
 		if (board.Length > 0)
 			Console.Write("[board]\n" + board);
@@ -339,13 +341,6 @@ class ScreenPrinter
 			Console.WriteLine("[dialog] " + dialog);
 		if (scMessageNoty.Instance != null && scMessageNoty.Instance.IsShowing)
 			Console.WriteLine("[message] " + scMessageNoty.Instance.Message);
-	}
-
-	void Remember(Dictionary<int, KeyValuePair<string, string>> now)
-	{
-		labels.Clear();
-		foreach (var kv in now)
-			labels[kv.Key] = kv.Value;
 	}
 
 	// the label's text without markup, its lines joined by " / "

@@ -19,28 +19,14 @@ namespace HDModel
 			if (!string.IsNullOrEmpty(cachedLocale))
 				return cachedLocale;
 
-			string code = string.Empty;
+			string code;
 			try
 			{
 				code = RegionInfo.CurrentRegion.TwoLetterISORegionName;
 			}
 			catch (Exception)
 			{
-				code = string.Empty;
-			}
-			if (!isCountryCode(code))
-			{
-				code = string.Empty;
-				try
-				{
-					string name = CultureInfo.CurrentCulture.Name;
-					if (!string.IsNullOrEmpty(name))
-						code = new RegionInfo(name).TwoLetterISORegionName;
-				}
-				catch (Exception)
-				{
-					code = string.Empty;
-				}
+				return string.Empty;
 			}
 			if (!isCountryCode(code))
 				return string.Empty;

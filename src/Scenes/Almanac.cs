@@ -12,21 +12,12 @@ public static class Almanac
 	public static void Build(Transform ui)
 	{
 		var common = ui.GetComponentInChildren<scCommonButtonEvents>(true);
-		var button = Button("Almanac", ui, common, "OpenAlmanac", -310f, 480f);
-		var hider = button.gameObject.AddComponent<scButtonHider>();
-		hider.ShowLocalPos = button.transform.localPosition;
-		hider.HideLocalPos = hider.ShowLocalPos + new Vector3(-200f, 0f, 0f);
+		Hider(Button("Almanac", ui, common, "OpenAlmanac", -310f, 480f));
 
 		var almanac = Make<scAlmanacMain>("AlmanacPanel", ui);
 		var content = Obj("AlmanacContent", almanac, 0f, 0f, false);
 		almanac.Content = content;
-		var scroll = Make<UIScrollView>("AlmanacScroll", content);
-		var grid = Make<UIGrid>("AlmanacGrid", scroll, 0f, 400f);
-		grid.arrangement = UIGrid.Arrangement.Vertical;
-		grid.cellHeight = 140f;
-		Set(almanac, "scrollView", scroll);
-		Set(almanac, "grid", grid);
-		Set(almanac, "DeletedChildrens", Obj("AlmanacDeleted", almanac, 0f, 0f, false).transform);
+		ScrollList(almanac, content, "Almanac", 140f);
 		Button("AlmanacClose", content, almanac, "Close", 300f, 580f);
 	}
 
@@ -34,28 +25,23 @@ public static class Almanac
 	// full-line buff text.
 	public static scAlmanacSingleItem ItemPrefab()
 	{
-		if (itemPrefab != null)
-			return itemPrefab;
-		bool was = EnginePlayer.CreatingAssets;
-		EnginePlayer.CreatingAssets = true;
-		try {
-			var item = Make<scAlmanacSingleItem>("AlmanacItem", null);
-			item.Content_Line = Obj("AlmanacLine", item);
-			Set(item, "lb_line_text", Label("AlmanacLineText", item.Content_Line));
-			item.Content_Cat = Obj("AlmanacRow", item);
-			var cats = new System.Collections.Generic.List<scAlmanacSingleCat>();
-			for (int i = 0; i < 5; i++)
-				cats.Add(Cat(i, item.Content_Cat));
-			Set(item, "Cats", cats);
-			Set(item, "lb_plusBuff", Label("AlmanacBuffText", item.Content_Cat, "", 0f, -60f));
-			Set(item, "NonBuffBack", Sprite("AlmanacRowBack", item.Content_Cat, "almanac_row", 700, 130).gameObject);
-			Set(item, "BuffBack", Sprite("AlmanacRowBuffBack", item.Content_Cat, "almanac_row_buff", 700, 130).gameObject);
-			itemPrefab = item;
-		}
-		finally {
-			EnginePlayer.CreatingAssets = was;
-		}
-		return itemPrefab;
+		return Asset(ref itemPrefab, Item);
+	}
+
+	static scAlmanacSingleItem Item()
+	{
+		var item = Make<scAlmanacSingleItem>("AlmanacItem", null);
+		item.Content_Line = Obj("AlmanacLine", item);
+		Set(item, "lb_line_text", Label("AlmanacLineText", item.Content_Line));
+		item.Content_Cat = Obj("AlmanacRow", item);
+		var cats = new System.Collections.Generic.List<scAlmanacSingleCat>();
+		for (int i = 0; i < 5; i++)
+			cats.Add(Cat(i, item.Content_Cat));
+		Set(item, "Cats", cats);
+		Set(item, "lb_plusBuff", Label("AlmanacBuffText", item.Content_Cat, "", 0f, -60f));
+		Set(item, "NonBuffBack", Sprite("AlmanacRowBack", item.Content_Cat, "almanac_row", 700, 130).gameObject);
+		Set(item, "BuffBack", Sprite("AlmanacRowBuffBack", item.Content_Cat, "almanac_row_buff", 700, 130).gameObject);
+		return item;
 	}
 
 	static scAlmanacSingleCat Cat(int i, GameObject row)

@@ -20,11 +20,6 @@ public static class CatDetail
 		Set(info, "btnNameReset", Button("CatNameReset", content, info, "WhenNameResetPressed", 120f, -250f).gameObject);
 		Button("CatDetailClose", content, info, "Close", 260f, 360f);
 
-		var changer = Make<scCatNameChanger>("CatNameChanger", ui);
-		var form = Obj("CatNameChangerContent", changer, 0f, 0f, false);
-		changer.Content = form;
-		Set(changer, "lb_input", Label("CatNameInput", form, "", 0f, 40f));
-		Button("CatNameOK", form, changer, "WhenSubmit", -100f, -80f);
-		Button("CatNameCancel", form, changer, "Close", 100f, -80f);
+		InputForm(Make<scCatNameChanger>("CatNameChanger", ui), "CatName");
 	}
 }

@@ -7,22 +7,14 @@ public static class CatGachaEffect
 {
 	static scStoreGachaEffect prefab;
 
-	// The asset, built once (EnginePlayer.ResetAll destroys it).
 	public static scStoreGachaEffect Prefab()
 	{
-		if (prefab == null) {
-			bool was = EnginePlayer.CreatingAssets;
-			EnginePlayer.CreatingAssets = true;
-			try {
-				prefab = Make<scStoreGachaEffect>("GachaEffect", null);
-				Set(prefab, "lb_Name", Label("GachaCatName", prefab));
-				Set(prefab, "lb_detailedText", Label("GachaDetail", prefab, "", 0f, -60f));
-				Set(prefab, "particleParents", Obj("GachaParticles", prefab).transform);
-			}
-			finally {
-				EnginePlayer.CreatingAssets = was;
-			}
-		}
-		return prefab;
+		return Asset(ref prefab, () => {
+			var e = Make<scStoreGachaEffect>("GachaEffect", null);
+			Set(e, "lb_Name", Label("GachaCatName", e));
+			Set(e, "lb_detailedText", Label("GachaDetail", e, "", 0f, -60f));
+			Set(e, "particleParents", Obj("GachaParticles", e).transform);
+			return e;
+		});
 	}
 }

@@ -8,7 +8,7 @@ public static class InventoryPanel
 	public static void Build(Transform ui)
 	{
 		var btn = Make<scBtnInventory>("Inventory", ui, -280f, 240f);
-		On(btn.gameObject.AddComponent<UIButton>().onClick, btn, "WhenClicked");
+		OnTap(btn, "WhenClicked");
 		Set(btn, "lb_CatSize", Label("InventoryLabel", btn).gameObject.AddComponent<scLocaleObjectForUILabel>());
 
 		var confirm = Make<scBuyInventoryConfirm>("InventoryConfirm", ui);

@@ -11,7 +11,6 @@ public static class LanguagePanel
 	{
 		var changer = Make<scLanguageChanger>("LanguagePanel", ui);
 		changer.Content = Obj("LanguageContent", changer, 0f, 0f, false);
-		Sprite("LanguageBackground", changer.Content, "popup_back", 600, 800);
 		var items = new List<scLanguageChangeItem> {
 			Item(changer, SystemLanguage.Korean, "한국어", 0),
 			Item(changer, SystemLanguage.English, "English", 1),
@@ -19,7 +18,7 @@ public static class LanguagePanel
 			Item(changer, SystemLanguage.ChineseSimplified, "简体中文", 3),
 			Item(changer, SystemLanguage.ChineseTraditional, "繁體中文", 4) };
 		Set(changer, "items", items);
-		NicknamePanel.Caption(Button("LanguageClose", changer.Content, changer, "Close", 0f, -340f), "OK");
+		Caption(Button("LanguageClose", changer.Content, changer, "Close", 0f, -340f), "OK");
 	}
 
 	// an item shows its language's own name; its tap runs ButtonPressed(item) (NGUI: the delegate's parameter)

@@ -20,7 +20,6 @@ public static class MainScene
 		Make<scBannerDisplayer>("BannerDisplayer", ui);   // a restored game that is over shows an ad banner at once
 		Make<scCatCollectionBuff>("CollectionBuff", ui);
 		Make<scCommonButtonEvents>("CommonButtons", ui);   // what the buttons that open panels run
-		Make<scEffectPanelBack>("EffectPanelBack", ui);
 
 		Field(ui);
 		Indicators(ui);
@@ -62,7 +61,6 @@ public static class MainScene
 		On(trigger.onRelease, selectors, "WhenFieldReleased");
 		On(trigger.onRelease, scroll, "WhenReleaseElement");
 		On(trigger.onClick, selectors, "WhenFieldClicked");
-		field.Content = field.gameObject;
 
 		// what scrolls: backgrounds, cats and the targeted cat, all in the pivot's space
 		var pivot = Obj("FieldPivot", field);
@@ -70,7 +68,6 @@ public static class MainScene
 		Set(scroller, "Pivot", pivot.transform);
 
 		var background = Make<scBackground>("Background", pivot);
-		background.Content = background.gameObject;
 		background.Pivot = background.transform;
 		var homes = new List<UIWidget>();
 		for (int i = 0; i < 4; i++)
@@ -102,8 +99,10 @@ public static class MainScene
 		Set(scroll, "tempPositionerBegin", Obj("TempPositionerBegin", field).transform);
 		Set(scroll, "tempPositionerCurrent", Obj("TempPositionerCurrent", field).transform);
 
-		field.Positioner = Positioner("FieldPositioner", field, -360f, 180f, 360f, -180f);
-		field.Positioner_Cat = Positioner("CatPositioner", field, -360f, 60f, 360f, -140f);
+		var catBounds = Make<scFieldPositioner>("CatPositioner", field);
+		Set(catBounds, "LeftUp", Obj("CatPositionerLeftUp", catBounds, -360f, 60f).transform);
+		Set(catBounds, "RightBottom", Obj("CatPositionerRightBottom", catBounds, 360f, -140f).transform);
+		field.Positioner_Cat = catBounds;
 		Set(field, "DeletedItems", Obj("DeletedItems", field, 0f, 0f, false).transform);
 
 		// show / hide the UI over the field (screenshot mode)
@@ -111,15 +110,6 @@ public static class MainScene
 		Set(hide, "BtnShow", Button("ShowUI", hide, hide, "WhenShowClicked", 0f, 100f).gameObject);
 		Set(hide, "BtnHide", Button("HideUI", hide, hide, "WhenHideClicked").gameObject);
 		Make<scButtonHideManager>("ButtonHideManager", ui);   // the buttons' scButtonHider report presses to it
-	}
-
-	static scFieldPositioner Positioner(string name, Object parent, float left, float up, float right, float down)
-	{
-		var p = Make<scFieldPositioner>(name, parent);
-		p.Content = p.gameObject;
-		Set(p, "LeftUp", Obj(name + "LeftUp", p, left, up).transform);
-		Set(p, "RightBottom", Obj(name + "RightBottom", p, right, down).transform);
-		return p;
 	}
 
 	// The cat to feed: its picture, satiety and time left; "Adopt" shows once it is full.
@@ -151,10 +141,8 @@ public static class MainScene
 	{
 		var coin = ScoreBoard("CatCoin", ui, scSingleScoreBoard.WhatPointing.CatCoin, -250f).gameObject.AddComponent<scCatCoinIndicator>();
 		coin.Icon = Sprite("CatCoinIcon", coin, "icon_catcoin", 40, 40, -60f, 0f).gameObject;
-		coin.AddBtn = Sprite("AddCatCoin", coin, "btn_add", 40, 40, 60f, 0f).gameObject;
 		var fish = ScoreBoard("Fish", ui, scSingleScoreBoard.WhatPointing.Fish, -60f).gameObject.AddComponent<scFishIndicator>();
 		fish.Icon = Sprite("FishIcon", fish, "icon_fish", 40, 40, -60f, 0f).gameObject;
-		fish.AddBtn = Sprite("AddFish", fish, "btn_add", 40, 40, 60f, 0f).gameObject;
 		ScoreBoard("Score", ui, scSingleScoreBoard.WhatPointing.CurrentScore, 130f);
 
 		var high = Make<scSingleHighscoreBoard>("Highscore", ui, 280f, 600f);
@@ -167,7 +155,6 @@ public static class MainScene
 	{
 		var board = Make<scSingleScoreBoard>(name, ui, x, 600f);
 		board.Follows = what;
-		board.LaserTarget = board.transform;
 		Set(board, "lb_text", Label(name + "Label", board));
 		return board;
 	}
@@ -184,7 +171,6 @@ public static class MainScene
 	static void Board(Transform ui)
 	{
 		var puzzle = Make<scPuzzleMain>("Puzzle", ui, 0f, -300f);
-		puzzle.Content = puzzle.gameObject;
 		var slots = Obj("Slots", puzzle);
 		for (int i = 0; i < 16; i++) {
 			var slot = Obj("Slot" + i, slots, -240f + (i % 4) * 160f, 240f - (i / 4) * 160f);

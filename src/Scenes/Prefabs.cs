@@ -6,8 +6,6 @@ using static SceneKit;
 
 public static class Prefabs
 {
-	static readonly List<GameObject> built = new List<GameObject>();
-
 	static scDialog dialog;
 	static scSinglePuzzleItem puzzleNode;
 	static scFieldItem fieldItem;
@@ -15,35 +13,35 @@ public static class Prefabs
 	static scScoreGainTextForBoard scoreGainTextForBoard;
 	static scBattleEffectResourceGain resourceGain;
 	static scParticleGenerator resourceParticleGenerator;
-	static readonly List<GameObject> resourceParticles = new List<GameObject>();
-	static GameObject catcoinFade, fishFade, confetti;
-	static scHaveLifetime homingLaserParticles, starParticles;
-	static scSkillHomingLaser homingLaser;
-	static scMissionClearEffect missionClear;
+	static scResourceParticleGoingToTheirPosition catcoinParticle, fishParticle;
+	static scHaveLifetime catcoinFade, fishFade, confetti, homingLaserParticles, starParticles;
 	static UISpriteAnimation blockCombined;
 	static scFxFromEpicToonOutCam_Normal_FrontOfUI fxFrontOfUI;
+	static scSkillHomingLaser homingLaser;
+	static scMissionClearEffect missionClear;
 
-	// Builds the assets if they do not exist (EnginePlayer.ResetAll destroys them) and fills p's fields.
+	// Fills p's fields with the assets, building those that do not exist (EnginePlayer.ResetAll destroys them).
 	public static void Fill(scPrefabs p)
 	{
-		Build();
-		p.PrefabDialog = dialog;
-		p.PrefabPuzzleNode = puzzleNode;
-		p.PrefabFieldItem = fieldItem;
-		p.PrefabScoreGainText = scoreGainText;
-		p.PrefabScoreGainTextForBoard = scoreGainTextForBoard;
-		p.PrefabBattleResourceGain = resourceGain;
-		p.PrefabResourceParticleGenerator = resourceParticleGenerator;
-		p.PrefabParticleResource = new List<GameObject>(resourceParticles);
-		p.PrefabBattleFxEpicToon_Normal_FrontOfUI = fxFrontOfUI;
-		p.Particles.Catcoin_Fade = catcoinFade;
-		p.Particles.Fish_Fade = fishFade;
-		p.EpicToons.ConfettiShowerRainbow = confetti;
-		p.Effects.HomingLaserParticles = homingLaserParticles;
-		p.Effects.SkillHomingLaser = homingLaser;
-		p.Effects.BlockCombined_StarParticles = starParticles;
-		p.Effects.missionClearEffect = missionClear;
-		p.Effects.BlockCombined = blockCombined;
+		p.PrefabDialog = Asset(ref dialog, Dialog);
+		p.PrefabPuzzleNode = Asset(ref puzzleNode, () => PuzzleNode("PuzzleNode", null));
+		p.PrefabFieldItem = Asset(ref fieldItem, () => FieldItem("FieldItem", null));
+		p.PrefabScoreGainText = Asset(ref scoreGainText, ScoreGainText);
+		p.PrefabScoreGainTextForBoard = Asset(ref scoreGainTextForBoard, ScoreGainTextForBoard);
+		p.PrefabBattleResourceGain = Asset(ref resourceGain, ResourceGainText);
+		p.PrefabResourceParticleGenerator = Asset(ref resourceParticleGenerator, () => Make<scParticleGenerator>("ResourceParticleGenerator", null));
+		p.PrefabParticleResource = new List<GameObject> {   // indexed by Defines.ResourceType
+			Asset(ref catcoinParticle, () => ResourceParticle("CatCoinParticle", Defines.ResourceType.CatCoin)).gameObject,
+			Asset(ref fishParticle, () => ResourceParticle("FishParticle", Defines.ResourceType.Fish)).gameObject };
+		p.PrefabBattleFxEpicToon_Normal_FrontOfUI = Asset(ref fxFrontOfUI, () => Lifetime<scFxFromEpicToonOutCam_Normal_FrontOfUI>("FxFrontOfUI", 3f));
+		p.Particles.Catcoin_Fade = Asset(ref catcoinFade, () => Lifetime<scHaveLifetime>("CatCoinFade", 1f)).gameObject;
+		p.Particles.Fish_Fade = Asset(ref fishFade, () => Lifetime<scHaveLifetime>("FishFade", 1f)).gameObject;
+		p.EpicToons.ConfettiShowerRainbow = Asset(ref confetti, () => Lifetime<scHaveLifetime>("ConfettiShowerRainbow", 3f)).gameObject;
+		p.Effects.HomingLaserParticles = Asset(ref homingLaserParticles, () => Lifetime<scHaveLifetime>("HomingLaserParticles", 1f));
+		p.Effects.SkillHomingLaser = Asset(ref homingLaser, HomingLaser);
+		p.Effects.BlockCombined_StarParticles = Asset(ref starParticles, () => Lifetime<scHaveLifetime>("BlockCombinedStarParticles", 1f));
+		p.Effects.missionClearEffect = Asset(ref missionClear, MissionClearEffect);
+		p.Effects.BlockCombined = Asset(ref blockCombined, () => Lifetime<UISpriteAnimation>("BlockCombined", 0.5f));
 		// ---- later issues: one line each for the prefabs of their panels, e.g. p.PrefabStoreSingleItem = ...;
 		p.PrefabStoreSingleItem = Store.ItemPrefab();
 		p.PrefabUpgradeSingleItem = UpgradePanel.ItemPrefab();
@@ -52,69 +50,15 @@ public static class Prefabs
 		p.PrefabRankingSingleItem = RankingPanel.ItemPrefab();
 	}
 
-	static bool Intact()
-	{
-		if (built.Count == 0)
-			return false;
-		foreach (GameObject g in built)
-			if (g == null)
-				return false;
-		return true;
-	}
-
-	static void Build()
-	{
-		if (Intact())
-			return;
-		built.Clear();
-		resourceParticles.Clear();
-		bool was = EnginePlayer.CreatingAssets;
-		EnginePlayer.CreatingAssets = true;
-		try {
-			dialog = Keep(Dialog());
-			puzzleNode = Keep(PuzzleNode("PuzzleNode", null));
-			fieldItem = Keep(FieldItem("FieldItem", null));
-			scoreGainText = Keep(ScoreGainText());
-			scoreGainTextForBoard = Keep(ScoreGainTextForBoard());
-			resourceGain = Keep(ResourceGainText());
-			resourceParticleGenerator = Keep(Make<scParticleGenerator>("ResourceParticleGenerator", null));
-			// indexed by Defines.ResourceType
-			resourceParticles.Add(Keep(ResourceParticle("CatCoinParticle", Defines.ResourceType.CatCoin)).gameObject);
-			resourceParticles.Add(Keep(ResourceParticle("FishParticle", Defines.ResourceType.Fish)).gameObject);
-			catcoinFade = Keep(Lifetime("CatCoinFade", 1f)).gameObject;
-			fishFade = Keep(Lifetime("FishFade", 1f)).gameObject;
-			confetti = Keep(Lifetime("ConfettiShowerRainbow", 3f)).gameObject;
-			homingLaserParticles = Keep(Lifetime("HomingLaserParticles", 1f));
-			starParticles = Keep(Lifetime("BlockCombinedStarParticles", 1f));
-			homingLaser = Keep(HomingLaser());
-			missionClear = Keep(MissionClearEffect());
-			blockCombined = Keep(Make<UISpriteAnimation>("BlockCombined", null));
-			blockCombined.gameObject.AddComponent<scHaveLifetime>().lifetime = 0.5f;
-			fxFrontOfUI = Keep(Make<scFxFromEpicToonOutCam_Normal_FrontOfUI>("FxFrontOfUI", null));
-		}
-		finally {
-			EnginePlayer.CreatingAssets = was;
-		}
-	}
-
-	static T Keep<T>(T c) where T : Component
-	{
-		built.Add(c.gameObject);
-		return c;
-	}
-
 	// ---- builders also used for scene objects
 
-	// A 2048 cell: "Block" shows the number as sprite "block<n>" (inactive while empty), "Empty" the blank cell.
+	// A 2048 cell: "Block" shows the number as sprite "block<n>" (inactive while empty).
 	public static scSinglePuzzleItem PuzzleNode(string name, Object parent, float x = 0f, float y = 0f)
 	{
 		var item = Make<scSinglePuzzleItem>(name, parent, x, y);
-		var empty = Sprite("Empty", item, "block_empty", 140, 140);
 		var block = Sprite("Block", item, "block0", 140, 140);
-		block.depth = 10;
 		block.gameObject.SetActive(false);
 		Set(item, "sprEnabled", block);
-		Set(item, "sprDisabled", empty);
 		Set(item, "tweenWhenSucceeded", block.gameObject.AddComponent<TweenPosition>());
 		Set(item, "tweenCreated", item.gameObject.AddComponent<TweenPosition>());
 		return item;
@@ -134,7 +78,6 @@ public static class Prefabs
 
 		var portrait = Obj("Portrait", go);
 		var spine = portrait.AddComponent<scSpineRenderController>();
-		item.Content = portrait;
 		Set(item, "PivotForPortrait", portrait.transform);
 		Set(item, "sp_controller", spine);
 
@@ -151,8 +94,6 @@ public static class Prefabs
 		Set(item, "MySelector", selector);
 
 		move.MyItem = item;
-		move.MyDraggable = drag;
-		Set(move, "tweenportrait", portrait.AddComponent<TweenPosition>());
 		return item;
 	}
 
@@ -188,10 +129,9 @@ public static class Prefabs
 
 	static scDialogButton DialogButton(string name, Object parent, float x)
 	{
-		var go = Obj(name, parent, x, 0f);
-		var b = go.AddComponent<scDialogButton>();
-		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(b, "Clicked"));
-		b.BtnName = Label(name + "Label", go);
+		var b = Make<scDialogButton>(name, parent, x, 0f);
+		OnTap(b, "Clicked");
+		b.BtnName = Label(name + "Label", b);
 		return b;
 	}
 
@@ -202,7 +142,6 @@ public static class Prefabs
 		var plus = Label("ScoreGainPlus", t, "", 0f, 30f);
 		Set(t, "lb_score", score);
 		Set(t, "lb_plus", plus);
-		Set(t, "scaler_score", score.gameObject.AddComponent<TweenPosition>());
 		Set(t, "scaler_plus", plus.gameObject.AddComponent<TweenPosition>());
 		Set(t, "hiders", new[] { score.gameObject, plus.gameObject });
 		return t;
@@ -220,9 +159,8 @@ public static class Prefabs
 	// "+N Fish" over a merged block; gone after a moment.
 	static scBattleEffectResourceGain ResourceGainText()
 	{
-		var t = Make<scBattleEffectResourceGain>("ResourceGain", null);
+		var t = Lifetime<scBattleEffectResourceGain>("ResourceGain", 1.5f);
 		Set(t, "lb", Label("ResourceGainLabel", t));
-		t.gameObject.AddComponent<scHaveLifetime>().lifetime = 1.5f;
 		return t;
 	}
 
@@ -235,28 +173,28 @@ public static class Prefabs
 		return p;
 	}
 
-	static scHaveLifetime Lifetime(string name, float seconds)
+	// A new T that is gone after seconds (scHaveLifetime).
+	static T Lifetime<T>(string name, float seconds) where T : Component
 	{
-		var l = Make<scHaveLifetime>(name, null);
+		var c = Make<T>(name, null);
+		var l = c as scHaveLifetime ?? c.gameObject.AddComponent<scHaveLifetime>();
 		l.lifetime = seconds;
-		return l;
+		return c;
 	}
 
 	static scSkillHomingLaser HomingLaser()
 	{
 		var l = Make<scSkillHomingLaser>("SkillHomingLaser", null);
 		l.Velo = l.gameObject.AddComponent<scVelocity>();
-		l.gameObject.AddComponent<TrailRenderer>();
 		Set(l, "head_of_laser", Sprite("LaserHead", l, "laser_head", 20, 20));
 		return l;
 	}
 
 	static scMissionClearEffect MissionClearEffect()
 	{
-		var e = Make<scMissionClearEffect>("MissionClearEffect", null);
+		var e = Lifetime<scMissionClearEffect>("MissionClearEffect", 2f);
 		Set(e, "lb", Label("MissionClearLabel", e));
 		Set(e, "spr", Sprite("MissionClearBack", e, "mission_back", 400, 60));
-		e.gameObject.AddComponent<scHaveLifetime>().lifetime = 2f;
 		return e;
 	}
 }

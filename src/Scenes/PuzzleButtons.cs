@@ -15,8 +15,6 @@ public static class PuzzleButtons
 		Set(shower, "btnUndo", undo.gameObject.AddComponent<HDViewController.HDButton>());
 		undo.gameObject.SetActive(false);
 
-		var restart = Button("Restart", ui, null, null, 200f, -600f);
-		var restarter = restart.gameObject.AddComponent<scPuzzleRestarter>();
-		On(restart.onClick, restarter, "WhenClicked");
+		OnTap(Make<scPuzzleRestarter>("Restart", ui, 200f, -600f), "WhenClicked");
 	}
 }

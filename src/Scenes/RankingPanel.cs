@@ -19,16 +19,9 @@ public static class RankingPanel
 		var main = Make<scRankingMain>("RankingPanel", ui);
 		var refresher = main.gameObject.AddComponent<scRankingRefresher>();
 		main.Content = Obj("RankingContent", main, 0f, 0f, false);
-		Sprite("RankingBackground", main.Content, "panel_back", 720, 1280);
 		Set(main, "lb_myRanking", Label("MyRanking", main.Content, "", 0f, 500f));
-		var scroll = Make<UIScrollView>("RankingScroll", main.Content, 0f, 380f);
-		var grid = Make<UIGrid>("RankingGrid", scroll);
-		grid.arrangement = UIGrid.Arrangement.Vertical;
-		grid.cellHeight = 90f;
-		Set(main, "scrollView", scroll);
-		Set(main, "grid", grid);
+		ScrollList(main, main.Content, "Ranking", 90f);
 		Set(main, "TheresNoRankingHere", Sprite("RankingEmpty", main.Content, "ranking_empty", 400, 100).gameObject);
-		Set(main, "DeletedChildrens", Obj("RankingDeleted", main, 0f, 0f, false).transform);
 		Set(main, "lsTabs", new List<scRankingTab> {
 			Tab("RankingTabScore", main.Content, Defines.RankingType.Cat2048Score, -150f),
 			Tab("RankingTabCats", main.Content, Defines.RankingType.CatCollectionRanking, 150f) });
@@ -38,18 +31,10 @@ public static class RankingPanel
 		Button("RankingClose", main.Content, main, "Close", 300f, 580f);
 	}
 
-	// a field button that slides out in screenshot mode
-	public static void Hider(UIButton button)
-	{
-		var hider = button.gameObject.AddComponent<scButtonHider>();
-		hider.ShowLocalPos = button.transform.localPosition;
-		hider.HideLocalPos = hider.ShowLocalPos + new Vector3(button.transform.localPosition.x < 0f ? -200f : 200f, 0f, 0f);
-	}
-
 	static scRankingTab Tab(string name, GameObject parent, Defines.RankingType rt, float x)
 	{
-		var tab = Button(name, parent, null, null, x, 560f).gameObject.AddComponent<scRankingTab>();
-		On(tab.GetComponent<UIButton>().onClick, tab, "WhenClicked");
+		var tab = Make<scRankingTab>(name, parent, x, 560f);
+		OnTap(tab, "WhenClicked");
 		tab.MyRankingType = rt;
 		tab.Chosen = Label(name + "Chosen", tab, "(chosen)").gameObject;   // the chosen tab's mark
 		return tab;
@@ -58,13 +43,8 @@ public static class RankingPanel
 	// One ranker: medals for the first three, the rank, "nick : score", and the mark on the player's own line.
 	public static scRankingSingleItem ItemPrefab()
 	{
-		if (itemPrefab != null)
-			return itemPrefab;
-		bool was = EnginePlayer.CreatingAssets;
-		EnginePlayer.CreatingAssets = true;
-		try {
+		return Asset(ref itemPrefab, () => {
 			var item = Make<scRankingSingleItem>("RankingItem", null);
-			item.Content = item.gameObject;
 			var medals = new GameObject[3];
 			for (int i = 0; i < 3; i++)
 				medals[i] = Sprite("RankingMedal" + (i + 1), item, "medal" + (i + 1), 60, 60, -300f, 0f).gameObject;
@@ -72,11 +52,7 @@ public static class RankingPanel
 			Set(item, "lbRanking", Label("RankingNumber", item, "", -300f, 0f));
 			Set(item, "lbText", Label("RankingText", item, "", 40f, 0f));
 			Set(item, "gMyself", Label("RankingMe", item, "(me)", 300f, 0f).gameObject);   // the mark on the player's own line
-			itemPrefab = item;
-		}
-		finally {
-			EnginePlayer.CreatingAssets = was;
-		}
-		return itemPrefab;
+			return item;
+		});
 	}
 }

@@ -12,12 +12,10 @@ public static class ResourceGainPopup
 		popup.Contents = contents;
 
 		var area = Obj("ResourceGainArea", contents);
-		Set(popup, "lbcollider", area.AddComponent<BoxCollider>());
 		var trigger = area.AddComponent<UIEventTrigger>();
 		On(trigger.onPress, scroller, "Touch");
 		On(trigger.onRelease, scroller, "Release");
 		var text = Label("ResourceGainText", area, "", 0f, 180f);
-		Set(popup, "lb_contents", text);
 		Set(scroller, "lbScroller", text);
 		Set(scroller, "LU", Obj("ResourceGainTop", area, 0f, 180f).transform);
 		Set(scroller, "RB", Obj("ResourceGainBottom", area, 0f, -140f).transform);

@@ -87,6 +87,68 @@ public static class SceneKit
 		return btn;
 	}
 
+	// A button's caption, in the current language (scLocaleObjectForUILabel with the Scripts key).
+	public static void Caption(UIButton button, string key)
+	{
+		var label = Label(button.name + "Label", button, key);
+		label.gameObject.AddComponent<scLocaleObjectForUILabel>().CurrentKey = key;
+	}
+
+	// A text form (scCouponMain, scUserNameChanger, scCatNameChanger): its hidden content "<prefix>Content" with the
+	// edited label "<prefix>Input" (lb_input), "<prefix>OK" (WhenSubmit) and "<prefix>Cancel" (Close).
+	public static void InputForm(MonoBehaviour form, string prefix)
+	{
+		var content = Obj(prefix + "Content", form, 0f, 0f, false);
+		Set(form, "Content", content);
+		Set(form, "lb_input", Label(prefix + "Input", content, "", 0f, 60f));
+		Caption(Button(prefix + "OK", content, form, "WhenSubmit", -140f, -120f), "OK");
+		Caption(Button(prefix + "Cancel", content, form, "Close", 140f, -120f), "Cancel");
+	}
+
+	// A field button that slides out to its side in screenshot mode.
+	public static void Hider(UIButton button)
+	{
+		var hider = button.gameObject.AddComponent<scButtonHider>();
+		hider.ShowLocalPos = button.transform.localPosition;
+		hider.HideLocalPos = hider.ShowLocalPos + new Vector3(button.transform.localPosition.x < 0f ? -200f : 200f, 0f, 0f);
+	}
+
+	// A panel's list: a UIScrollView holding a vertical UIGrid (rows cellHeight apart from y = 400), and the hidden
+	// holder of removed rows; they go into owner's fields scrollView, grid and DeletedChildrens.
+	public static void ScrollList(MonoBehaviour owner, GameObject content, string prefix, float cellHeight)
+	{
+		var scroll = Make<UIScrollView>(prefix + "Scroll", content);
+		var grid = Make<UIGrid>(prefix + "Grid", scroll, 0f, 400f);
+		grid.arrangement = UIGrid.Arrangement.Vertical;
+		grid.cellHeight = cellHeight;
+		Set(owner, "scrollView", scroll);
+		Set(owner, "grid", grid);
+		Set(owner, "DeletedChildrens", Obj(prefix + "Deleted", owner, 0f, 0f, false).transform);
+	}
+
+	// A prefab asset (no messages, no frames, survives scene loads), built by build once and again after
+	// EnginePlayer.ResetAll destroyed it.
+	public static T Asset<T>(ref T asset, Func<T> build) where T : Component
+	{
+		if (asset == null) {
+			bool was = EnginePlayer.CreatingAssets;
+			EnginePlayer.CreatingAssets = true;
+			try {
+				asset = build();
+			}
+			finally {
+				EnginePlayer.CreatingAssets = was;
+			}
+		}
+		return asset;
+	}
+
+	// Makes target's object a button whose tap runs target's public method.
+	public static void OnTap(MonoBehaviour target, string method)
+	{
+		target.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+	}
+
 	// Adds target.method to an NGUI event list.
 	public static void On(List<EventDelegate> list, MonoBehaviour target, string method)
 	{

@@ -1,7 +1,6 @@
 // The game's scenes, built by code (Unity loaded them from .unity files): "Init" (GameInitializer, the first
 // scene of the build), "pre_start" (the loading scene) and "MainScene".
 using UnityEngine;
-using Object = UnityEngine.Object;
 using WELRIRIO;
 using static SceneKit;
 
@@ -29,8 +28,8 @@ public static class Scenes
 		return root.transform;
 	}
 
-	// The loading scene: the logo animation, scConnect_main (tables, save, sign-in, then MainScene), and the
-	// loading overlay that stays across scenes. A dialog or a message may show while it signs in.
+	// The loading scene: the logo animation and scConnect_main (tables, save, sign-in, then MainScene; its loading
+	// overlay, scNetworkLoading, builds itself). A dialog or a message may show while it signs in.
 	static void BuildPreStart()
 	{
 		Transform ui = UIRoot();
@@ -43,15 +42,6 @@ public static class Scenes
 		Set(ci, "txt_honeydew", Texture("Honeydew", ci, 400, 200));
 		Set(ci, "txt_inferno", Texture("Inferno", ci, 400, 200));
 		Set(ci, "txt_splash", Texture("Splash", ci, 720, 1280));
-
-		if (!scNetworkLoading.HasInstance) {
-			var loading = Make<scNetworkLoading>("NetworkLoading", null);
-			Object.DontDestroyOnLoad(loading.gameObject);
-			loading.transform.localScale = new Vector3(UIScale, UIScale, UIScale);
-			loading.Overlay = Obj("LoadingOverlay", loading);
-			loading.BackgroundSprite = Sprite("LoadingBackground", loading.Overlay, "black", 720, 1280);
-			loading.Logo = Obj("LoadingLogo", loading.Overlay);
-		}
 
 		Make<scConnect_main>("Connect", ui);
 	}

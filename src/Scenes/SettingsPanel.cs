@@ -10,11 +10,10 @@ public static class SettingsPanel
 	public static void Build(Transform ui)
 	{
 		var common = ui.GetComponentInChildren<scCommonButtonEvents>(true);
-		RankingPanel.Hider(Button("Settings", ui, common, "OpenSetting", 310f, 480f));
+		Hider(Button("Settings", ui, common, "OpenSetting", 310f, 480f));
 
 		var main = Make<scSettingMain>("SettingsPanel", ui);
 		main.Content = Obj("SettingsContent", main, 0f, 0f, false);
-		Sprite("SettingsBackground", main.Content, "panel_back", 720, 1280);
 		Set(main, "gBGMON", Button("BGMOn", main.Content, main, "BGMOFF", -150f, 400f).gameObject);
 		Set(main, "gBGMOFF", Button("BGMOff", main.Content, main, "BGMON", -150f, 400f).gameObject);
 		Set(main, "gSFXON", Button("SFXOn", main.Content, main, "SFXOFF", 150f, 400f).gameObject);

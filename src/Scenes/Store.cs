@@ -21,11 +21,11 @@ public static class Store
 		var adv = Obj("FreeCoin", ui, -140f, 60f);
 		var advNoty = adv.AddComponent<scFieldBtnStore>();
 		var advBtn = adv.AddComponent<scBtnAdv>();
-		adv.AddComponent<UIButton>().onClick.Add(new EventDelegate(advBtn, "WhenClicked"));
+		OnTap(advBtn, "WhenClicked");
 		Set(advNoty, "gNoty", Sprite("FreeCoinNoty", adv, "noty", 30, 30, 40f, 40f).gameObject);
 
 		var gacha = Make<scBtnCatGacha>("CatGacha", ui, 0f, 60f);
-		gacha.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(gacha, "GachaClicked"));
+		OnTap(gacha, "GachaClicked");
 		Set(gacha, "lb_price", Label("CatGachaPrice", gacha, "", 0f, -40f));
 		Set(gacha, "Shiner", Sprite("CatGachaShine", gacha, "shine", 120, 120).gameObject);
 		Set(gacha, "ActualButton", Sprite("CatGachaReady", gacha, "btn_gacha", 100, 100).gameObject);
@@ -36,37 +36,20 @@ public static class Store
 		// the panel
 		var main = Make<scStoreMain>("StoreMain", ui);
 		main.Content = Obj("StoreContent", main, 0f, 0f, false);
-		var scroll = Make<UIScrollView>("StoreScroll", main.Content, 0f, 400f);
-		var grid = Make<UIGrid>("StoreGrid", scroll);
-		grid.arrangement = UIGrid.Arrangement.Vertical;
-		grid.cellHeight = 120f;
-		Set(main, "scrollView", scroll);
-		Set(main, "grid", grid);
-		Set(main, "DeletedChildrens", Obj("StoreDeleted", main, 0f, 0f, false).transform);
+		ScrollList(main, main.Content, "Store", 120f);
 		Set(main, "RemoveBannerWhenPurchase", Sprite("StoreRemoveAds", main.Content, "store_removeads", 300, 60, 0f, -520f).gameObject);
 		Button("StoreClose", main.Content, main, "Close", 300f, 580f);
 	}
 
-	// The store item asset, built once (EnginePlayer.ResetAll destroys it).
 	public static scStoreSingleItem ItemPrefab()
 	{
-		if (itemPrefab == null) {
-			bool was = EnginePlayer.CreatingAssets;
-			EnginePlayer.CreatingAssets = true;
-			try {
-				itemPrefab = Item();
-			}
-			finally {
-				EnginePlayer.CreatingAssets = was;
-			}
-		}
-		return itemPrefab;
+		return Asset(ref itemPrefab, Item);
 	}
 
 	static scStoreSingleItem Item()
 	{
 		var item = Make<scStoreSingleItem>("StoreItem", null);
-		item.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "WhenBuyClicked"));
+		OnTap(item, "WhenBuyClicked");
 		item.Content = item.gameObject;   // the cells a cat row adds after it stay hidden
 		Set(item, "Small", Layout("Small", item, false));
 		Set(item, "Larg", Layout("Larg", item, true));

@@ -15,35 +15,21 @@ public static class UpgradePanel
 
 		var main = Make<scUpgradeMain>("UpgradeMain", ui);
 		main.Content = Obj("UpgradeContent", main, 0f, 0f, false);
-		var scroll = Make<UIScrollView>("UpgradeScroll", main.Content);
-		var grid = Make<UIGrid>("UpgradeGrid", scroll, 0f, 400f);
-		grid.arrangement = UIGrid.Arrangement.Vertical;
-		grid.cellHeight = 110f;
-		Set(main, "scrollView", scroll);
-		Set(main, "grid", grid);
-		Set(main, "DeletedChildrens", Obj("UpgradeDeleted", main, 0f, 0f, false).transform);
+		ScrollList(main, main.Content, "Upgrade", 110f);
 		Button("UpgradeClose", main.Content, main, "Close", 300f, 560f);
 	}
 
-	// The item prefab (an asset, built once; rebuilt after EnginePlayer.ResetAll destroyed it).
 	public static scUpgradeItem ItemPrefab()
 	{
-		if (item != null)
-			return item;
-		bool was = EnginePlayer.CreatingAssets;
-		EnginePlayer.CreatingAssets = true;
-		try {
-			item = Make<scUpgradeItem>("UpgradeItem", null);
-			On(item.gameObject.AddComponent<UIButton>().onClick, item, "WhenClicked");
-			Set(item, "btn", item.gameObject.AddComponent<HDViewController.HDButton>());
-			Set(item, "sprMainIcon", Sprite("UpgradeIcon", item, "block4", 80, 80, -260f, 0f));
-			Set(item, "sprUnknownIcon", Sprite("UpgradeUnknown", item, "block_unknown", 80, 80, -260f, 0f));
-			Set(item, "lbTitle", Label("UpgradeTitle", item, "", -40f, 0f).gameObject.AddComponent<scLocaleObjectForUILabel>());
-			Set(item, "lbPrice", Label("UpgradePrice", item, "", 220f, 0f));
-		}
-		finally {
-			EnginePlayer.CreatingAssets = was;
-		}
-		return item;
+		return Asset(ref item, () => {
+			var it = Make<scUpgradeItem>("UpgradeItem", null);
+			OnTap(it, "WhenClicked");
+			Set(it, "btn", it.gameObject.AddComponent<HDViewController.HDButton>());
+			Set(it, "sprMainIcon", Sprite("UpgradeIcon", it, "block4", 80, 80, -260f, 0f));
+			Set(it, "sprUnknownIcon", Sprite("UpgradeUnknown", it, "block_unknown", 80, 80, -260f, 0f));
+			Set(it, "lbTitle", Label("UpgradeTitle", it, "", -40f, 0f).gameObject.AddComponent<scLocaleObjectForUILabel>());
+			Set(it, "lbPrice", Label("UpgradePrice", it, "", 220f, 0f));
+			return it;
+		});
 	}
 }

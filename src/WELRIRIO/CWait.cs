@@ -3,13 +3,12 @@ using UnityEngine;
 
 namespace WELRIRIO
 {
-	// A timer in game time (Time.time), started at construction. Unless IgnorePause is set,
-	// time spent in scPause does not count.
+	// A timer in game time (Time.time), started at construction. IgnorePause is kept for the callers:
+	// nothing pauses play (see scPause), so it changes nothing.
 	public class CWait
 	{
 		float sec;
 		float startTime;
-		float startPaused;
 
 		public bool IgnorePause { get; set; }
 
@@ -26,7 +25,6 @@ namespace WELRIRIO
 		{
 			this.sec = sec;
 			startTime = Time.time;
-			startPaused = scPause.PausedTime;
 		}
 
 		public float Elapsed
@@ -34,8 +32,6 @@ namespace WELRIRIO
 			get
 			{
 				float e = Time.time - startTime;
-				if (!IgnorePause)
-					e -= scPause.PausedTime - startPaused;
 				return e < 0f ? 0f : e;
 			}
 		}
@@ -65,10 +61,7 @@ namespace WELRIRIO
 
 		public static IEnumerator ForSeconds_IgnorePause(float sec)
 		{
-			var w = new CWait(sec);
-			w.IgnorePause = true;
-			while (w.NotYet)
-				yield return null;
+			return ForSeconds(sec);
 		}
 	}
 }

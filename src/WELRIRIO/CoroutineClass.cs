@@ -11,8 +11,7 @@ namespace WELRIRIO
 	{
 		public enum WhenDangledNotAcitve
 		{
-			Pause,
-			Stop,
+			Pause,  // the only mode the callers use
 		}
 
 		// true while the coroutine is still running
@@ -25,7 +24,6 @@ namespace WELRIRIO
 
 		bool dangled;
 		MonoBehaviour owner;
-		WhenDangledNotAcitve dangledMode;
 
 		internal int lastStepFrame = -1;
 
@@ -45,7 +43,6 @@ namespace WELRIRIO
 		internal void SetOwner(MonoBehaviour owner, WhenDangledNotAcitve mode)
 		{
 			this.owner = owner;
-			dangledMode = mode;
 			dangled = true;
 		}
 
@@ -106,11 +103,7 @@ namespace WELRIRIO
 					return;
 				}
 				if (!owner.gameObject.activeInHierarchy)
-				{
-					if (dangledMode == WhenDangledNotAcitve.Stop)
-						Stop();
 					return;
-				}
 			}
 
 			int guard = 0;

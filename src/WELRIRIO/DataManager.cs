@@ -287,7 +287,7 @@ namespace WELRIRIO
 			result = null;
 			if (v == null)
 				return true;
-			if (v is string || v is bool || v is int || v is long || v is float || v is double)
+			if (v is string || v is bool || v is int || v is long || v is float)
 			{
 				result = v;
 				return true;
@@ -295,11 +295,6 @@ namespace WELRIRIO
 			if (v is DateTime)
 			{
 				result = ((DateTime)v).ToString("o", CultureInfo.InvariantCulture);
-				return true;
-			}
-			if (v is Enum)
-			{
-				result = Convert.ToInt64(v, CultureInfo.InvariantCulture);
 				return true;
 			}
 			Save_SerializeObject so = v as Save_SerializeObject;
@@ -335,17 +330,10 @@ namespace WELRIRIO
 			if (type == typeof(int)) { result = Convert.ToInt32(json, inv); return true; }
 			if (type == typeof(long)) { result = Convert.ToInt64(json, inv); return true; }
 			if (type == typeof(float)) { result = Convert.ToSingle(json, inv); return true; }
-			if (type == typeof(double)) { result = Convert.ToDouble(json, inv); return true; }
 			if (type == typeof(bool)) { result = Convert.ToBoolean(json, inv); return true; }
 			if (type == typeof(DateTime))
 			{
 				result = DateTime.Parse(json.ToString(), inv, DateTimeStyles.RoundtripKind);
-				return true;
-			}
-			if (type.IsEnum)
-			{
-				string s = json as string;
-				result = s != null ? Enum.Parse(type, s) : Enum.ToObject(type, Convert.ToInt64(json, inv));
 				return true;
 			}
 			if (typeof(Save_SerializeObject).IsAssignableFrom(type))

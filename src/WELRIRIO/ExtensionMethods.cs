@@ -176,7 +176,7 @@ namespace WELRIRIO
 		}
 
 		// null, or a destroyed Unity object
-		static bool IsNull(object o)
+		internal static bool IsNull(object o)
 		{
 			if (o == null) return true;
 			var uo = o as UnityEngine.Object;
@@ -245,7 +245,7 @@ namespace WELRIRIO
 		public static T GetRandomElem<T>(this List<T> l)
 		{
 			if (l == null || l.Count == 0) return default(T);
-			return l[Util.RandomIndex(l.Count)];
+			return l[Util.GetRandomNumberIntInclusive(0, l.Count - 1)];
 		}
 
 		public static T GetFirst<T>(this List<T> l)
@@ -291,7 +291,7 @@ namespace WELRIRIO
 		{
 			if (l == null) return;
 			for (int i = l.Count - 1; i > 0; i--) {
-				int j = Util.RandomIndex(i + 1);
+				int j = Util.GetRandomNumberIntInclusive(0, i);
 				T t = l[i];
 				l[i] = l[j];
 				l[j] = t;

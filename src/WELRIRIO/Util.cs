@@ -21,8 +21,6 @@ namespace WELRIRIO
 			public T1 v1;
 			public T2 v2;
 
-			public Struct() { }
-
 			public Struct(T1 a, T2 b)
 			{
 				v1 = a;
@@ -45,7 +43,7 @@ namespace WELRIRIO
 		public static T RandomGet<T>(params T[] items)
 		{
 			if (items == null || items.Length == 0) return default(T);
-			return items[RandomIndex(items.Length)];
+			return items[GetRandomNumberIntInclusive(0, items.Length - 1)];
 		}
 
 		public static int GetRandomNumberIntInclusive(int min, int max)
@@ -60,15 +58,6 @@ namespace WELRIRIO
 		public static float GetRandomNumberFloatInclusive(float min, float max)
 		{
 			return min + UnityEngine.Random.value * (max - min);
-		}
-
-		// 0 .. count-1
-		internal static int RandomIndex(int count)
-		{
-			int i = (int)(UnityEngine.Random.value * count);
-			if (i >= count) i = count - 1;
-			if (i < 0) i = 0;
-			return i;
 		}
 
 		// ---- time stamps ----
@@ -169,7 +158,8 @@ namespace WELRIRIO
 			if (go != null) go.transform.localScale = toScale;
 		}
 
-		static float Ease(float r, int power)
+		// 1 - (1 - r)^power for r in 0..1 (clamped); power 1 or less is linear. scMover uses it too.
+		internal static float Ease(float r, int power)
 		{
 			if (r <= 0f) return 0f;
 			if (r >= 1f) return 1f;

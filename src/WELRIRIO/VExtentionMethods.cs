@@ -89,10 +89,7 @@ namespace WELRIRIO
 		// Runs f unless v is null or a destroyed Unity object.
 		public static void VRunIfNotNull<T>(this T v, Util.DelegateVoidParam<T> f) where T : class
 		{
-			if (v == null) return;
-			var uo = v as UnityEngine.Object;
-			if (!ReferenceEquals(uo, null) && uo == null) return;
-			f(v);
+			if (!ExtensionMethods.IsNull(v)) f(v);
 		}
 
 		// Stable ascending sort by key, in place; returns the same list.
@@ -111,18 +108,7 @@ namespace WELRIRIO
 		// Groups by key (keys and members in list order).
 		public static Dictionary<K, List<T>> VMapDictionary<T, K>(this List<T> l, Util.DelegateParam<K, T> key)
 		{
-			var d = new Dictionary<K, List<T>>();
-			if (l == null) return d;
-			foreach (var v in l) {
-				K k = key(v);
-				List<T> g;
-				if (!d.TryGetValue(k, out g)) {
-					g = new List<T>();
-					d.Add(k, g);
-				}
-				g.Add(v);
-			}
-			return d;
+			return VMapDictionary_Indexed<T, K>(l, (i, v) => key(v));
 		}
 
 		// Groups by key(index, element).
@@ -170,7 +156,7 @@ namespace WELRIRIO
 				weights[i] = w > 0 ? w : 0;
 				total += weights[i];
 			}
-			if (total <= 0) return l[Util.RandomIndex(l.Count)];
+			if (total <= 0) return l[Util.GetRandomNumberIntInclusive(0, l.Count - 1)];
 			long r = (long)(UnityEngine.Random.value * total);
 			if (r >= total) r = total - 1;
 			for (int i = 0; i < l.Count; i++) {
@@ -182,8 +168,7 @@ namespace WELRIRIO
 
 		public static T VRandomElem<T>(this List<T> l)
 		{
-			if (l == null || l.Count == 0) return default(T);
-			return l[Util.RandomIndex(l.Count)];
+			return l.GetRandomElem();
 		}
 
 		// Appends conv(element) to dst for every element of src.

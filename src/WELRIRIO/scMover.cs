@@ -82,7 +82,7 @@ namespace WELRIRIO
 				elapsed += dt;
 				float t = time <= 0f ? 1f : elapsed / time;
 				if (t > 1f) t = 1f;
-				float k = 1f - (float)Math.Pow(1f - t, power < 1 ? 1 : power);
+				float k = Util.Ease(t, power);
 				Vector3 target = Target();
 				Vector3 p = from + (target - from) * k;
 				if (local)

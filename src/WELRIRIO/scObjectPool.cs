@@ -99,25 +99,14 @@ namespace WELRIRIO
 
 			if (go == null)
 			{
-				if (prefabOf.Count > 256)
-				{
-					var dead = new List<GameObject>();
-					foreach (var k in prefabOf.Keys)
-						if (k == null)
-							dead.Add(k);
-					foreach (var k in dead)
-						prefabOf.Remove(k);
-				}
 				go = Instantiate(prefab, parent);
 				if (go.GetComponent<scAbsObjectPoolIgnoreNotBake>() == null)
 					prefabOf[go] = prefab;
-				go.transform.localPosition = Vector3.zero;
-				go.transform.localScale = prefab.transform.localScale;
-				go.SetActive(true);
-				return go;
 			}
-
-			go.transform.SetParent(parent, false);
+			else
+			{
+				go.transform.SetParent(parent, false);
+			}
 			go.transform.localPosition = Vector3.zero;
 			go.transform.localScale = prefab.transform.localScale;
 			go.transform.localEulerAngles = prefab.transform.localEulerAngles;

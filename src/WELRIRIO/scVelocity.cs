@@ -3,7 +3,7 @@ using UnityEngine;
 namespace WELRIRIO
 {
 	// Moves the transform's localPosition by velocity every frame; accel changes the velocity.
-	// Stands still while scPause pauses play, unless IgnorePause.
+	// IgnorePause is kept for the callers (nothing pauses play, see scPause).
 	public class scVelocity : MonoBehaviour
 	{
 		public Vector3 velocity;
@@ -19,8 +19,6 @@ namespace WELRIRIO
 
 		void Update()
 		{
-			if (!IgnorePause && !scPause.IsPlaying)
-				return;
 			float dt = Time.deltaTime;
 			velocity += accel * dt;
 			if (SpeedLimit > 0f && velocity.magnitude > SpeedLimit)

@@ -10,32 +10,19 @@ namespace GoogleMobileAds.Api
     {
         public class Builder
         {
-            public Builder AddTestDevice(string deviceId) { return this; }
             public AdRequest Build() { return new AdRequest(); }
         }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
-
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
+    public class Reward : EventArgs { }
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
-        public static readonly AdSize SmartBanner = new AdSize(-1, -2);
-        public AdSize(int width, int height) { Width = width; Height = height; }
-        public int Width { get; private set; }
-        public int Height { get; private set; }
+        public static readonly AdSize SmartBanner = new AdSize();
     }
 
-    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+    public enum AdPosition { Bottom }
 
     public class RewardBasedVideoAd
     {
@@ -49,14 +36,12 @@ namespace GoogleMobileAds.Api
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<Reward> OnAdRewarded;
 
-        public bool IsLoaded() { return loaded; }
-
         public void LoadAd(AdRequest request, string adUnitId)
         {
             EnginePlayer.Later(() => {
                 if (EnginePlayer.AdsFail) {
                     loaded = false;
-                    if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                    if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
                     return;
                 }
                 loaded = true;
@@ -73,7 +58,7 @@ namespace GoogleMobileAds.Api
             if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
             Console.WriteLine("[Ad] AdMob rewarded video (" + EnginePlayer.AdSeconds + " s)");
             EnginePlayer.ShowFullScreenAd(() => {
-                if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+                if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
                 if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
             });
         }
@@ -81,16 +66,11 @@ namespace GoogleMobileAds.Api
 
     public class BannerView
     {
+        bool visible;
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public void LoadAd(AdRequest request)
-        {
-            EnginePlayer.Later(() => { if (!EnginePlayer.AdsFail && OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty); });
-        }
-        public bool Visible { get; private set; }
-        public void Show() { if (!Visible) Console.WriteLine("[Ad] AdMob banner shown"); Visible = true; }
-        public void Hide() { if (Visible) Console.WriteLine("[Ad] AdMob banner hidden"); Visible = false; }
-        public void Destroy() { Visible = false; }
+        public void LoadAd(AdRequest request) { }
+        public void Show() { if (!visible) Console.WriteLine("[Ad] AdMob banner shown"); visible = true; }
+        public void Hide() { if (visible) Console.WriteLine("[Ad] AdMob banner hidden"); visible = false; }
     }
 
     public class InterstitialAd
@@ -99,17 +79,12 @@ namespace GoogleMobileAds.Api
 
         public InterstitialAd(string adUnitId) { }
 
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
 
         public void LoadAd(AdRequest request)
         {
             EnginePlayer.Later(() => {
-                if (destroyed) return;
-                if (EnginePlayer.AdsFail) {
-                    if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                    return;
-                }
+                if (destroyed || EnginePlayer.AdsFail) return;
                 loaded = true;   // already true when OnAdLoaded fires
                 if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
             });
@@ -121,7 +96,6 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
-            if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
             Console.WriteLine("[Ad] AdMob interstitial (" + EnginePlayer.AdSeconds + " s)");
             EnginePlayer.ShowFullScreenAd(() => { if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty); });
         }
@@ -132,8 +106,8 @@ namespace GoogleMobileAds.Api
 
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed, Skipped, Finished }
-    public enum PlacementState { Ready, NotAvailable, Disabled, Waiting, NoFill }
+    public enum ShowResult { Failed, Finished }
+    public enum PlacementState { Ready, NotAvailable, Waiting, NoFill }
 
     public class ShowOptions
     {
@@ -147,9 +121,8 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
         public static bool IsReady() { return isInitialized && !EnginePlayer.AdsFail; }
-        public static bool IsReady(string placementId) { return IsReady(); }
-        public static PlacementState GetPlacementState() { return !isInitialized ? PlacementState.NotAvailable : EnginePlayer.AdsFail ? PlacementState.NoFill : PlacementState.Ready; }
-        public static PlacementState GetPlacementState(string placementId) { return GetPlacementState(); }
+        // The callers ask only after IsReady() said true.
+        public static PlacementState GetPlacementState() { return PlacementState.Ready; }
 
         public static void Show(string placementId, ShowOptions options)
         {
@@ -167,11 +140,7 @@ namespace UnityEngine.Advertisements
 namespace UniRx
 {
     public interface IObservable<T> { }
-    public struct TimeInterval<T>
-    {
-        public T Value { get; private set; }
-        public TimeSpan Interval { get; private set; }
-    }
+    public struct TimeInterval<T> { }
 }
 
 namespace Model

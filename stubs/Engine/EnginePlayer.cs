@@ -26,7 +26,7 @@ namespace UnityEngine
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
-        static readonly List<Object> destroyQueue = new List<Object>();
+        static readonly List<GameObject> destroyQueue = new List<GameObject>();
         static readonly List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>>();
         static readonly List<Action> adDone = new List<Action>();
         static DateTime adEnd;
@@ -79,12 +79,6 @@ namespace UnityEngine
             foreach (Coroutine c in routines.ToArray()) {
                 if (c.done || c.lastFrame >= frame) continue;
                 if (c.owner.destroyed || !c.owner.go.activeInHierarchy) { c.done = true; continue; }
-                if (c.waitUntil != null) {
-                    bool ready;
-                    try { ready = c.waitUntil(); } catch (Exception e) { Debug.LogException(e); ready = true; }
-                    if (!ready) continue;
-                    c.waitUntil = null;
-                }
                 c.lastFrame = frame;
                 Advance(c);
             }
@@ -202,8 +196,6 @@ namespace UnityEngine
 
         internal static Component NewComponent(GameObject go, Type type)
         {
-            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
-                throw new ArgumentException("AddComponent: " + type + " is not a concrete Component");
             Component c;
             newOwner = go;
             try { c = (Component)Activator.CreateInstance(type, true); }
@@ -222,8 +214,7 @@ namespace UnityEngine
         internal static void AddRequired(GameObject go, Type type)
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { rc.m_Type0, rc.m_Type1 })
-                    if (t != null && go.GetComponent(t) == null) go.AddComponent(t);
+                if (go.GetComponent(rc.m_Type0) == null) go.AddComponent(rc.m_Type0);
         }
 
         // Awake on first activation, then OnEnable/OnDisable to match enabled && activeInHierarchy.
@@ -240,7 +231,7 @@ namespace UnityEngine
             bool want = act && b.enabledFlag;
             if (want && !b.enableSent) { b.enableSent = true; Send(b, "OnEnable"); }
             else if (!want && b.enableSent) { b.enableSent = false; Send(b, "OnDisable"); }
-            if (!b.go.activeInHierarchy) StopRoutines(b, null);
+            if (!b.go.activeInHierarchy) StopRoutines(b);
         }
 
         internal static void RefreshTree(GameObject go)
@@ -256,43 +247,20 @@ namespace UnityEngine
                 if (!g.destroyed && g.tr.parentT == null) RefreshTree(g);
         }
 
-        internal static void QueueDestroy(Object o)
+        internal static void QueueDestroy(GameObject g)
         {
-            if (o == null) return;
-            if (o is Transform) { Debug.LogError("Destroying the Transform component is not allowed"); return; }
-            var g = o as GameObject;
-            if ((object)g != null) {
-                if (g.destroyQueued) return;
-                g.destroyQueued = true;
-            }
-            else if (destroyQueue.Contains(o)) return;
-            destroyQueue.Add(o);
+            if (g == null || g.destroyQueued) return;
+            g.destroyQueued = true;
+            destroyQueue.Add(g);
         }
 
         static void ProcessDestroys()
         {
             while (destroyQueue.Count > 0) {
-                Object[] batch = destroyQueue.ToArray();
+                GameObject[] batch = destroyQueue.ToArray();
                 destroyQueue.Clear();
-                foreach (Object o in batch) {
-                    if (o.destroyed) continue;
-                    if (o is GameObject) DestroyTree((GameObject)o);
-                    else if (o is Component) DestroyComponent((Component)o);
-                    else o.destroyed = true;
-                }
+                foreach (GameObject g in batch) DestroyTree(g);
             }
-        }
-
-        static void DestroyComponent(Component c)
-        {
-            var mb = c as MonoBehaviour;
-            if (mb != null) {
-                if (mb.enableSent) { mb.enableSent = false; Send(mb, "OnDisable"); }
-                StopRoutines(mb, null);
-                if (mb.awoken) Send(mb, "OnDestroy");
-            }
-            c.go.comps.Remove(c);
-            c.destroyed = true;
         }
 
         // OnDisable and OnDestroy of the object's behaviours, then its (remaining) children, then it is gone.
@@ -305,7 +273,7 @@ namespace UnityEngine
                 var mb = c as MonoBehaviour;
                 if (mb == null) continue;
                 if (mb.enableSent) { mb.enableSent = false; Send(mb, "OnDisable"); }
-                StopRoutines(mb, null);
+                StopRoutines(mb);
             }
             foreach (Component c in comps) {
                 var mb = c as MonoBehaviour;
@@ -345,30 +313,26 @@ namespace UnityEngine
         {
             MethodInfo m = FindMessage(b.GetType(), name, args == null ? 0 : args.Length);
             if (m == null) return;
-            try {
-                object r = m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
-                if (r is IEnumerator && !b.destroyed && b.go.activeInHierarchy) b.StartCoroutine((IEnumerator)r);
-            }
+            try { m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null); }
             catch (Exception e) { Debug.LogException(e); }
         }
 
         // ---- coroutines ----
         internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine, lastFrame = Time.frameCount };
+            var c = new Coroutine { owner = owner, lastFrame = Time.frameCount };
             c.stack.Push(routine);
             routines.Add(c);
             Advance(c);
             return c;
         }
 
-        internal static void StopRoutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopRoutines(MonoBehaviour owner)
         {
-            foreach (Coroutine c in routines)
-                if (c.owner == (object)owner && (routine == null || c.root == routine)) c.done = true;
+            foreach (Coroutine c in routines) if (c.owner == (object)owner) c.done = true;
         }
 
-        // Runs the coroutine to its next wait: null (or anything unknown) = next frame, IEnumerator = nested, Coroutine/AsyncOperation = until done.
+        // Runs the coroutine to its next wait: an IEnumerator runs nested, anything else (null) waits for the next frame.
         static void Advance(Coroutine c)
         {
             while (!c.done) {
@@ -379,16 +343,9 @@ namespace UnityEngine
                 catch (Exception e) { Debug.LogException(e); c.done = true; break; }
                 if (c.done) break;
                 if (!moved) { c.stack.Pop(); continue; }
-                object y = top.Current;
-                if (y is IEnumerator) { c.stack.Push((IEnumerator)y); continue; }
-                var w = y as Coroutine;
-                if (w != null) {
-                    if (w.done) continue;
-                    c.waitUntil = () => w.done;
-                }
-                var op = y as AsyncOperation;
-                if (op != null) c.waitUntil = () => op.isDone;
-                break;
+                var nested = top.Current as IEnumerator;
+                if (nested == null) break;
+                c.stack.Push(nested);
             }
         }
 
@@ -396,23 +353,14 @@ namespace UnityEngine
         internal static Object Clone(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject;
-            if ((object)src == null) {
-                var comp = original as Component;
-                if (comp == null) {
-                    var copy = (Object)typeof(Object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-                    copy.name = original.name + "(Clone)";
-                    return copy;
-                }
-                src = comp.gameObject;
-            }
+            GameObject src = original as GameObject ?? ((Component)original).gameObject;   // the callers copy GameObjects and components
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = CopyTree(src, parent, map);
             root.name = src.name + "(Clone)";
             foreach (var kv in map) {
                 var from = kv.Key as Component;
                 if (from == null || from is Transform) continue;
-                CopyFields(from, kv.Value, from.GetType(), map, 0);
+                CopyFields(from, kv.Value, map);
                 var fb = from as Behaviour;
                 if (fb != null) ((Behaviour)kv.Value).enabledFlag = fb.enabledFlag;
             }
@@ -436,67 +384,54 @@ namespace UnityEngine
             return g;
         }
 
-        static readonly Type[] stopTypes = { typeof(MonoBehaviour), typeof(Behaviour), typeof(Component), typeof(Object), typeof(object), typeof(ValueType) };
-
-        // Copies the fields Unity would serialize: public or [SerializeField], not static/readonly/[NonSerialized].
-        static void CopyFields(object from, object to, Type type, Dictionary<object, object> map, int depth)
+        // Copies the fields Unity would serialize: public or [SerializeField], not static, readonly or [NonSerialized].
+        static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
-            for (Type t = type; t != null && Array.IndexOf(stopTypes, t) < 0; t = t.BaseType) {
+            for (Type t = to.GetType(); t != null; t = t.BaseType) {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
-                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                     object v;
-                    if (CopyValue(f.FieldType, f.GetValue(from), map, depth, out v)) f.SetValue(to, v);
+                    if (CopyValue(f.FieldType, f.GetValue(from), map, out v)) f.SetValue(to, v);
                 }
             }
         }
 
-        static bool Plain(Type t)
-        {
-            return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) ||
-                t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color);
-        }
-
-        static bool CopyValue(Type t, object v, Dictionary<object, object> map, int depth, out object result)
+        // Plain values as they are; references to objects inside the copied hierarchy point at their copies;
+        // arrays and Lists element by element; [Serializable] classes of the game (e.g. EventDelegate) as new copies.
+        // Anything else (dictionaries, delegates, other classes) is not copied and keeps the new component's default.
+        static bool CopyValue(Type t, object v, Dictionary<object, object> map, out object result)
         {
             result = v;
-            if (Plain(t)) return true;
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color))
+                return true;
             if (typeof(Object).IsAssignableFrom(t)) {
                 object m;
                 if (v != null && map.TryGetValue(v, out m)) result = m;
                 return true;
             }
-            Type elem = t.IsArray && t.GetArrayRank() == 1 ? t.GetElementType()
+            Type elem = t.IsArray ? t.GetElementType()
                 : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
             if (elem != null) {
-                if (elem.IsArray || (elem.IsGenericType && elem.GetGenericTypeDefinition() == typeof(List<>))) return false;
                 var items = new List<object>();
                 if (v != null) {
                     foreach (object item in (IEnumerable)v) {
                         object ci;
-                        if (!CopyValue(elem, item, map, depth, out ci)) return false;
+                        if (!CopyValue(elem, item, map, out ci)) return false;
                         items.Add(ci);
                     }
                 }
-                if (t.IsArray) {
-                    Array arr = Array.CreateInstance(elem, items.Count);
-                    for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i);
-                    result = arr;
+                IList copy = t.IsArray ? Array.CreateInstance(elem, items.Count) : (IList)Activator.CreateInstance(t);
+                for (int i = 0; i < items.Count; i++) {
+                    if (t.IsArray) copy[i] = items[i];
+                    else copy.Add(items[i]);
                 }
-                else {
-                    var list = (IList)Activator.CreateInstance(t);
-                    foreach (object ci in items) list.Add(ci);
-                    result = list;
-                }
+                result = copy;
                 return true;
             }
-            if (t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !t.IsInterface
-                && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly) {
-                if (depth > 10) { result = null; return true; }
-                object copy;
-                try { copy = Activator.CreateInstance(t, true); }
-                catch (MissingMethodException) { copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t); }
-                if (v != null) CopyFields(v, copy, t, map, depth + 1);
+            if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly) {
+                object copy = Activator.CreateInstance(t, true);
+                if (v != null) CopyFields(v, copy, map);
                 result = copy;
                 return true;
             }

@@ -2,44 +2,25 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    public enum AspectRatioSource { Free, BasedOnWidth, BasedOnHeight }
+    public enum AspectRatioSource { Free }
 
     [SerializeField] protected int mWidth = 100;
     [SerializeField] protected int mHeight = 100;
     [SerializeField] protected int mDepth;
-    [SerializeField] protected Color mColor = Color.white;
-    [SerializeField] AspectRatioSource mKeepAspectRatio = AspectRatioSource.Free;
-    public float aspectRatio = 1f;
+    [SerializeField] protected Color mColor = new Color(1f, 1f, 1f);
+    // The callers only ever use Free (GameSystem.SpriteResize saves, clears and restores it), so it constrains nothing.
+    public AspectRatioSource keepAspectRatio { get; set; }
 
-    // Switching it on records the current width/height ratio; then setting one side sets the other.
-    public AspectRatioSource keepAspectRatio {
-        get { return mKeepAspectRatio; }
-        set {
-            if (value != AspectRatioSource.Free && mKeepAspectRatio != value) aspectRatio = (float)mWidth / mHeight;
-            mKeepAspectRatio = value;
-        }
-    }
-
-    public virtual int width {
-        get { return mWidth; }
-        set {
-            mWidth = Math.Max(2, value);
-            if (keepAspectRatio != AspectRatioSource.Free && aspectRatio > 0f) mHeight = Math.Max(2, (int)Math.Round(mWidth / aspectRatio));
-        }
-    }
-    public virtual int height {
-        get { return mHeight; }
-        set {
-            mHeight = Math.Max(2, value);
-            if (keepAspectRatio != AspectRatioSource.Free) mWidth = Math.Max(2, (int)Math.Round(mHeight * aspectRatio));
-        }
-    }
+    // Like NGUI, at least 2.
+    public virtual int width { get { return mWidth; } set { mWidth = Math.Max(2, value); } }
+    public virtual int height { get { return mHeight; } set { mHeight = Math.Max(2, value); } }
     public int depth { get { return mDepth; } set { mDepth = value; } }
     public Color color { get { return mColor; } set { mColor = value; } }
     public float alpha { get { return mColor.a; } set { mColor.a = value; } }
@@ -51,7 +32,7 @@ public class UIWidget : MonoBehaviour
 public class UILabel : UIWidget
 {
     [SerializeField] string mText = "";
-    public int fontSize = 20;
+    const int fontSize = 20;
 
     public string text { get { return mText; } set { mText = value ?? ""; } }
 
@@ -95,19 +76,13 @@ public class UIGrid : MonoBehaviour
     public Arrangement arrangement = Arrangement.Horizontal;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    public bool hideInactive = true;
 
-    // Children sorted by name (ordinal), inactive ones skipped when hideInactive.
+    // The active children sorted by name (ordinal; ties keep sibling order), like NGUI's hideInactive + Alphabetic.
     public List<Transform> GetChildList()
     {
         var list = new List<Transform>();
-        foreach (Transform t in transform) if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        var sorted = new List<Transform>(list);
-        sorted.Sort((a, b) => {
-            int c = string.CompareOrdinal(a.name, b.name);
-            return c != 0 ? c : list.IndexOf(a).CompareTo(list.IndexOf(b));
-        });
-        return sorted;
+        foreach (Transform t in transform) if (t.gameObject.activeSelf) list.Add(t);
+        return list.OrderBy(t => t.name, StringComparer.Ordinal).ToList();
     }
 
     public Transform GetChild(int index)
@@ -130,30 +105,21 @@ public class UIGrid : MonoBehaviour
 
 public abstract class UITweener : MonoBehaviour
 {
-    public float duration = 1f;
-    public float tweenFactor { get; set; }
-    public void ResetToBeginning() { tweenFactor = 0f; }
+    public void ResetToBeginning() { }
     public void PlayForward() { enabled = true; }
 }
 
-public class TweenPosition : UITweener
-{
-    public Vector3 from, to;
-}
+public class TweenPosition : UITweener { }
 
 public class UIAnchor : MonoBehaviour { }
 
 public class UIStretch : MonoBehaviour
 {
-    public enum Style { None, Horizontal, Vertical, Both, BasedOnHeight, FillKeepingRatio, FitInternalKeepingRatio }
+    public enum Style { None, FillKeepingRatio }
     public Style style = Style.None;
 }
 
-public class UISpriteAnimation : MonoBehaviour
-{
-    public int framesPerSecond = 30;
-    public string namePrefix = "";
-}
+public class UISpriteAnimation : MonoBehaviour { }
 
 // EnginePlayer.Tap runs onPress, onRelease, then onClick.
 public class UIEventTrigger : MonoBehaviour
@@ -161,9 +127,6 @@ public class UIEventTrigger : MonoBehaviour
     public List<EventDelegate> onPress = new List<EventDelegate>();
     public List<EventDelegate> onRelease = new List<EventDelegate>();
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public List<EventDelegate> onDoubleClick = new List<EventDelegate>();
-    public List<EventDelegate> onDragStart = new List<EventDelegate>();
-    public List<EventDelegate> onDragEnd = new List<EventDelegate>();
 }
 
 // EnginePlayer.Tap runs onClick.
@@ -188,9 +151,6 @@ public class EventDelegate
         mCallback = call;
         if (call != null && call.Target is MonoBehaviour) { mTarget = (MonoBehaviour)call.Target; mMethodName = call.Method.Name; }
     }
-
-    public MonoBehaviour target { get { return mTarget; } }
-    public string methodName { get { return mMethodName; } }
 
     // Calls the callback, or target's parameterless method of that name; false when there is nothing to call.
     public bool Execute()
@@ -231,30 +191,20 @@ public static class NGUITools
         }
     }
 
-    public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
 }
 
 // Like NGUI's: foreach by pattern (no IEnumerable<T>, so no LINQ) over the first size items.
 public class BetterList<T>
 {
-    public T[] buffer = new T[0];
+    T[] buffer = new T[0];
     public int size;
 
-    public T this[int i] { get { return buffer[i]; } set { buffer[i] = value; } }
+    public T this[int i] { get { return buffer[i]; } }
 
     public void Add(T item)
     {
         if (size == buffer.Length) Array.Resize(ref buffer, Math.Max(8, size * 2));
         buffer[size++] = item;
-    }
-
-    public void Clear() { size = 0; buffer = new T[0]; }
-
-    public T[] ToArray()
-    {
-        var a = new T[size];
-        Array.Copy(buffer, a, size);
-        return a;
     }
 
     public IEnumerator<T> GetEnumerator() { for (int i = 0; i < size; i++) yield return buffer[i]; }

@@ -15,7 +15,6 @@ namespace UnityEngine
         readonly Task task;
         public byte[] body = new byte[0];
         public string error;
-        public long status;
         public bool networkError;
 
         public HttpExchange(string url, string method, byte[] postData, Dictionary<string, string> headers)
@@ -38,7 +37,6 @@ namespace UnityEngine
                 }
                 using (HttpResponseMessage resp = await client.SendAsync(req).ConfigureAwait(false)) {
                     body = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    status = (long)resp.StatusCode;
                     if (!resp.IsSuccessStatusCode) error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                 }
             }
@@ -52,23 +50,18 @@ namespace UnityEngine
         public string Text { get { return Done ? Encoding.UTF8.GetString(body) : ""; } }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         readonly HttpExchange ex;
-        public WWW(string url) { this.url = url; ex = new HttpExchange(url, "GET", null, null); }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
+        public WWW(string url) { ex = new HttpExchange(url, "GET", null, null); }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             ex = new HttpExchange(url, postData == null ? "GET" : "POST", postData, headers);
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return ex.Done; } }
         public string text { get { return ex.Text; } }
-        public byte[] bytes { get { return ex.Done ? ex.body : new byte[0]; } }
         public string error { get { return ex.Done ? ex.error : null; } }
-        public void Dispose() { }
     }
 
     public static class Social
@@ -82,7 +75,6 @@ namespace UnityEngine
         {
             public bool authenticated { get; private set; }
             public string id { get; private set; } = "";
-            public string userName { get; private set; } = "";
 
             public void Authenticate(Action<bool> callback)
             {
@@ -90,7 +82,6 @@ namespace UnityEngine
                     string uid = EnginePlayer.LocalUserId;
                     authenticated = !string.IsNullOrEmpty(uid);
                     id = authenticated ? uid : "";
-                    userName = id;
                     if (callback != null) callback(authenticated);
                 });
             }
@@ -105,7 +96,6 @@ namespace UnityEngine.SocialPlatforms
         void Authenticate(Action<bool> callback);
         bool authenticated { get; }
         string id { get; }
-        string userName { get; }
     }
 }
 
@@ -116,32 +106,22 @@ namespace UnityEngine.Networking
         readonly HttpExchange ex;
         internal DownloadHandler(HttpExchange ex) { this.ex = ex; }
         public string text { get { return ex == null ? "" : ex.Text; } }
-        public byte[] data { get { return ex == null || !ex.Done ? new byte[0] : ex.body; } }
     }
 
-    public class UnityWebRequest : IDisposable
+    // The old API: Get, then Send (its result is not used), then poll isDone.
+    public class UnityWebRequest
     {
+        readonly string url;
         HttpExchange ex;
-        public string url { get; set; }
-        public string method { get; set; }
 
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET"); }
+        UnityWebRequest(string url) { this.url = url; }
+        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
 
-        public AsyncOperation Send() { return SendWebRequest(); }
-        public AsyncOperation SendWebRequest()
-        {
-            if (ex == null) ex = new HttpExchange(url, method, null, null);
-            return new AsyncOperation(() => isDone);
-        }
+        public void Send() { if (ex == null) ex = new HttpExchange(url, "GET", null, null); }
 
         public bool isDone { get { return ex != null && ex.Done; } }
         public bool isNetworkError { get { return isDone && ex.networkError; } }
-        public bool isHttpError { get { return isDone && !ex.networkError && ex.error != null; } }
-        public string error { get { return isDone ? ex.error : null; } }
-        public long responseCode { get { return isDone ? ex.status : 0; } }
         public DownloadHandler downloadHandler { get { return new DownloadHandler(ex); } }
-        public void Dispose() { }
     }
 }
 

@@ -33,13 +33,12 @@ namespace UnityEngine
         public override int GetHashCode() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        // Unity destroys at the end of the frame; OnDisable/OnDestroy run then, children too.
-        public static void Destroy(Object obj) { EnginePlayer.QueueDestroy(obj); }
+        // Unity destroys at the end of the frame; OnDisable/OnDestroy run then, children too. The callers destroy GameObjects only.
+        public static void Destroy(GameObject obj) { EnginePlayer.QueueDestroy(obj); }
 
-        public static void DontDestroyOnLoad(Object obj)
+        // The callers pass GameObjects only.
+        public static void DontDestroyOnLoad(GameObject go)
         {
-            GameObject go = obj as GameObject;
-            if ((object)go == null && obj is Component) go = ((Component)obj).gameObject;
             if (Dead(go)) return;
             if (go.transform.parent == null) go.keepOnLoad = true;   // like Unity: only root objects
         }
@@ -52,17 +51,11 @@ namespace UnityEngine
             var found = new List<T>();
             foreach (GameObject go in EnginePlayer.SceneObjects()) {
                 if (!includeInactive && !go.activeInHierarchy) continue;
-                if (go is T) { found.Add(go as T); continue; }
                 foreach (Component c in go.comps) if (c is T) found.Add(c as T);
             }
             return found.ToArray();
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
-        }
     }
 
     public sealed class GameObject : Object
@@ -96,7 +89,7 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             EnginePlayer.AddRequired(this, type);
             Component c = EnginePlayer.NewComponent(this, type);
@@ -109,7 +102,7 @@ namespace UnityEngine
             foreach (Component c in comps) if (c is T) return (T)(object)c;
             return default(T);
         }
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (Component c in comps) if (type.IsInstanceOfType(c)) return c;
             return null;
@@ -137,22 +130,20 @@ namespace UnityEngine
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }
-        public T GetComponentInParent<T>(bool includeInactive = false)
+        public T GetComponentInParent<T>()
         {
             for (Transform t = tr; t != null; t = t.parentT) {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
                 T c = t.gameObject.GetComponent<T>();
                 if (c != null) return c;
             }
             return default(T);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
-        public void SendMessage(string methodName, object value)
+        public void SendMessage(string methodName)
         {
             if (destroyed || !activeInHierarchy) return;
             foreach (Component c in comps.ToArray())
-                if (c is MonoBehaviour) EnginePlayer.Send((MonoBehaviour)c, methodName, value == null ? null : new object[] { value });
+                if (c is MonoBehaviour) EnginePlayer.Send((MonoBehaviour)c, methodName);
         }
     }
 
@@ -175,13 +166,9 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>(bool includeInactive = false) { return go.GetComponentInParent<T>(includeInactive); }
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -196,7 +183,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour) EnginePlayer.Refresh((MonoBehaviour)this);
             }
         }
-        public bool isActiveAndEnabled { get { return enabledFlag && (object)go != null && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -215,28 +201,15 @@ namespace UnityEngine
             }
             return EnginePlayer.StartRoutine(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { EnginePlayer.StopRoutines(this, routine); }
-        public void StopAllCoroutines() { EnginePlayer.StopRoutines(this, null); }
     }
 
-    // What StartCoroutine returns; `yield return` it to wait for its end.
+    // What StartCoroutine returns: the running routine (no caller waits on it).
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal int lastFrame;
-        internal Func<bool> waitUntil;
         internal Coroutine() { }
-    }
-
-    // Base of what Unity's async operations return; a coroutine yielding it waits until isDone.
-    public class AsyncOperation
-    {
-        readonly Func<bool> check;
-        internal AsyncOperation(Func<bool> check) { this.check = check; }
-        public bool isDone { get { return check(); } }
     }
 }

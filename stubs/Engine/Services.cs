@@ -14,25 +14,21 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
-            deltaTime = dt * timeScale;
-            time += deltaTime;
-            unscaledTime += dt;
+            deltaTime = dt;
+            time += dt;
             frameCount++;
         }
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
+            deltaTime = unscaledDeltaTime = time = 0f;
             frameCount = 0;
-            timeScale = 1f;
             clock.Restart();
         }
     }
@@ -40,23 +36,15 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.Error.WriteLine("[Warning] " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.Error.WriteLine("[Error] " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine("[Exception] " + exception); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
     }
-
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
         public static SystemLanguage systemLanguage {
             get { return EnginePlayer.Language ?? FromCulture(CultureInfo.CurrentUICulture); }
@@ -85,36 +73,33 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Console.WriteLine("[OpenURL] " + url); }
         public static void Quit() { EnginePlayer.QuitRequested = true; }
-        public static void Quit(int exitCode) { Quit(); }
     }
 
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { Portrait = 1 }
 
     public static class Screen
     {
         public static int width { get { return 720; } }
         public static int height { get { return 1280; } }
         public static float dpi { get { return 320f; } }
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool fullScreen { get; set; } = true;
-        public static bool autorotateToPortrait { get; set; } = true;
-        public static bool autorotateToPortraitUpsideDown { get; set; } = true;
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        // set by the game, never read
+        public static int sleepTimeout { get; set; }
+        public static bool fullScreen { get; set; }
+        public static bool autorotateToPortrait { get; set; }
+        public static bool autorotateToPortraitUpsideDown { get; set; }
+        public static bool autorotateToLandscapeLeft { get; set; }
+        public static bool autorotateToLandscapeRight { get; set; }
+        public static ScreenOrientation orientation { get; set; }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class QualitySettings
     {
-        static int level;
-        public static void SetQualityLevel(int index) { level = index; }
-        public static int GetQualityLevel() { return level; }
+        public static void SetQualityLevel(int index) { }
     }
 
     public static class SystemInfo
@@ -183,7 +168,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Save()
+        static void Save()
         {
             Directory.CreateDirectory(Folder);
             var sb = new StringBuilder();
@@ -199,30 +184,19 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
         public static void SetInt(string key, int value) { Set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, 's', value ?? ""); }
         public static int GetInt(string key, int defaultValue = 0)
         {
             string s = Get(key, 'i');
             return s == null ? defaultValue : int.Parse(s, CultureInfo.InvariantCulture);
         }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            string s = Get(key, 'f');
-            return s == null ? defaultValue : float.Parse(s, CultureInfo.InvariantCulture);
-        }
         public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323
+        Backspace = 8, Escape = 27, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
     }
 
     // Fed by EnginePlayer.PressKey / SetMouse; a key is down during the next frame only.
@@ -257,22 +231,16 @@ namespace UnityEngine
         readonly string content;
         public TextAsset(string text) { content = text; }
         public string text { get { return content; } }
-        public byte[] bytes { get { return Encoding.UTF8.GetBytes(content); } }
-        public override string ToString() { return content; }
     }
 
     // Reads <program folder>/Resources/<path>.txt.
     public static class Resources
     {
-        public static Object Load(string path) { return Load<TextAsset>(path); }
         public static T Load<T>(string path) where T : Object
         {
-            if (!typeof(T).IsAssignableFrom(typeof(TextAsset))) return null;
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
             if (!File.Exists(file)) return null;
-            var asset = new TextAsset(File.ReadAllText(file, Encoding.UTF8));
-            asset.name = Path.GetFileName(path);
-            return asset as T;
+            return new TextAsset(File.ReadAllText(file, Encoding.UTF8)) as T;
         }
     }
 
@@ -287,43 +255,32 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 
     // ---- components that only hold state (nothing is drawn or played) ----
     public class Camera : Behaviour
     {
-        public static Camera main {
-            get {
-                foreach (Camera c in Object.FindObjectsOfType<Camera>()) if (c.enabled) return c;
-                return null;
-            }
-        }
         public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
     }
 
+    // Nothing is drawn: texture offsets and scales are not kept.
     public class Material : Object
     {
-        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>(), scales = new Dictionary<string, Vector2>();
-        public void SetTextureOffset(string propertyName, Vector2 value) { offsets[propertyName] = value; }
-        public void SetTextureScale(string propertyName, Vector2 value) { scales[propertyName] = value; }
-        public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
-        public Vector2 GetTextureScale(string propertyName) { Vector2 v; return scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
+        public void SetTextureOffset(string propertyName, Vector2 value) { }
+        public void SetTextureScale(string propertyName, Vector2 value) { }
     }
 
     public class Renderer : Component
     {
         Material mat;
-        [SerializeField] bool m_Enabled = true;
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
+        public Material material { get { return mat ?? (mat = new Material()); } }
     }
 
     public class TrailRenderer : Renderer
     {
-        public float startWidth { get; set; } = 1f;
+        public float startWidth { get; set; }
         public void Clear() { }
     }
 
@@ -333,22 +290,16 @@ namespace UnityEngine
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
     }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 center, size = Vector3.one;
-    }
+    public class BoxCollider : Collider { }
 
     public class AudioSource : Behaviour
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
     }
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; } = true;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 }

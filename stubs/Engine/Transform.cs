@@ -15,7 +15,7 @@ namespace UnityEngine
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
         public Vector3 localEulerAngles { get { return localEuler; } set { localEuler = value; } }
 
-        public Vector3 lossyScale {
+        Vector3 lossyScale {
             get { return parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl); }
         }
 
@@ -32,20 +32,14 @@ namespace UnityEngine
 
         float WorldZ { get { return localEuler.z + (parentT == null ? 0f : parentT.WorldZ); } }
 
-        public Vector3 eulerAngles {
-            get { return new Vector3(localEuler.x, localEuler.y, Norm(WorldZ)); }
-            set { localEuler = new Vector3(value.x, value.y, Norm(value.z - (parentT == null ? 0f : parentT.WorldZ))); }
-        }
-
         static float Norm(float deg) { deg %= 360f; return deg < 0 ? deg + 360f : deg; }
 
-        // The direction of the object's y axis in world space (rotation about z only).
+        // Turns the object (about z only) so that its y axis points along value in world space; the callers only set it.
         public Vector3 up {
-            get { float r = WorldZ * Mathf.Deg2Rad; return new Vector3(-Mathf.Sin(r), Mathf.Cos(r), 0f); }
             set {
                 if (value.x == 0f && value.y == 0f) return;
                 float z = (float)(Math.Atan2(-value.x, value.y) * 180.0 / Math.PI);
-                eulerAngles = new Vector3(localEuler.x, localEuler.y, z);
+                localEuler.z = Norm(z - (parentT == null ? 0f : parentT.WorldZ));
             }
         }
 
@@ -62,9 +56,7 @@ namespace UnityEngine
 
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 
-        public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == parentT) return;
@@ -88,37 +80,15 @@ namespace UnityEngine
 
         public Transform GetChild(int index)
         {
-            if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
+            if (index < 0 || index >= children.Count) throw new ArgumentOutOfRangeException("index", "Transform child out of bounds");
             return children[index];
         }
 
-        public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
-        public void SetSiblingIndex(int index)
-        {
-            if (parentT == null) return;
-            parentT.children.Remove(this);
-            parentT.children.Insert(Math.Max(0, Math.Min(index, parentT.children.Count)), this);
-        }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentT) if (t == p) return true;
-            return false;
-        }
-
-        // Finds a child by name or by a "a/b/c" path.
+        // A direct child by name (the callers pass no "a/b" paths).
         public Transform Find(string n)
         {
-            Transform cur = this;
-            foreach (string part in n.Split('/')) {
-                Transform next = null;
-                foreach (Transform c in cur.children) if (c.name == part) { next = c; break; }
-                if (next == null) return null;
-                cur = next;
-            }
-            return cur;
+            foreach (Transform c in children) if (c.name == n) return c;
+            return null;
         }
 
         // Like Unity's enumerator: walks child indices live, so changes during the walk shift it.
@@ -126,10 +96,5 @@ namespace UnityEngine
         {
             for (int i = 0; i < children.Count; i++) yield return children[i];
         }
-    }
-
-    public class UnityException : Exception
-    {
-        public UnityException(string message) : base(message) { }
     }
 }

@@ -4,20 +4,10 @@ using WELRIRIO;
 
 public class Purchaser
 {
-	static Purchaser instance;
+	public static readonly Purchaser Instance = new Purchaser();
 
 	// tests only: make purchases succeed
 	public static bool PayForTests;
-
-	public static Purchaser Instance
-	{
-		get
-		{
-			if (instance == null)
-				instance = new Purchaser();
-			return instance;
-		}
-	}
 
 	// Buys the Store row storeIndex; result.value is true only if it was paid.
 	public IEnumerator BuyCoroutine(int storeIndex, Boxer<bool> result)

@@ -1,15 +1,11 @@
-// Stands in for the Spine skeleton renderer wrapper: remembers skeleton, skin and animation; nothing is drawn.
+// Stands in for the Spine skeleton renderer wrapper: keeps the animation playing; nothing is drawn.
 using UnityEngine;
 
 public class scSpineRenderController : MonoBehaviour
 {
 	const float OnceSeconds = 1f;
 
-	public string Skeleton { get; private set; }
-	public string Skin { get; private set; }
-	public string BasicAnimation { get; private set; }
-	public float Size { get; private set; }
-	public scSpineRenderStage.Pair.ScaleSync ScaleSync { get; private set; }
+	string basicAnimation;
 
 	// the animation playing now
 	public string CurrentAni { get; private set; }
@@ -18,20 +14,14 @@ public class scSpineRenderController : MonoBehaviour
 
 	public void Clear()
 	{
-		Skeleton = null;
-		Skin = null;
-		BasicAnimation = null;
+		basicAnimation = null;
 		CurrentAni = null;
 		onceLeft = 0f;
 	}
 
 	public void Create(string prefabName, string skin, string anim, float size = 100f, scSpineRenderStage.Pair.ScaleSync sync = scSpineRenderStage.Pair.ScaleSync.X, bool b = true)
 	{
-		Skeleton = prefabName;
-		Skin = skin;
-		Size = size;
-		ScaleSync = sync;
-		BasicAnimation = anim;
+		basicAnimation = anim;
 		CurrentAni = anim;
 		onceLeft = 0f;
 	}
@@ -46,7 +36,7 @@ public class scSpineRenderController : MonoBehaviour
 	// Sets the basic animation; it shows now if replaceNow or if no once-animation is playing.
 	public void SetAnimationBasic(string anim, bool replaceNow = false)
 	{
-		BasicAnimation = anim;
+		basicAnimation = anim;
 		if (replaceNow || onceLeft <= 0f)
 		{
 			onceLeft = 0f;
@@ -67,7 +57,7 @@ public class scSpineRenderController : MonoBehaviour
 		if (onceLeft <= 0f)
 		{
 			onceLeft = 0f;
-			CurrentAni = BasicAnimation;
+			CurrentAni = basicAnimation;
 		}
 	}
 }

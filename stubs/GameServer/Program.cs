@@ -25,7 +25,7 @@ namespace GameServer
 	class CloudSlot
 	{
 		public string Bytes, Uuid;
-		public int PlayTime, AppVersion;
+		public int AppVersion;
 	}
 
 	class CouponReward
@@ -99,48 +99,44 @@ namespace GameServer
 			JsonObject res;
 			int status = 200;
 			if (method == "POST" && !ParseBody(body, p)) {
-				res = Fail(-1);
+				res = Result(-1);
 			}
 			else {
-				string api = path.Trim('/');
 				try {
-					res = Route(method + " " + api, p);
+					res = Route(method + " " + path.Trim('/'), p);
 				}
 				catch (Exception) {
-					res = Fail(-1);
+					res = Result(-1);
 				}
 				if (res == null) {
-					bool known = Route("GET " + api, null, true) != null || Route("POST " + api, null, true) != null;
-					status = known ? 405 : 404;
-					res = Fail(-1);
+					status = 404;
+					res = Result(-1);
 				}
 			}
 			Console.WriteLine(method + " " + path + " -> result " + res["result"] + (status != 200 ? " (" + status + ")" : ""));
 			Send(ctx, status, "application/json; charset=utf-8", res.ToJsonString(jsonOut));
 		}
 
-		// probe: answers a non-null object when the route exists, without running it
-		static JsonObject Route(string key, Dictionary<string, string> p, bool probe = false)
+		// null for a route the clients do not use
+		static JsonObject Route(string key, Dictionary<string, string> p)
 		{
-			Func<Dictionary<string, string>, JsonObject> h = null;
 			switch (key) {
-				case "GET game/sign": h = GameSign; break;
-				case "GET game/sign/time": h = q => Ok().With("time", Now()); break;
-				case "GET game/profiles/action": h = ActionCheck; break;
-				case "POST game/profiles/action": h = ActionConfirm; break;
-				case "POST game/profiles/nick": h = Nick; break;
-				case "POST game/ranking": h = RankingPost; break;
-				case "GET game/ranking/top": h = RankingTop; break;
-				case "GET game/ranking/stat": h = RankingStat; break;
-				case "GET game/cloudsave": h = CloudLoad; break;
-				case "POST game/cloudsave": h = CloudSave; break;
-				case "POST iap/sign/sign": h = IapSign; break;
-				case "POST iap/sign/coupon": h = Coupon; break;
-				case "POST iap/sign/autoreward": h = AutoReward; break;
-				case "POST iap/sign/hasautoreward": h = HasAutoReward; break;
+				case "GET game/sign": return GameSign(p);
+				case "GET game/sign/time": return Ok().With("time", Now());
+				case "GET game/profiles/action": return ActionCheck(p);
+				case "POST game/profiles/action": return ActionConfirm(p);
+				case "POST game/profiles/nick": return Nick(p);
+				case "POST game/ranking": return RankingPost(p);
+				case "GET game/ranking/top": return RankingTop(p);
+				case "GET game/ranking/stat": return RankingStat(p);
+				case "GET game/cloudsave": return CloudLoad(p);
+				case "POST game/cloudsave": return CloudSave(p);
+				case "POST iap/sign/sign": return IapSign(p);
+				case "POST iap/sign/coupon": return Coupon(p);
+				case "POST iap/sign/autoreward": return AutoReward(p);
+				case "POST iap/sign/hasautoreward": return HasAutoReward(p);
 			}
-			if (h == null) return null;
-			return probe ? Ok() : h(p);
+			return null;
 		}
 
 		// ---- game server ----
@@ -148,7 +144,7 @@ namespace GameServer
 		static JsonObject GameSign(Dictionary<string, string> p)
 		{
 			string uuid = Str(p, "uuid");
-			if (uuid == "") return Fail(-1);
+			if (uuid == "") return Result(-1);
 			int sentCount;
 			bool hasCount = int.TryParse(Str(p, "action_count"), out sentCount);
 			Player pl;
@@ -170,14 +166,14 @@ namespace GameServer
 		{
 			Player pl = Find(p);
 			int sent;
-			if (pl == null || !int.TryParse(Str(p, "action_count"), out sent)) return Fail(-1);
-			return Result(sent == pl.ActionCount ? 0 : -2).With("action_count", pl.ActionCount);
+			if (pl == null || !int.TryParse(Str(p, "action_count"), out sent)) return Result(-1);
+			return Result(sent == pl.ActionCount ? 0 : -2);
 		}
 
 		static JsonObject ActionConfirm(Dictionary<string, string> p)
 		{
 			Player pl = Find(p);
-			if (pl == null) return Fail(-1);
+			if (pl == null) return Result(-1);
 			pl.ActionCount++;
 			return Ok().With("action_count", pl.ActionCount);
 		}
@@ -186,15 +182,15 @@ namespace GameServer
 		{
 			Player pl = Find(p);
 			string nick = Str(p, "nick").Trim();
-			if (pl == null || nick == "") return Fail(-1);
+			if (pl == null || nick == "") return Result(-1);
 			pl.Nick = nick;
-			return Ok().With("nick", nick);
+			return Ok();
 		}
 
 		static JsonObject RankingPost(Dictionary<string, string> p)
 		{
 			Player pl = Find(p);
-			if (pl == null) return Fail(-1);
+			if (pl == null) return Result(-1);
 			var sent = new List<string>();
 			try {
 				using (var doc = JsonDocument.Parse(Str(p, "score"))) {
@@ -212,7 +208,7 @@ namespace GameServer
 				}
 			}
 			catch (Exception) {
-				return Fail(-1); // no "score" or not a JSON object
+				return Result(-1); // no "score" or not a JSON object
 			}
 			string info = Str(p, "info");
 			if (IsJsonObject(info) && info != "{}") pl.Info = info;
@@ -251,9 +247,9 @@ namespace GameServer
 		static JsonObject RankingStat(Dictionary<string, string> p)
 		{
 			int target;
-			if (!int.TryParse(Str(p, "target"), out target)) return Fail(-1);
+			if (!int.TryParse(Str(p, "target"), out target)) return Result(-1);
 			Player pl = players.Values.FirstOrDefault(v => v.Uid == target);
-			if (pl == null) return Fail(-1);
+			if (pl == null) return Result(-1);
 			var info = JsonNode.Parse(pl.Info).AsObject();
 			return Ok().With("info", info);
 		}
@@ -262,29 +258,28 @@ namespace GameServer
 		{
 			string accessId = Str(p, "accessId"), bytes = Str(p, "bytes");
 			Player pl = Find(p);
-			if (accessId == "" || bytes == "" || !IsBase64(bytes)) return Fail(-1);
-			if (pl == null || pl.Token != Str(p, "token")) return Fail(-4);
-			int playTime, appVersion;
-			int.TryParse(Str(p, "playTime"), out playTime);
+			if (accessId == "" || bytes == "" || !IsBase64(bytes)) return Result(-1);
+			if (pl == null || pl.Token != Str(p, "token")) return Result(-4);
+			int appVersion;
 			int.TryParse(Str(p, "appVersion"), out appVersion);
-			cloud[accessId] = new CloudSlot { Bytes = bytes, Uuid = pl.Uuid, PlayTime = playTime, AppVersion = appVersion };
-			return Ok().With("playTime", playTime);
+			cloud[accessId] = new CloudSlot { Bytes = bytes, Uuid = pl.Uuid, AppVersion = appVersion };
+			return Ok();
 		}
 
 		static JsonObject CloudLoad(Dictionary<string, string> p)
 		{
 			string accessId = Str(p, "accessId");
 			Player pl = Find(p);
-			if (accessId == "") return Fail(-1);
-			if (pl == null || pl.Token != Str(p, "token")) return Fail(-4);
+			if (accessId == "") return Result(-1);
+			if (pl == null || pl.Token != Str(p, "token")) return Result(-4);
 			CloudSlot slot;
-			if (!cloud.TryGetValue(accessId, out slot)) return Fail(-2);  // nothing stored
+			if (!cloud.TryGetValue(accessId, out slot)) return Result(-2);  // nothing stored
 			int appVersion;
-			if (int.TryParse(Str(p, "appVersion"), out appVersion) && slot.AppVersion > appVersion) return Fail(-1); // saved by a newer app
+			if (int.TryParse(Str(p, "appVersion"), out appVersion) && slot.AppVersion > appVersion) return Result(-1); // saved by a newer app
 			// the data holds the saving player's uuid, so the client takes that player's token with it
 			Player owner;
 			string token = players.TryGetValue(slot.Uuid, out owner) ? owner.Token : pl.Token;
-			return Ok().With("bytes", slot.Bytes).With("playTime", slot.PlayTime).With("token", token);
+			return Ok().With("bytes", slot.Bytes).With("token", token);
 		}
 
 		// ---- IAP / coupon server ----
@@ -308,8 +303,8 @@ namespace GameServer
 		static JsonObject AutoReward(Dictionary<string, string> p)
 		{
 			string uuid = Str(p, "uuid");
+			if (uuid == "") return Result(-1);
 			var rewards = new JsonArray();
-			if (uuid == "") return Fail(-1).With("rewards", rewards);
 			string today = DateTime.UtcNow.ToString("yyyyMMdd");
 			string given;
 			if (!dailyGiven.TryGetValue(uuid, out given) || given != today) {
@@ -324,7 +319,7 @@ namespace GameServer
 		static JsonObject HasAutoReward(Dictionary<string, string> p)
 		{
 			string uuid = Str(p, "uuid");
-			if (uuid == "") return Fail(-1).With("hasReward", 0);
+			if (uuid == "") return Result(-1);
 			string given;
 			bool has = !dailyGiven.TryGetValue(uuid, out given) || given != DateTime.UtcNow.ToString("yyyyMMdd");
 			return Ok().With("hasReward", has ? 1 : 0);
@@ -425,7 +420,6 @@ namespace GameServer
 		static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 		static JsonObject Result(int r) { return new JsonObject { ["result"] = r }; }
 		static JsonObject Ok() { return Result(0); }
-		static JsonObject Fail(int r) { return Result(r); }
 
 		static JsonObject With(this JsonObject o, string key, JsonNode v)
 		{
