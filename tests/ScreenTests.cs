@@ -287,7 +287,7 @@ public class ScreenTests : GameTest, IClassFixture<ServerFixture>
 			Type("DialogInput2", "my coupon is stuck");
 			Tap("Dialog1");                         // OK: the report goes to Slack, then the game quits
 			RunUntil(() => EnginePlayer.QuitRequested && server.Output.Contains("[VOC] [blocked]my coupon is stuck"));
-			Assert.Contains("email: neko@example.com", server.Output);
+			RunUntil(() => server.Output.Contains("email: neko@example.com"));
 		}
 		finally {
 			blocked.Close();

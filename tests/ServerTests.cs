@@ -247,8 +247,8 @@ public class ServerTests : GameTest, IClassFixture<ServerFixture>
 		scSlackLogger.Instance.Send("hello from the test");
 		Wait(SingleTone<GameSystem>.Instance.SendVOCWith("cat@example.com", "the cat is stuck"));
 		RunUntil(() => server.Output.Contains("hello from the test"));
-		Assert.Contains("[VOC] the cat is stuck", server.Output);
-		Assert.Contains("email: cat@example.com", server.Output);
+		RunUntil(() => server.Output.Contains("[VOC] the cat is stuck"));
+		RunUntil(() => server.Output.Contains("email: cat@example.com"));
 	}
 
 	[Fact]

@@ -21,7 +21,7 @@ public class StartTests : GameTest
 			// the daily reward: 300 cat coins through a coupon, shown in the gain popup
 			RunUntil(() => StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.CatCoin) == 500);
 			Assert.True(scResourceGainPopup.Instance.IsOpen);
-			Assert.Contains("POST /iap/sign/autoreward", server.Output);
+			RunUntil(() => server.Output.Contains("POST /iap/sign/autoreward"));
 
 			scPuzzleMain.Instance.RegisterMove(Defines.PuzzleMoveDirection.Left);
 			Frames(200); // the move plays, the autosave writes

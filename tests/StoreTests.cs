@@ -143,9 +143,9 @@ public class StoreTests : GameTest
 			Buy(2);                                    // a cat drawn for 200 coins, validated and confirmed
 			Assert.Equal(300, Coins);
 			CatInfo drawn = Assert.Single(Save.TotalCats);
-			Assert.Contains("GET /game/profiles/action", server.Output);
-			Assert.Contains("POST /game/profiles/action", server.Output);
-			Assert.True(Save.ClientActionCount > actions);
+			RunUntil(() => server.Output.Contains("GET /game/profiles/action"));
+			RunUntil(() => server.Output.Contains("POST /game/profiles/action"));
+			RunUntil(() => Save.ClientActionCount > actions);
 			Assert.Contains(scField.Instance.TotalCats_ClonedList, i => i.RefID == drawn.RefID);
 			Assert.Equal("GachaGainMessage".LocaleIt(RefTable.GetCat(drawn.RefID).CatNameForThisLanguage, 1), scMessageNoty.Instance.Message);
 			Assert.Contains("New cat: " + RefTable.GetCat(drawn.RefID).CatNameForThisLanguage, Text(scResourceGainPopup.Instance, "ResourceGainText"));
