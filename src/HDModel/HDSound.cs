@@ -1,20 +1,8 @@
 namespace HDModel
 {
 	/// The maker's sound switchboard: remembers whether music and effects are on.
-	public class HDSound
+	public class HDSound : NonMonoSingleton<HDSound>
 	{
-		private static HDSound _instance;
-
-		public static HDSound Instance
-		{
-			get
-			{
-				if (_instance == null)
-					_instance = new HDSound();
-				return _instance;
-			}
-		}
-
 		public bool Initialized { get; private set; }
 		public bool UseBGM { get; private set; }
 		public bool UseSound { get; private set; }
