@@ -27,6 +27,8 @@ public static class MainScene
 		Board(ui);
 
 		Make<scEffectPanelFront>("EffectPanelFront", ui);
+		Make<scSkillHomingLaserMaster>("HomingLaserMaster", ui);   // aims the score lasers at the score indicator
+		Make<scCameraForFrontEffect>("CameraForFrontEffect", ui);   // the lasers' trails take its depth
 
 		// ---- Panels: one line each, building the panel from its own file src/Scenes/<Panel>.cs ----
 		ResourceGainPopup.Build(ui);
@@ -143,7 +145,7 @@ public static class MainScene
 		coin.Icon = Sprite("CatCoinIcon", coin, "icon_catcoin", 40, 40, -60f, 0f).gameObject;
 		var fish = ScoreBoard("Fish", ui, scSingleScoreBoard.WhatPointing.Fish, -60f).gameObject.AddComponent<scFishIndicator>();
 		fish.Icon = Sprite("FishIcon", fish, "icon_fish", 40, 40, -60f, 0f).gameObject;
-		ScoreBoard("Score", ui, scSingleScoreBoard.WhatPointing.CurrentScore, 130f);
+		ScoreBoard("Score", ui, scSingleScoreBoard.WhatPointing.CurrentScore, 130f).gameObject.AddComponent<scScoreIndicatorLaserTarget>();
 
 		var high = Make<scSingleHighscoreBoard>("Highscore", ui, 280f, 600f);
 		high.Content = high.gameObject;
@@ -175,7 +177,10 @@ public static class MainScene
 		for (int i = 0; i < 16; i++) {
 			var slot = Obj("Slot" + i, slots, -240f + (i % 4) * 160f, 240f - (i / 4) * 160f);
 			puzzle.ListParents.Add(slot.transform);
-			puzzle.ListPuzzleItems.Add(Prefabs.PuzzleNode("Cell" + i, slot));
+			var cell = Prefabs.PuzzleNode("Cell" + i, slot);
+			cell.BurningSoulMaster = cell.gameObject.AddComponent<scCanHaveBurningSoul>();   // the score lasers circle it
+			cell.BurningSoulMaster.lsChaser = new List<scBurningSoul>();
+			puzzle.ListPuzzleItems.Add(cell);
 		}
 		puzzle.temporalyParent = Obj("Moving", puzzle).transform;
 		var over = Obj("GameOver", puzzle, 0f, 0f, false);

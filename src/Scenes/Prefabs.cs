@@ -186,7 +186,9 @@ public static class Prefabs
 	{
 		var l = Make<scSkillHomingLaser>("SkillHomingLaser", null);
 		l.Velo = l.gameObject.AddComponent<scVelocity>();
+		l.BurningSoul = l.gameObject.AddComponent<scBurningSoul>();
 		Set(l, "head_of_laser", Sprite("LaserHead", l, "laser_head", 20, 20));
+		Set(l, "_trail", Make<TrailRenderer>("LaserTrail", l).transform);
 		return l;
 	}
 
