@@ -14,7 +14,7 @@ static class Program
 {
 	const string Usage =
 		"usage: dotnet run --project host -- --server http://127.0.0.1:PORT/ [--data DIR] [--language NAME]\n" +
-		"commands: click NAME | swipe left|right|up|down | key escape|backspace|left|right|up|down |\n" +
+		"commands: click NAME | swipe left|right|up|down [NAME] | key escape |\n" +
 		"          type NAME TEXT | wait SECONDS | screen | quit";
 
 	static readonly Stopwatch clock = Stopwatch.StartNew();
@@ -139,7 +139,7 @@ static class Program
 				Click(line.Substring(5).Trim());
 				return true;
 			case "swipe":
-				if (!Swipe(arg))
+				if (!Swipe(arg, w.Length > 2 ? w[2].Trim() : "DragArea"))
 					break;
 				return true;
 			case "key":
@@ -203,8 +203,9 @@ static class Program
 		RunFor(0.3);
 	}
 
-	// A swipe on the drag area: press, drag over a few frames, release (NGUI's onPress / onRelease on it).
-	static bool Swipe(string dir)
+	// A swipe across the object called name (the board's drag area, the field...): press, drag over a few frames,
+	// release (NGUI's onPress / onRelease on it).
+	static bool Swipe(string dir, string name)
 	{
 		Vector3 d;
 		switch (dir == null ? "" : dir.ToLowerInvariant()) {
@@ -214,14 +215,14 @@ static class Program
 			case "down": d = new Vector3(0f, -1f, 0f); break;
 			default: return false;
 		}
-		GameObject area = FindActive("DragArea");
+		GameObject area = FindActive(name);
 		if (area == null) {
-			Console.WriteLine("[host] there is nothing to swipe on the screen");
+			Console.WriteLine("[host] nothing called " + name + " is on the screen");
 			return true;
 		}
 		string cover = Cover(area);
 		if (cover != null) {
-			Console.WriteLine("[host] " + cover + " covers the board");
+			Console.WriteLine("[host] " + cover + " covers " + name);
 			return true;
 		}
 		UIEventTrigger[] triggers = area.GetComponents<UIEventTrigger>();
@@ -243,17 +244,9 @@ static class Program
 
 	static bool Key(string name)
 	{
-		KeyCode k;
-		switch (name == null ? "" : name.ToLowerInvariant()) {
-			case "escape": k = KeyCode.Escape; break;
-			case "backspace": k = KeyCode.Backspace; break;
-			case "left": k = KeyCode.LeftArrow; break;
-			case "right": k = KeyCode.RightArrow; break;
-			case "up": k = KeyCode.UpArrow; break;
-			case "down": k = KeyCode.DownArrow; break;
-			default: return false;
-		}
-		EnginePlayer.PressKey(k);
+		if (name == null || name.ToLowerInvariant() != "escape")   // the phone's back button; no other key reaches the game
+			return false;
+		EnginePlayer.PressKey(KeyCode.Escape);
 		RunFor(0.3);
 		return true;
 	}

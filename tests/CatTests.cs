@@ -223,4 +223,24 @@ public class CatTests : GameTest
 		Restart();
 		Assert.Equal(saved, (Vector2)scField.Instance.TotalCats_ClonedList[0].transform.localPosition);
 	}
+
+	[Fact]
+	public void TargetedCatNoteShowsWhileItIsOutOfView()
+	{
+		ServerFixture.PointGameAt("http://127.0.0.1:9/");
+		StartGame();
+		Assert.Equal(Text("TargetCatSatietyLabel"), Text("TargetCatNotyLabel"));   // the targeted cat stands right of the view
+
+		var field = Active("Field").GetComponent<UIEventTrigger>();
+		Vector3 finger = new Vector3(Screen.width / 2f, Screen.height * 0.8f, 0f);
+		EnginePlayer.SetMouse(finger, true);
+		Frames(1);
+		EventDelegate.Execute(field.onPress);
+		EnginePlayer.SetMouse(finger - new Vector3(500f, 0f, 0f), true);   // scrolled left to it
+		Frames(2);
+		EnginePlayer.SetMouse(finger - new Vector3(500f, 0f, 0f), false);
+		EventDelegate.Execute(field.onRelease);
+		Frames(30);
+		Assert.Null(Active("TargetCatNotyLabel"));
+	}
 }

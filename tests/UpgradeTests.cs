@@ -108,10 +108,10 @@ public class UpgradeTests : GameTest
 		StartGame();
 		Save.InventoryUpgradeLevel = 5;
 		Save.AddMoney(Defines.ResourceType.Fish, 3500);
-		float end = SceneKit.Find("RelativeEndRight").transform.localPosition.x;
+		float end = SceneKit.Find("RelativeEndLeft").transform.localPosition.x;
 		Tap("Inventory");
 		Tap("InventoryOK");
-		Assert.True(SceneKit.Find("RelativeEndRight").transform.localPosition.x > end);   // a third home to scroll to
+		Assert.True(SceneKit.Find("RelativeEndLeft").transform.localPosition.x < end);   // a third home to scroll to
 
 		Tap("Inventory");
 		Tap("InventoryOK");

@@ -49,7 +49,8 @@ public static class MainScene
 		Make<scEffectPanelFrontOfUI>("EffectPanelFrontOfUI", ui);
 	}
 
-	// The scrolling home field: backgrounds, the cats, the targeted cat on its left, and the scroll limits.
+	// The scrolling home field: the targeted cat at its right end, the cat houses to its left (a bigger cat house opens
+	// more of them, further left), the cats, and the scroll limits.
 	// Tapping "Field" deselects the cat; pressing it scrolls.
 	static void Field(Transform ui)
 	{
@@ -73,7 +74,7 @@ public static class MainScene
 		background.Pivot = background.transform;
 		var homes = new List<UIWidget>();
 		for (int i = 0; i < 4; i++)
-			homes.Add(Sprite("Home" + i, background, "home_bg" + i, 720, 360, i * 720f, 0f));
+			homes.Add(Sprite("Home" + i, background, "home_bg" + i, 720, 360, i * -720f, 0f));
 		Set(scroll, "originalScrollElements", homes);
 		Set(scroll, "scrollElements", new List<UIWidget>());
 
@@ -117,9 +118,10 @@ public static class MainScene
 	// The cat to feed: its picture, satiety and time left; "Adopt" shows once it is full.
 	static void TargetCat(scField field, GameObject pivot, scFieldScrollManager scroll)
 	{
-		var target = Make<scFieldTargetCat>("TargetCat", pivot, -720f, 0f);
+		var target = Make<scFieldTargetCat>("TargetCat", pivot, 720f, 0f);
 		target.Content = target.gameObject;
-		Set(scroll, "TargetCat_background", Sprite("TargetCatBackground", target, "target_bg", 720, 360));
+		// beside the houses in the pivot's space (scFieldScrollManager.Reset reads its local x with theirs)
+		Set(scroll, "TargetCat_background", Sprite("TargetCatBackground", pivot, "target_bg", 720, 360, 720f, 0f));
 		var contentPivot = Obj("TargetCatPivot", target);
 		Set(target, "ContentPivot", contentPivot.transform);
 		Set(target, "catSpine", Prefabs.FieldItem("TargetCatPicture", contentPivot));
