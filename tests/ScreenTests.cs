@@ -218,6 +218,12 @@ public class ScreenTests : GameTest, IClassFixture<ServerFixture>
 		Assert.True(EnginePlayer.QuitRequested);
 		Restart();
 		Assert.Equal(coins, Save.GetMoney(Defines.ResourceType.CatCoin));
+
+		LoginCache.CloudToken = "not-mine";         // the server refuses a save under another token: the code shows
+		Tap("Settings");
+		Tap("CloudSave");
+		WaitLoading();
+		Assert.Equal("Couldn't save to the cloud. (-4)", Message);
 	}
 
 	[Fact]
@@ -251,46 +257,20 @@ public class ScreenTests : GameTest, IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void BlockedActionOpensTheBugReportForm()
+	public void BlockedPlayerGetsTheBugReportFormAtTheNextStart()
 	{
-		StartAndTakeDailyReward();
-		// a game server that answers every request with -10 (blocked): the stand-in never does
-		var port = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		port.Start();
-		string root = "http://127.0.0.1:" + ((System.Net.IPEndPoint)port.LocalEndpoint).Port + "/";
-		port.Stop();
-		var blocked = new System.Net.HttpListener();
-		blocked.Prefixes.Add(root);
-		blocked.Start();
-		new System.Threading.Thread(() => {
-			try {
-				while (true) {
-					var ctx = blocked.GetContext();
-					byte[] b = System.Text.Encoding.UTF8.GetBytes("{\"result\":-10}");
-					ctx.Response.OutputStream.Write(b, 0, b.Length);
-					ctx.Response.Close();
-				}
-			}
-			catch (Exception) { }
-		}) { IsBackground = true }.Start();
-		try {
-			Defines.URLServer = root;
-			Tap("Settings");
-			Tap("Coupon");
-			Type("CouponInput", "GACHA3");          // a gacha coupon is validated by the game server first
-			Tap("CouponOK");
+		StartGame();
+		using (var blocked = new ServerFixture("--blocked " + Save.ClientUUID)) {   // the stand-in answers -10 for this player
+			Restart();
 			RunUntil(() => scDialog.isDialogAlive);
-			Assert.Equal("Action-10".LocaleIt(), Texts("VOCText")[0]);
+			Assert.Equal("Sign-10".LocaleIt(), Texts("VOCText")[0]);
 			Assert.Equal("BugReportDesc".LocaleIt(), Texts("VOCLower")[0]);
 			Assert.Equal("Email".LocaleIt(), Texts("DialogInput1")[0]);
 			Type("DialogInput1", "neko@example.com");
-			Type("DialogInput2", "my coupon is stuck");
+			Type("DialogInput2", "my cats are gone");
 			Tap("Dialog1");                         // OK: the report goes to Slack, then the game quits
-			RunUntil(() => EnginePlayer.QuitRequested && server.Output.Contains("[VOC] [blocked]my coupon is stuck"));
-			RunUntil(() => server.Output.Contains("email: neko@example.com"));
-		}
-		finally {
-			blocked.Close();
+			RunUntil(() => EnginePlayer.QuitRequested && blocked.Output.Contains("[VOC] [blocked]my cats are gone"));
+			RunUntil(() => blocked.Output.Contains("email: neko@example.com"));
 		}
 	}
 }

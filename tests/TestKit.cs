@@ -121,14 +121,17 @@ public sealed class ServerFixture : IDisposable
 	readonly Process process;
 	readonly System.Text.StringBuilder output = new System.Text.StringBuilder();
 
-	public ServerFixture()
+	public ServerFixture() : this("") { }
+
+	/// The stand-in started with more arguments (e.g. "--blocked UUID").
+	internal ServerFixture(string args)
 	{
 		var l = new TcpListener(IPAddress.Loopback, 0);
 		l.Start();
 		int port = ((IPEndPoint)l.LocalEndpoint).Port;
 		l.Stop();
 		Root = "http://127.0.0.1:" + port + "/";
-		var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + " " + port) {
+		var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + " " + port + " " + args) {
 			RedirectStandardOutput = true, UseShellExecute = false };
 		process = Process.Start(psi);
 		var ready = new ManualResetEventSlim();

@@ -50,6 +50,7 @@ namespace GameServer
 		};
 		static readonly HashSet<string> usedCoupons = new HashSet<string>();     // uuid + "|" + code
 		static readonly Dictionary<string, string> dailyGiven = new Dictionary<string, string>(); // uuid -> day handed out
+		static readonly HashSet<string> blocked = new HashSet<string>();         // uuids answered -10 (blocked), from --blocked
 		// plain \" escapes and UTF-8 text (a nick stays readable), rather than \u0022 everywhere
 		static readonly JsonSerializerOptions jsonOut = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 		static int nextUid = 1;
@@ -58,10 +59,12 @@ namespace GameServer
 		static int Main(string[] args)
 		{
 			int port;
-			if (args.Length < 1 || !int.TryParse(args[0], out port)) {
-				Console.Error.WriteLine("usage: GameServer PORT");
+			if (args.Length < 1 || !int.TryParse(args[0], out port) || (args.Length > 1 && (args.Length != 3 || args[1] != "--blocked"))) {
+				Console.Error.WriteLine("usage: GameServer PORT [--blocked UUID[,UUID...]]");
 				return 2;
 			}
+			if (args.Length == 3)
+				blocked.UnionWith(args[2].Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries));
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
@@ -145,6 +148,7 @@ namespace GameServer
 		{
 			string uuid = Str(p, "uuid");
 			if (uuid == "") return Result(-1);
+			if (blocked.Contains(uuid)) return Result(-10);
 			int sentCount;
 			bool hasCount = int.TryParse(Str(p, "action_count"), out sentCount);
 			Player pl;
@@ -164,6 +168,7 @@ namespace GameServer
 
 		static JsonObject ActionCheck(Dictionary<string, string> p)
 		{
+			if (blocked.Contains(Str(p, "uuid"))) return Result(-10);
 			Player pl = Find(p);
 			int sent;
 			if (pl == null || !int.TryParse(Str(p, "action_count"), out sent)) return Result(-1);
