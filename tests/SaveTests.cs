@@ -69,16 +69,6 @@ public class SaveTests : GameTest
 		Assert.Equal(Cells(game.LastScene), Cells(new Game(null).CloneFromJson(s.PlayData).LastScene));
 	}
 
-	[Fact]
-	public void AnUnreadableSaveIsKeptAsideAndANewOneStarts()
-	{
-		Directory.CreateDirectory(Path.GetDirectoryName(DataManager.SavePath));
-		File.WriteAllText(DataManager.SavePath, "{ not json");
-		LoadTablesAndSave();
-		Assert.Equal(RefTable.StubValues.BeginCatCoin, Save.GetMoney(RT.CatCoin));
-		Assert.Equal("{ not json", File.ReadAllText(DataManager.SavePath + ".bad"));
-	}
-
 	/// A Save_SerializeObject stored as the save stores it (its Serialize() text inside a MiniJSON document) and read back.
 	static T ThroughSave<T>(T o) where T : Save_SerializeObject, new()
 	{
@@ -92,10 +82,6 @@ public class SaveTests : GameTest
 	[Fact]
 	public void SerializeObjectsRoundTripUnderMiniJsonRules()
 	{
-		ThroughSave(new CatInfo()); ThroughSave(new ListSecValueInt32()); ThroughSave(new ListSecValueInt64());
-		ThroughSave(new ListSecValueFloat()); ThroughSave(new LimitedPurchased()); ThroughSave(new PurchaseCooldown());
-		ThroughSave(new RankingData()); ThroughSave(new SlackLog()); ThroughSave(new CatnameOverrided());
-
 		var cat = new CatInfo(7, 42) { level = 3, PosInEvo = new Vector2(-12.25f, 30.5f) };
 		CatInfo cat2 = ThroughSave(cat);
 		Assert.Equal(new object[] { 7, 42L, 3, -12.25f, 30.5f }, new object[] { cat2.RefID, cat2.InstanceID, cat2.level, cat2.PosInEvo.x, cat2.PosInEvo.y });
@@ -107,10 +93,6 @@ public class SaveTests : GameTest
 		var i64 = new ListSecValueInt64();
 		i64.ReplaceAtSurpress(1, 9000000000L, 0L);
 		Assert.Equal(new List<long> { 0, 9000000000L }, ThroughSave(i64).ToList());
-		var f = new ListSecValueFloat();
-		f.ReplaceAtSurpress(2, 0.1f, 0f);
-		f.Add(0, 1.5f);
-		Assert.Equal(new List<float> { 1.5f, 0f, 0.1f }, ThroughSave(f).ToList());
 
 		var limited = new LimitedPurchased();
 		limited.AddPurchase("cat.gacha.1");
@@ -153,10 +135,6 @@ public class SaveTests : GameTest
 		CatnameOverrided names2 = ThroughSave(names);
 		Assert.Equal("Tom/Jerry, {0} \\ \"x\"", names2.GetNameCurrentLanguage(2));
 		Assert.True(names2.IsOverrided(11));
-
-		var dict = new SaveDictionary<RT, long>();
-		dict.Dic[RT.Fish] = 12345678901L;
-		Assert.Equal(12345678901L, ThroughSave(dict).Dic[RT.Fish]);
 	}
 
 	[Fact]

@@ -126,6 +126,11 @@ public class ScreenTests : GameTest, IClassFixture<ServerFixture>
 		Tap("Ranking");
 		Tap("ChangeNick");
 		Assert.Equal(LoginCache.UserNickname, Texts("NicknameInput")[0]);
+		Type("NicknameInput", "   ");
+		Tap("NicknameOK");
+		WaitLoading();
+		Assert.Equal("Sign-1".LocaleIt(), Message);   // the server refuses a blank nick: no cooldown
+		Tap("ChangeNick");
 		Type("NicknameInput", "Mikan");
 		Tap("NicknameOK");
 		WaitLoading();
@@ -171,21 +176,29 @@ public class ScreenTests : GameTest, IClassFixture<ServerFixture>
 		Assert.True(Save.SettingMusicOff);
 	}
 
+	static string Script(string key, SystemLanguage l)
+	{
+		return RefTable.ScriptsModel.Instance.Find(r => r.Key == key).GetString(l);
+	}
+
 	[Fact]
 	public void LanguagePanelRelabelsAndEscapeClosesPanels()
 	{
+		EnginePlayer.Language = SystemLanguage.Japanese;
 		StartGame();
+		Assert.False(Save.LocaleOverrided);         // the start's pick of the system language is not the player's choice
 		Tap("Settings");
 		Tap("Language");
-		Assert.NotNull(Active("LanguageEnglishChosen"));
-		Assert.Equal("OK".LocaleIt(), Texts("LanguageCloseLabel")[0]);
+		Assert.NotNull(Active("LanguageJapaneseChosen"));
+		Assert.Equal(Script("OK", SystemLanguage.Japanese), Texts("LanguageCloseLabel")[0]);
+		Assert.Equal(Defines.NotoSansFont, Model.DynamicFontHelper.CurrentFont);
 		Tap("LanguageKorean");
 		Assert.NotNull(Active("LanguageKoreanChosen"));
-		Assert.Null(Active("LanguageEnglishChosen"));
+		Assert.Null(Active("LanguageJapaneseChosen"));
 		Assert.Equal(SystemLanguage.Korean, Save.CurrentLanguage);
-		string ok = RefTable.ScriptsModel.Instance.Find(r => r.Key == "OK").GetString(SystemLanguage.Korean);
-		Assert.Equal(ok, Texts("LanguageCloseLabel")[0]);
-		Assert.Contains(RefTable.ScriptsModel.Instance.Find(r => r.Key == "RewardOfDailyMission").GetString(SystemLanguage.Korean).Split('{')[0].Trim(), Texts("MissionLabel")[0]);
+		Assert.Equal(Script("OK", SystemLanguage.Korean), Texts("LanguageCloseLabel")[0]);
+		Assert.Contains(Script("RewardOfDailyMission", SystemLanguage.Korean).Split('{')[0].Trim(), Texts("MissionLabel")[0]);
+		Assert.Equal(Defines.MainFont, Model.DynamicFontHelper.CurrentFont);
 
 		// Escape: the language panel, then the settings, then the quit question
 		Key(KeyCode.Escape);
@@ -196,6 +209,9 @@ public class ScreenTests : GameTest, IClassFixture<ServerFixture>
 		Assert.False(scDialog.isDialogAlive);
 		Key(KeyCode.Escape);
 		Assert.Equal("QuitConfirm".LocaleIt(), scDialog.Instance.CurrentInfo.ShowText);
+
+		Restart();                                  // the system language is still Japanese: the saved choice wins
+		Assert.Contains(Script("RewardOfDailyMission", SystemLanguage.Korean).Split('{')[0].Trim(), Texts("MissionLabel")[0]);
 	}
 
 	[Fact]

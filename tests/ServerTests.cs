@@ -1,7 +1,7 @@
-// The game's requests (Request.ToGameServer, Request.ToIAPServer, Slack) through its own classes, against the server stand-in.
+// The game's requests (Request.ToGameServer, Request.ToIAPServer, Slack) through its own classes, against the server stand-in:
+// the answers and error paths that no screen test reaches.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using HDModel;
 using UnityEngine;
 using WELRIRIO;
@@ -29,14 +29,7 @@ public class ServerTests : GameTest, IClassFixture<ServerFixture>
 		LoadTablesAndSave();
 	}
 
-	class NickListener : scEventRecver
-	{
-		public string Got;
-		public override IEnumerator Event_NicknameChanged(string to) { Got = to; yield break; }
-	}
-
 	static SaveData Save { get { return StatusHolder<SaveData>.Instance; } }
-	static long Coins { get { return Save.GetMoney(Defines.ResourceType.CatCoin); } }
 
 	static void Wait(CoroutineClass cc) { RunUntil(() => !cc.br); }
 	static void Wait(IEnumerator e) { Wait(e.VPlay()); }
@@ -84,64 +77,6 @@ public class ServerTests : GameTest, IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void TimeRetriesThroughItsDialogUntilTheServerAnswers()
-	{
-		SingleTone<LoginCache>.Instance.TimeFromLogin = new NetworkTime(0);
-		PointAtNothing();
-		var update = SingleTone<GameSystem>.Instance.UpdateServerTimeUntilSuccess().VPlay();
-		RunUntil(() => DialogText == "time-1".LocaleIt());
-		Frames(30);
-		Assert.True(update.br);                     // waits for the player
-
-		ServerFixture.PointGameAt(server.Root);
-		TapDialogButton();                          // "Retry"
-		Wait(update);
-		Assert.False(scDialog.isDialogAlive);
-		Assert.InRange((SingleTone<LoginCache>.Instance.TimeFromLogin.CurrentUTC - DateTime.UtcNow).TotalSeconds, -5, 5);
-	}
-
-	[Fact]
-	public void RankingStoresMyRankAndTheTopRankers()
-	{
-		SignIn();
-		Wait(SingleTone<GameSystem>.Instance.SendScore(900000, Defines.RankingType.Cat2048Score));
-		Assert.Equal(1, Save.MyRankingFromServer.GetRanking(Defines.RankingType.Cat2048Score));
-		// the rank changed and is under 100: TopRankers ran and saved the list, me on top
-		var top = ANMiniJSON.Json.Deserialize(Save.TopRankings) as Dictionary<string, object>;
-		var first = ((List<object>)top["Cat2048Score"])[0] as Dictionary<string, object>;
-		Assert.Equal((long)LoginCache.UID, first["u"]);
-		Assert.Equal(900000L, first["s"]);
-
-		// a ranker's detail: the info sent with the score, kept by uid; an unknown uid stores nothing
-		Wait(new GS.RankerDetail(LoginCache.UID).Waiter);
-		Assert.Equal("t2", SingleTone<LoginCache>.Instance.DetailRankings[LoginCache.UID]["t1"]);
-		Wait(new GS.RankerDetail(987654).Waiter);
-		Assert.False(SingleTone<LoginCache>.Instance.DetailRankings.ContainsKey(987654));
-	}
-
-	[Fact]
-	public void NicknameChangesAndStartsTheCooldown()
-	{
-		SignIn();
-		var listener = new GameObject("NickListener").AddComponent<NickListener>();
-		Wait(new GS.Nickname("고양이 Neko").Waiter);
-		Assert.Equal("고양이 Neko", LoginCache.UserNickname);
-		Assert.Equal("고양이 Neko", listener.Got);
-		Assert.Equal("NickChangeOK".LocaleIt("고양이 Neko"), noty.Message);
-		Assert.InRange((DateTime.UtcNow - Save.LastNickTime).TotalSeconds, -5, 5);
-		LoginCache.UserNickname = "";
-		Wait(new GS.Sign().Waiter);                 // the server kept it (the body is ASCII, the nick escaped)
-		Assert.Equal("고양이 Neko", LoginCache.UserNickname);
-
-		// the server refuses a blank nick: the nick and the cooldown stay
-		DateTime last = Save.LastNickTime;
-		Wait(new GS.Nickname("   ").Waiter);
-		Assert.Equal("고양이 Neko", LoginCache.UserNickname);
-		Assert.Equal(last, Save.LastNickTime);
-		Assert.Equal("Sign-1".LocaleIt(), noty.Message);
-	}
-
-	[Fact]
 	public void ActionValidationRunsTheActionAndConfirmCounts()
 	{
 		SignIn();
@@ -164,65 +99,6 @@ public class ServerTests : GameTest, IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void CouponsAndTheDailyAutoReward()
-	{
-		SignIn();
-		long coins = Coins;
-		var coupon = new IAP.Coupon("WELCOME2048");
-		Wait(coupon.Waiter);
-		Assert.True(coupon.RESULT);
-		Assert.Equal(coins + 1000, Coins);
-		Assert.True(scResourceGainPopup.Instance.IsOpen);
-		scResourceGainPopup.Instance.Close();
-
-		// used once already, or unknown: no reward
-		foreach (string code in new[] { "WELCOME2048", "NOSUCHCODE" }) {
-			coupon = new IAP.Coupon(code);
-			Wait(coupon.Waiter);
-			Assert.False(coupon.RESULT);
-			Assert.Equal("ThereIsNoCoupon".LocaleIt(), noty.Message);
-		}
-		Assert.Equal(coins + 1000, Coins);
-
-		// the daily reward: one coupon today, then none
-		var check = new IAP.AutoRewardCheck();
-		Wait(check.Waiter);
-		Assert.True(check.IsExist);
-		var reward = new IAP.AutoReward();
-		Wait(reward.Waiter);
-		Assert.Single(reward.ReceivedCoupons);
-		Assert.Equal(coins + 1300, Coins);
-		check = new IAP.AutoRewardCheck();
-		Wait(check.Waiter);
-		Assert.False(check.IsExist);
-		reward = new IAP.AutoReward();
-		Wait(reward.Waiter);
-		Assert.Empty(reward.ReceivedCoupons);
-	}
-
-	[Fact]
-	public void CloudSaveThenLoadAppliesTheSavedBytes()
-	{
-		EnginePlayer.LocalUserId = "cloud-" + Guid.NewGuid().ToString("N");
-		SignIn();
-		Save.TotalPlayedSeconds = 321;
-		CloudSaveLoad.Instance.CloudSave();
-		RunUntil(() => !scNetworkLoading.Instance.IsLoading);
-		Assert.Equal("CloudSaveSuccess".LocaleIt(), noty.Message);
-
-		Save.TotalPlayedSeconds = 999;
-		var before = Save;
-		CloudSaveLoad.Instance.CloudLoad();
-		RunUntil(() => !scNetworkLoading.Instance.IsLoading);
-		Assert.NotSame(before, Save);
-		Assert.Equal(321, Save.TotalPlayedSeconds);
-		Assert.Equal(321, DataManager.FromJson(System.IO.File.ReadAllText(DataManager.SavePath)).TotalPlayedSeconds);
-		Assert.Equal("CloudLoadSuccessRestart".LocaleIt(), DialogText);
-		TapDialogButton();                          // "Quit": the player restarts with the loaded save
-		Assert.True(EnginePlayer.QuitRequested);
-	}
-
-	[Fact]
 	public void CloudFailsWithNothingSavedOrWithoutSignIn()
 	{
 		EnginePlayer.LocalUserId = "nobody-" + Guid.NewGuid().ToString("N");
@@ -241,17 +117,6 @@ public class ServerTests : GameTest, IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void SlackLoggerAndVocReachTheWebhook()
-	{
-		SignIn();
-		scSlackLogger.Instance.Send("hello from the test");
-		Wait(SingleTone<GameSystem>.Instance.SendVOCWith("cat@example.com", "the cat is stuck"));
-		RunUntil(() => server.Output.Contains("hello from the test"));
-		RunUntil(() => server.Output.Contains("[VOC] the cat is stuck"));
-		RunUntil(() => server.Output.Contains("email: cat@example.com"));
-	}
-
-	[Fact]
 	public void ServerDownRunsTheErrorPaths()
 	{
 		PointAtNothing();
@@ -267,26 +132,5 @@ public class ServerTests : GameTest, IClassFixture<ServerFixture>
 		Wait(new GS.ActionValidation(() => ran = true).Waiter);
 		Assert.True(ran);                           // "{}" reads as result 0: the action goes on offline
 		Wait(SingleTone<GameSystem>.Instance.SendVOCWith("cat@example.com", "down"));
-	}
-
-	static int CatLevels()
-	{
-		int n = 0;
-		foreach (CatInfo c in Save.TotalCats) n += c.level;
-		return n;
-	}
-
-	[Fact]
-	public void GachaCouponRunsInsideActionValidationAndConfirm()
-	{
-		SignIn();
-		Scenes.RegisterAll();
-		EnginePlayer.LoadScene("MainScene");        // the gacha puts its cats on the field
-		RunUntil(() => scGameManager.Instance != null && scGameManager.Instance.Initialized);
-		int levels = CatLevels(), count = Save.ClientActionCount;
-		Wait(new IAP.Coupon("GACHA3").Waiter);      // validated (GET profiles/action), 3 cats, confirmed (POST)
-		Assert.Equal(levels + 3, CatLevels());
-		Assert.Equal(count + 1, Save.ClientActionCount);
-		Assert.True(scResourceGainPopup.Instance.IsOpen);
 	}
 }

@@ -43,11 +43,11 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void CoinAndFishPricesAreTakenOrRefused()
+	public void CoinPricesAreTakenOrRefused()
 	{
 		using (var server = new ServerFixture()) {
 			OpenStore();
-			Assert.Equal(9, scStoreMain.Instance.GetComponentsInChildren<scStoreSingleItem>().Length); // one a row
+			Assert.Equal(8, scStoreMain.Instance.GetComponentsInChildren<scStoreSingleItem>().Length); // one a row
 			Assert.Equal("10% OFF", Text(Item(3), "Discount"));
 			Assert.False(SceneKit.FindBelow(Item(2), "DiscountTag").gameObject.activeSelf);
 
@@ -55,20 +55,14 @@ public class StoreTests : GameTest
 			Assert.Equal(400, Coins);
 			Assert.Equal(150, Fish);
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<scBattleEffectResourceGain>(), e => e.GetComponentInChildren<UILabel>().text.Contains("+150"));
-			Buy(6);                                    // 100 coins for 300 fish: short of 150
-			Assert.Equal("You need 150 more Fish.", scMessageNoty.Instance.Message);
-			Assert.Equal(150, Fish);
 			Buy(5);
-			Buy(6);
-			Assert.Equal(400, Coins);
-			Assert.Equal(0, Fish);
+			Assert.Equal(300, Coins);
 			Assert.Equal(300, Save.TotalLog.GainFromStores[Defines.StoreGoodsType.Fish]);
-			Assert.Equal(300, Save.TotalLog.SpentResources[Defines.ResourceType.Fish]);
-			Assert.Equal(9, scStoreMain.Instance.GetComponentsInChildren<scStoreSingleItem>().Length); // refreshed, same rows
+			Assert.Equal(8, scStoreMain.Instance.GetComponentsInChildren<scStoreSingleItem>().Length); // refreshed, same rows
 
-			Buy(3);                                    // 1,800 coins: short of 1,400
-			Assert.Equal("You need 1400 more Cat Coins.", scMessageNoty.Instance.Message);
-			Assert.Equal(400, Coins);
+			Buy(3);                                    // 1,800 coins: short of 1,500
+			Assert.Equal("You need 1500 more Cat Coins.", scMessageNoty.Instance.Message);
+			Assert.Equal(300, Coins);
 		}
 	}
 
@@ -77,10 +71,10 @@ public class StoreTests : GameTest
 	{
 		using (var server = new ServerFixture()) {
 			OpenStore();
-			Assert.Equal("Limit 1", Text(Item(7), "Limit"));
+			Assert.Equal("Limit 1", Text(Item(6), "Limit"));
 			Assert.True(Active("AdBannerBackground") != null);
 
-			Buy(7);                                    // the billing stand-in does not pay
+			Buy(6);                                    // the billing stand-in does not pay
 			Assert.Equal(500, Coins);
 			Assert.Empty(Save.TotalCats);
 			Assert.False(Save.BannerAdvertisementDisabled);
@@ -88,17 +82,17 @@ public class StoreTests : GameTest
 
 			Purchaser.PayForTests = true;
 			try {
-				Buy(7);                                // 2000 coins, 1000 fish, 3 cats
+				Buy(6);                                // 2000 coins, 1000 fish, 3 cats
 				Assert.Equal(2500, Coins);
 				Assert.Equal(1000, Fish);
 				Assert.Equal(3, Save.TotalCats.ConvertAll(c => c.level).Sum());
 				Assert.True(Save.BannerAdvertisementDisabled);
 				Assert.Null(Active("AdBannerBackground"));
 				Assert.Equal(1, Save.CashUsingTimes);
-				Assert.Equal("Sold out", Text(Item(7), "Limit"));
-				Assert.True(SceneKit.FindBelow(Item(7), "SoldOut").gameObject.activeSelf);
+				Assert.Equal("Sold out", Text(Item(6), "Limit"));
+				Assert.True(SceneKit.FindBelow(Item(6), "SoldOut").gameObject.activeSelf);
 
-				Buy(7);
+				Buy(6);
 				Assert.Equal("You have reached the purchase limit.", scMessageNoty.Instance.Message);
 				Assert.Equal(2500, Coins);
 			}

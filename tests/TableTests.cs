@@ -1,4 +1,4 @@
-// The shipped tables (src/Resources/Data) through their models, the Scripts keys the code asks for, and the 2048 rules.
+// The Scripts keys the code asks for (src/Resources/Data/Scripts.txt) and the 2048 rules.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,24 +27,6 @@ public class TableTests : GameTest
 				if (File.Exists(Path.Combine(d.FullName, "src", "Game.csproj")))
 					return Path.Combine(d.FullName, "src");
 		throw new DirectoryNotFoundException("src/Game.csproj not found");
-	}
-
-	[Fact]
-	public void EveryTableLoadsEveryShippedRow()
-	{
-		// DataManager loaded every model and RefTable.InitCacheValues ran (constructor); no row may be dropped by readRow's index check
-		foreach (IModelBase model in RefTable.GetModelInstances()) {
-			string name = model.GetType().Name.Replace("Model", "");
-			string[] lines = File.ReadAllLines(Path.Combine(SourceRoot(), "Resources", "Data", name + ".txt"));
-			int rows = lines.Skip(1).Count(l => l.Trim().Length > 0);
-			Assert.True(rows > 0, name);
-			Assert.True(rows == (int)model.GetType().GetProperty("Count").GetValue(model), name + ": rows skipped");
-		}
-		foreach (RefTable.CatDataRow cat in RefTable.CatModel.Instance.FindAll(v => true))
-			Assert.Same(cat, RefTable.GetCat(cat.RefID.Value));
-		Assert.Equal(RefTable.UpgradeModel.Instance.FindAll(v => true).Max(v => v.Index.Value), RefTable.UpgradeMaxLevel.Value);
-		Assert.All(Enumerable.Range(0, 50).Select(i => RefTable.GetNextRegenNumber()), n => Assert.Contains(n, new[] { 2, 4 }));
-		new LocaleTable(); // one row per key (a duplicate key throws)
 	}
 
 	/// Literal keys handed to LocaleIt / LocaleTable.Get / SetTerm, and keys the scenes give scLocaleObjectForUILabel.

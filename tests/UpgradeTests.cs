@@ -80,37 +80,19 @@ public class UpgradeTests : GameTest
 	}
 
 	[Fact]
-	public void InventoryUpgrade()
-	{
-		ServerFixture.PointGameAt("http://127.0.0.1:9/");
-		StartGame();
-		Assert.Equal("0/5", Active("InventoryLabel").GetComponent<UILabel>().text);
-		Tap("Inventory");
-		Assert.Equal("InventoryUpgradeNotEnoughMoney".LocaleIt(100), scMessageNoty.Instance.Message);
-		Assert.Null(Active("InventoryConfirmContent"));
-
-		Save.AddMoney(Defines.ResourceType.Fish, 150);
-		Tap("Inventory");
-		Assert.Equal("InventoryUpgradeFromTo".LocaleIt(5, 8), Active("InventoryFromTo").GetComponent<UILabel>().text);
-		Assert.Equal("100", Active("InventoryPrice").GetComponent<UILabel>().text);
-		Tap("InventoryOK");
-		Assert.Equal(1, Save.InventoryUpgradeLevel);
-		Assert.Equal(50, Save.GetMoney(Defines.ResourceType.Fish));
-		Assert.Equal("InventoryUpgraded".LocaleIt(8), scMessageNoty.Instance.Message);
-		Assert.Equal("0/8", Active("InventoryLabel").GetComponent<UILabel>().text);
-		Assert.Null(Active("InventoryConfirmContent"));
-	}
-
-	[Fact]
 	public void InventoryGrowsTheFieldUpToTheLastLevel()
 	{
 		ServerFixture.PointGameAt("http://127.0.0.1:9/");
 		StartGame();
 		Save.InventoryUpgradeLevel = 5;
+		Tap("Inventory");                               // no Fish: refused
+		Assert.Equal("InventoryUpgradeNotEnoughMoney".LocaleIt(1500), scMessageNoty.Instance.Message);
+		Assert.Null(Active("InventoryConfirmContent"));
 		Save.AddMoney(Defines.ResourceType.Fish, 3500);
 		float end = SceneKit.Find("RelativeEndLeft").transform.localPosition.x;
 		Tap("Inventory");
 		Tap("InventoryOK");
+		Assert.Equal("InventoryUpgraded".LocaleIt(23), scMessageNoty.Instance.Message);
 		Assert.True(SceneKit.Find("RelativeEndLeft").transform.localPosition.x < end);   // a third home to scroll to
 
 		Tap("Inventory");

@@ -97,8 +97,6 @@ namespace WELRIRIO
 				{
 					Debug.LogWarning("DataManager: reading the save failed: " + ex.Message);
 				}
-				Debug.LogWarning("DataManager: the save is unreadable; kept as " + path + ".bad, starting a new one");
-				try { File.Copy(path, path + ".bad", true); } catch (Exception) { }
 			}
 			return new WELRIRIO.SaveData();
 		}
@@ -133,9 +131,7 @@ namespace WELRIRIO
 				string dir = Path.GetDirectoryName(Path.GetFullPath(path));
 				if (!Directory.Exists(dir))
 					Directory.CreateDirectory(dir);
-				string tmp = path + ".tmp";
-				File.WriteAllText(tmp, text, new UTF8Encoding(false));
-				File.Move(tmp, path, true);
+				File.WriteAllText(path, text, new UTF8Encoding(false));
 				lastWritten = text;
 			}
 			catch (Exception ex)

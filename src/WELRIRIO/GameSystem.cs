@@ -156,8 +156,6 @@ namespace WELRIRIO
 			{
 				case Defines.StorePriceType.CatCoin:
 					return Defines.ResourceType.CatCoin;
-				case Defines.StorePriceType.Fish:
-					return Defines.ResourceType.Fish;
 				default:
 					return Defines.ResourceType.CountOf;
 			}
@@ -191,8 +189,7 @@ namespace WELRIRIO
 			switch (pt)
 			{
 				case Defines.StorePriceType.CatCoin:
-				case Defines.StorePriceType.Fish:
-					return HDModel.StatusHolder<SaveData>.Instance.GetMoney(PriceTypeToResourceType(pt));
+					return HDModel.StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.CatCoin);
 
 				default:
 					return 0;
