@@ -71,6 +71,7 @@ public class AdmobWrapper : AdsWrapper {
 		loadingFlag = false;	
 		if(!Init){	
 			Init = true;
+			LoadAD();
 		}else{	
 			AdsManager.Instance.mAdsResultType = AdsResultType.Failed;	
 			mAdsState = AdsResultType.LoadingFailed;
@@ -140,7 +141,6 @@ public class AdmobWrapper : AdsWrapper {
 		AdsManager.Instance.mAdsResultType = AdsResultType.None;
 		mAdsState = AdsResultType.Playing;
 		rewardBasedVideo.Show ();
-		m_playCount++;
 		
 		return true;
 	}

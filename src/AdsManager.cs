@@ -181,8 +181,9 @@ public class AdsManager : MonoBehaviour
 							break;
 					
 						case AdsResultType.Success:
-							if (m_currentPlayingAds != null && m_currentCallback != null) {
-								m_currentCallback (true);
+							if (m_currentPlayingAds != null) {
+								if (m_currentCallback != null)
+									m_currentCallback (true);
 							
 								if(m_currentPlayingAds.IsAvailable ()){
 									m_currentPlayingAds.mAdsState = AdsResultType.Ready;	

@@ -72,10 +72,10 @@ public class ISOCodeGetter
             case SystemLanguage.Afrikaans: name = "AF"; break;
             case SystemLanguage.Arabic: name = "AR"; break;
             case SystemLanguage.Basque: name = "EU"; break;
-            case SystemLanguage.Belarusian: name = "BY"; break;
+            case SystemLanguage.Belarusian: name = "BE"; break;
             case SystemLanguage.Bulgarian: name = "BG"; break;
             case SystemLanguage.Catalan: name = "CA"; break;
-            case SystemLanguage.Chinese: name = "ZH"; break;
+            case SystemLanguage.Chinese: case SystemLanguage.ChineseSimplified: case SystemLanguage.ChineseTraditional: name = "ZH"; break;
             case SystemLanguage.Czech: name = "CS"; break;
             case SystemLanguage.Danish: name = "DA"; break;
             case SystemLanguage.Dutch: name = "NL"; break;

@@ -17,7 +17,7 @@ public class LoginGooglePlay : WELRIRIO.SingleTone<LoginGooglePlay>
         }
         catch (Exception)
         {
-
+            workfinish = true;
         }
     }
 

@@ -22,6 +22,8 @@ public class scGoogleAdmobManager : scSingleToneForMB<scGoogleAdmobManager> {
     private new void OnDestroy( ) {
         base.OnDestroy();
         HideBannerAd();
+        if(bannerView != null)
+            bannerView.Destroy();
     }
 
     public void HideBannerAd() {
@@ -91,6 +93,7 @@ public class scGoogleAdmobManager : scSingleToneForMB<scGoogleAdmobManager> {
 
     public void ShowInterstitialAd() {
         if(interstitialAd.IsLoaded() == false) {
+            interstitialAd.Destroy();
             RequestInterstitialAd();
             return;
         }

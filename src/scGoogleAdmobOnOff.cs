@@ -31,7 +31,8 @@ public class scGoogleAdmobOnOff : scSingleToneForMB<scGoogleAdmobOnOff> {
         screenPos.y *= px_to_dp;
         scGoogleAdmobManager.Instance.Init(AdSize.SmartBanner);
         admobBackground.SetActiveSmart(!StatusHolder<SaveData>.Instance.BannerAdvertisementDisabled);
-        while(scGoogleAdmobManager.Instance.BannerLoadFinished == false)
+        CWait w = new CWait(5.0f);
+        while(scGoogleAdmobManager.Instance.BannerLoadFinished == false && w.NotYet)
             yield return null;
 
         if(!StatusHolder<SaveData>.Instance.BannerAdvertisementDisabled) {

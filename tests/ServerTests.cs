@@ -57,8 +57,11 @@ public class ServerTests : GameTest, IClassFixture<ServerFixture>
 	[Fact]
 	public void SignAtStartFillsTheLoginCache()
 	{
+		ISOCodeGetter.ISO = null;                   // a new process: the country is still being looked up
 		SignIn();
 		Assert.False(string.IsNullOrEmpty(Save.ClientUUID));
+		Assert.False(string.IsNullOrEmpty(ISOCodeGetter.ISO));
+		RunUntil(() => server.Output.Contains("sign: " + Save.ClientUUID + " from country " + ISOCodeGetter.ISO + "\n"));
 		Assert.True(LoginCache.IsLoginSucceeded);
 		Assert.True(LoginCache.UID > 0);
 		Assert.Equal("Player" + LoginCache.UID, LoginCache.UserNickname);

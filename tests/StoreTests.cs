@@ -202,6 +202,32 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
+	public void AdsGoOnWhenAdMobHasNoFill()
+	{
+		using (var server = new ServerFixture()) {
+			EnginePlayer.AdsFail = true;               // AdMob's interstitial and video do not load
+			var console = Console.Out;
+			var log = new StringWriter();
+			Console.SetOut(log);
+			try {
+				StartGame();
+				RunUntil(() => log.ToString().Contains("[Ad] AdMob banner shown"));
+
+				EnginePlayer.AdsFail = false;
+				EnginePlayer.AdSeconds = 0.2f;
+				Assert.True(AdsManager.Instance.ShowAd());   // Unity Ads takes over
+				Assert.Contains("[Ad] Unity Ads video", log.ToString());
+				RunUntil(() => !EnginePlayer.Paused);
+				Frames(2);
+				Assert.True(AdsManager.Instance.ShowAd());   // shown without a callback, it leaves the next one ready
+			}
+			finally {
+				Console.SetOut(console);
+			}
+		}
+	}
+
+	[Fact]
 	public void GachaButtonCostsTwoHundredCoins()
 	{
 		using (var server = new ServerFixture()) {

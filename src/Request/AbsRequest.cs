@@ -10,7 +10,7 @@ namespace Request
 	public abstract class AbsRequest
 	{
 		private CoroutineClass waiter;
-		private Dictionary<string, object> parameters;
+		protected Dictionary<string, object> parameters;   // what is sent; PreProcess may still fill in a value
 		private bool isPost;
 
 		protected AbsRequest()

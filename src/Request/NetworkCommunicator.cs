@@ -193,6 +193,7 @@ namespace Request {
                 while (iso.Loading) {
                     yield return null;
                 }
+                parameters["country"] = iso.ISOCode;
             }
 
             protected override IEnumerator AfterProcess(int result, Dictionary<string, object> recv, scAbsRestAPIserver.Action a) {

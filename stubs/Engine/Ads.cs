@@ -71,6 +71,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) { }
         public void Show() { if (!visible) Console.WriteLine("[Ad] AdMob banner shown"); visible = true; }
         public void Hide() { if (visible) Console.WriteLine("[Ad] AdMob banner hidden"); visible = false; }
+        public void Destroy() { visible = false; }
     }
 
     public class InterstitialAd

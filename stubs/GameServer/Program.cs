@@ -293,6 +293,7 @@ namespace GameServer
 		{
 			string uuid = Str(p, "uuid");
 			if (uuid == "") uuid = Guid.NewGuid().ToString("N");
+			Console.WriteLine("sign: " + uuid + " from country " + Str(p, "country"));
 			return Ok().With("uuid", uuid).With("purchased", 0);
 		}
 
