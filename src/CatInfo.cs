@@ -124,7 +124,7 @@ public class CatInfo : WELRIRIO.Save_SerializeObject
 
 			
 			
-			this.InstanceID = splited[1].ToInt(0);
+			this.InstanceID = splited[1].ToInt64(0);
 			this.level = splited[2].ToInt(0);
 
 			this.PosInEvo = new UnityEngine.Vector2(splited[3].ToFloat(0), splited[4].ToFloat(0));
@@ -132,7 +132,7 @@ public class CatInfo : WELRIRIO.Save_SerializeObject
 		}
 		catch (System.Exception)
 		{
-			
+			return false;
 		}
 
 		return true;

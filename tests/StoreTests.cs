@@ -43,10 +43,18 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void CoinPricesAreTakenOrRefused()
+	public void CoinAndFishPricesAreTakenOrRefused()
 	{
 		using (var server = new ServerFixture()) {
 			OpenStore();
+			// A row priced in fish (price type 2): 100 coins for 300 fish, bought as its store item buys it.
+			var forFish = new RefTable.StoreDataRow(8, new DataFile.RowReader("Main|cat.fish2coin.1||CoinForFish|icon_coin|2|300|0|0|0|1|100|0|0|0|0|0|0".Split('|')));
+			Action buyForFish = () => {
+				scStorePurchase.Instance.PurchasingProcess(new scStorePurchase.PurchaseInfo { Item = forFish, MoveFrom = Item(5).gameObject });
+				Frames(2);
+				RunUntil(() => !scNetworkLoading.Instance.IsLoading);
+				Frames(2);
+			};
 			Assert.Equal(8, scStoreMain.Instance.GetComponentsInChildren<scStoreSingleItem>().Length); // one a row
 			Assert.Equal("10% OFF", Text(Item(3), "Discount"));
 			Assert.False(SceneKit.FindBelow(Item(2), "DiscountTag").gameObject.activeSelf);
@@ -55,14 +63,21 @@ public class StoreTests : GameTest
 			Assert.Equal(400, Coins);
 			Assert.Equal(150, Fish);
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<scBattleEffectResourceGain>(), e => e.GetComponentInChildren<UILabel>().text.Contains("+150"));
+			buyForFish();                              // 300 fish: short of 150
+			Assert.Equal("You need 150 more Fish.", scMessageNoty.Instance.Message);
+			Assert.Equal(150, Fish);
 			Buy(5);
 			Assert.Equal(300, Coins);
 			Assert.Equal(300, Save.TotalLog.GainFromStores[Defines.StoreGoodsType.Fish]);
+			buyForFish();
+			Assert.Equal(400, Coins);
+			Assert.Equal(0, Fish);
+			Assert.Equal(300, Save.TotalLog.SpentResources[Defines.ResourceType.Fish]);
 			Assert.Equal(8, scStoreMain.Instance.GetComponentsInChildren<scStoreSingleItem>().Length); // refreshed, same rows
 
-			Buy(3);                                    // 1,800 coins: short of 1,500
-			Assert.Equal("You need 1500 more Cat Coins.", scMessageNoty.Instance.Message);
-			Assert.Equal(300, Coins);
+			Buy(3);                                    // 1,800 coins: short of 1,400
+			Assert.Equal("You need 1400 more Cat Coins.", scMessageNoty.Instance.Message);
+			Assert.Equal(400, Coins);
 		}
 	}
 

@@ -19,6 +19,7 @@ namespace Simulator {
         public int Gained_Satiety;
 
         public Scene(int id) {
+            this.id = id;
             this.MyNodes = new List<Node>();
 
             for (int i = 0; i < 16; i++) {
@@ -261,7 +262,7 @@ namespace Simulator {
 
                     var gainedSatiety = StatusHolder<SaveData>.Instance.GetSatietyPointForNumber(sum);
                     this.Gained_Satiety += gainedSatiety;
-                    result.GainedSatiety = this.Gained_Satiety;
+                    result.GainedSatiety = gainedSatiety;
 
                     adjunct.MarkedAsMoved_Temporaly = true;
 

@@ -23,7 +23,7 @@ namespace WELRIRIO
 		public const int SaveFormatVersion = 1;
 		private const float AutosaveSeconds = 5f;
 
-		private WELRIRIO.SaveData loaded;   // the save this manager put into StatusHolder<SaveData>
+		private WELRIRIO.SaveData loaded;   // the save this manager put into StatusHolder<SaveData>; null while the save file is unreadable, so it is not overwritten
 		private string lastWritten;
 		private float autosaveTimer;
 
@@ -56,7 +56,7 @@ namespace WELRIRIO
 
 			WELRIRIO.SaveData sd = readSaveFile();
 			loaded = sd;
-			StatusHolder<WELRIRIO.SaveData>.SetInstance(sd);
+			StatusHolder<WELRIRIO.SaveData>.SetInstance(sd ?? new WELRIRIO.SaveData());
 			SaveDataLoaded = true;
 		}
 
@@ -81,7 +81,7 @@ namespace WELRIRIO
 		private WELRIRIO.SaveData readSaveFile()
 		{
 			string path = SavePath;
-			if (File.Exists(path))
+			if (File.Exists(path) && new FileInfo(path).Length > 0)
 			{
 				try
 				{
@@ -97,6 +97,7 @@ namespace WELRIRIO
 				{
 					Debug.LogWarning("DataManager: reading the save failed: " + ex.Message);
 				}
+				return null;
 			}
 			return new WELRIRIO.SaveData();
 		}

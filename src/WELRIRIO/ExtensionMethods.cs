@@ -398,6 +398,7 @@ namespace WELRIRIO
 			Transform t = created.transform;
 			t.localPosition = Vector3.zero;
 			t.localScale = Vector3.one;
+			t.localEulerAngles = Vector3.zero;
 			return created;
 		}
 

@@ -21,6 +21,8 @@ namespace WELRIRIO
 			{
 				case Defines.ResourceType.CatCoin:
 					return Defines.StoreGoodsType.CatCoin;
+				case Defines.ResourceType.Fish:
+					return Defines.StoreGoodsType.Fish;
 			}
 
 			return Defines.StoreGoodsType.CountOf;
@@ -156,6 +158,8 @@ namespace WELRIRIO
 			{
 				case Defines.StorePriceType.CatCoin:
 					return Defines.ResourceType.CatCoin;
+				case Defines.StorePriceType.Fish:
+					return Defines.ResourceType.Fish;
 				default:
 					return Defines.ResourceType.CountOf;
 			}
@@ -190,6 +194,8 @@ namespace WELRIRIO
 			{
 				case Defines.StorePriceType.CatCoin:
 					return HDModel.StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.CatCoin);
+				case Defines.StorePriceType.Fish:
+					return HDModel.StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.Fish);
 
 				default:
 					return 0;
@@ -348,7 +354,7 @@ namespace WELRIRIO
 			int mod_amt = amplitude % 100;
 
 			int r = Util.GetRandomNumberIntInclusive(0, 99);
-			if (r <= mod_amt)
+			if (r < mod_amt)
 			{
 				base_amt += 1;
 			}
@@ -402,6 +408,7 @@ namespace WELRIRIO
 			else
 			{
 				already.level += 1;
+				RecalculateCatCollectionScore();
 			}
 			
 			SingleTone<EventInvoker>.Instance.Event_CatGainAfter(refid);
@@ -427,6 +434,7 @@ namespace WELRIRIO
 			else
 			{
 				already.level += 1;
+				RecalculateCatCollectionScore();
 			}
 
 			SingleTone<EventInvoker>.Instance.Event_CatGainAfter(already.RefID);

@@ -98,6 +98,7 @@ namespace WELRIRIO
             catch (Exception)
             {
                 my_value_list.Clear();
+                return false;
             }
             return true;
 
@@ -252,6 +253,7 @@ namespace WELRIRIO
             catch (Exception)
             {
                 my_value_list.Clear();
+                return false;
             }
             return true;
 
