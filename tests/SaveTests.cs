@@ -68,14 +68,14 @@ public class SaveTests : GameTest
 		Assert.Equal(SystemLanguage.Korean, s.CurrentLanguage);
 		Assert.Equal(Cells(game.LastScene), Cells(new Game(null).CloneFromJson(s.PlayData).LastScene));
 
-		// A save cut short cannot be read: the game goes on with a new save and does not write over the file.
+		// A save cut short cannot be read: the game goes on with a new save and keeps the old file beside it.
 		string cut = File.ReadAllText(DataManager.SavePath);
 		cut = cut.Substring(0, cut.Length / 2);
 		File.WriteAllText(DataManager.SavePath, cut);
 		ReloadSave();
 		Assert.Equal(RefTable.StubValues.BeginCatCoin, Save.GetMoney(RT.CatCoin));
 		Save.SaveAllDataNow();
-		Assert.Equal(cut, File.ReadAllText(DataManager.SavePath));
+		Assert.Equal(cut, File.ReadAllText(DataManager.SavePath + ".bad"));
 	}
 
 	/// A Save_SerializeObject stored as the save stores it (its Serialize() text inside a MiniJSON document) and read back.

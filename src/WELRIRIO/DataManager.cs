@@ -23,7 +23,7 @@ namespace WELRIRIO
 		public const int SaveFormatVersion = 1;
 		private const float AutosaveSeconds = 5f;
 
-		private WELRIRIO.SaveData loaded;   // the save this manager put into StatusHolder<SaveData>; null while the save file is unreadable, so it is not overwritten
+		private WELRIRIO.SaveData loaded;   // the save this manager put into StatusHolder<SaveData>
 		private string lastWritten;
 		private float autosaveTimer;
 
@@ -56,7 +56,7 @@ namespace WELRIRIO
 
 			WELRIRIO.SaveData sd = readSaveFile();
 			loaded = sd;
-			StatusHolder<WELRIRIO.SaveData>.SetInstance(sd ?? new WELRIRIO.SaveData());
+			StatusHolder<WELRIRIO.SaveData>.SetInstance(sd);
 			SaveDataLoaded = true;
 		}
 
@@ -81,7 +81,7 @@ namespace WELRIRIO
 		private WELRIRIO.SaveData readSaveFile()
 		{
 			string path = SavePath;
-			if (File.Exists(path) && new FileInfo(path).Length > 0)
+			if (File.Exists(path))
 			{
 				try
 				{
@@ -97,7 +97,7 @@ namespace WELRIRIO
 				{
 					Debug.LogWarning("DataManager: reading the save failed: " + ex.Message);
 				}
-				return null;
+				try { File.Copy(path, path + ".bad", true); } catch (Exception) { }   // kept: a new save is written over path
 			}
 			return new WELRIRIO.SaveData();
 		}
