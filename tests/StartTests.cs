@@ -23,7 +23,8 @@ public class StartTests : GameTest
 			Assert.True(scResourceGainPopup.Instance.IsOpen);
 			RunUntil(() => server.Output.Contains("POST /iap/sign/autoreward"));
 
-			scPuzzleMain.Instance.RegisterMove(Defines.PuzzleMoveDirection.Left);
+			var dirs = new[] { Defines.PuzzleMoveDirection.Left, Defines.PuzzleMoveDirection.Right };   // one of them moves two blocks
+			scPuzzleMain.Instance.RegisterMove(System.Array.Find(dirs, d => scPuzzleMain.Instance.CurrentGame.IsMovable(d)));
 			Frames(200); // the move plays, the autosave writes
 			List<int> board = Board();
 
