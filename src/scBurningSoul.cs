@@ -113,7 +113,7 @@ public class scBurningSoul : scAbsObjectPoolIgnoreNotBake
         }
         else
         {
-            virtualPosition += angleDirVector * 0.03f;
+            virtualPosition += angleDirVector * _chasingSpdRatio;
         }
 
         transform.position = virtualPosition;//새로 계산한 값으로 이동

@@ -41,5 +41,9 @@ public class scBurningSoulTimeScaling : MonoBehaviour
         {
             transform.localScale = new Vector3(beginScale + diff * acctime / timeLimit, beginScale + diff * acctime / timeLimit, beginScale + diff * acctime / timeLimit);
         }
+        else if (acctime - Time.deltaTime < timeLimit)
+        {
+            transform.localScale = new Vector3(targetScale, targetScale, targetScale);
+        }
     }
 }

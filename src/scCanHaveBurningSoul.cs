@@ -73,7 +73,7 @@ public class scCanHaveBurningSoul : MonoBehaviour
     public bool DestroyChaser(scBurningSoul b)
     {
         //중간에 연소 정지 시켰을때
-        if (lsChaser.Count > 0)
+        if (lsChaser.Contains(b))
         {
             scBurningSoul remove_this_burn = lsChaser.Find(bb => bb == b);
             scBurningSoul one = remove_this_burn;

@@ -22,7 +22,7 @@ public class scCatCoinSpendEffect : MonoBehaviour
         if (amount < 0)
         {
             ParticleGenerator.MySetting.MaxGen =
-                (amount > -5 && -amount < 0) ? (int)(amount) : 5;
+                (amount > -5 && -amount > 0) ? (int)(-amount) : 5;
             scSoundPlayer.Instance.PlayNear(
                 eSOUND.UI_BuySuccess);
         }

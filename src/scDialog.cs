@@ -50,7 +50,7 @@ public class scDialog : MonoBehaviour
 
         public static Info CreateQuitGame()
         {
-            return new Info { ShowText = "QuitConfirm".LocaleIt(), NumberofButtons = 2, Btn1Text = "YES".LocaleIt(), Btn2Text = "NO".LocaleIt(), Btn1Clicked = () => { Application.Quit(); }, Btn2Clicked = DestroyLast };
+            return new Info { ShowText = "QuitConfirm".LocaleIt(), NumberofButtons = 2, Btn1Text = "YES".LocaleIt(), Btn2Text = "NO".LocaleIt(), Btn1Clicked = () => { Application.Quit(); } };
         }
     }
 
@@ -91,10 +91,9 @@ public class scDialog : MonoBehaviour
     {
         if (instance)
         {
-            DialogStacks.RemoveAll(det);
+            DialogStacks.RemoveAll(v => v != instance.CurrentInfo && det(v));
             if (det(instance.CurrentInfo))
                 DestroyLast();
-            instance = null;
         }
     }
 

@@ -133,15 +133,15 @@ public class scFieldTargetCat : scEventRecverSingleton<scFieldTargetCat>
 
             if (ratio > 0.95)
             {
-                amount = (int)(amount / 1.5);
+                amount = (long)(amount / 1.5);
             }
             else if (ratio > 0.8)
             {
-                amount = (int)(amount / 1.3);
+                amount = (long)(amount / 1.3);
             }
             else if (ratio > 0.5)
             {
-                amount = (int)(amount / 1.1);
+                amount = (long)(amount / 1.1);
             }
         }
 

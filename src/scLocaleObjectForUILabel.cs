@@ -33,7 +33,7 @@ public class scLocaleObjectForUILabel : MonoBehaviour
         }
         if (!GameInitializer.NowLoading)
         {
-            SetTerm(CurrentKey, CurrentObjects);
+            Refresh();
         }
     }
 
@@ -41,6 +41,7 @@ public class scLocaleObjectForUILabel : MonoBehaviour
     {
         CurrentKey = key;
         CurrentObjects = paramwords;
+        ParamWordsGenerator = null;
         this.Refresh();
     }
 
@@ -62,6 +63,7 @@ public class scLocaleObjectForUILabel : MonoBehaviour
     {
         CurrentKey = string.Empty;
         CurrentObjects = new object[0];
+        ParamWordsGenerator = null;
     }
 
     public void Refresh()

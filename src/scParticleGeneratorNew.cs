@@ -50,7 +50,7 @@ public class scParticleGeneratorNew : MonoBehaviour
         cc = ParticleGenerator(MySetting, this).VPlay();
     }
 
-    void OnDiable()
+    void OnDisable()
     {
         cc.StopIfNotNull();
     }
@@ -121,9 +121,11 @@ public class scParticleGeneratorNew : MonoBehaviour
                 }
 
                 // 기준 랜덤 위치 구하기, from 원점에서 시작하려면 비활성화
+                float radius = s.GenerateMinRadius + Random.value * rdist;
+                float angle = Random.value * 2 * Mathf.PI;
                 Vector3 origin_pos =
-                    new Vector3((s.GenerateMinRadius + Random.value * rdist) * Mathf.Cos(Random.value * 2 * Mathf.PI),
-                    (s.GenerateMinRadius + Random.value * rdist) * Mathf.Sin(Random.value * 2 * Mathf.PI),
+                    new Vector3(radius * Mathf.Cos(angle),
+                    radius * Mathf.Sin(angle),
                     0
                     );
 

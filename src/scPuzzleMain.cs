@@ -331,7 +331,7 @@ public class scPuzzleMain : scSingleToneForMB<scPuzzleMain>
                     if (RefTable.StubValues.PuzzleBlockSameMoveSpd)
                     {
                         timing = movtime * dist;
-                        effecttime = effecttime * dist;
+                        effecttime = movtime * 0.5f * dist;
                     }
 
                     var m1 = scMover.Instance.MoveToTarget(tmped.gameObject, after_ui.gameObject, timing, AxisImportantMove.Always2D, true);

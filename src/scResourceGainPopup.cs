@@ -57,6 +57,7 @@ public class scResourceGainPopup : scSingleToneForMB<scResourceGainPopup>
 			switch (r.Key)
 			{
 				case ResourceType.CatCoin:
+				case ResourceType.Fish:
 					StatusHolder<SaveData>.Instance.AddMoney(r.Key, r.Value);
 					break;
 			}

@@ -99,8 +99,8 @@ public class scStoreGachaEffect : MonoBehaviour
 		if (loopgacha != null) {
 			loopgacha.Stop();
 		}
-		foreach (Transform v in particleParents) {
-			v.parent = scSingleToneForMB<scEffectPanelFrontOfUI>.Instance.transform;
+		while (particleParents.childCount > 0) {
+			particleParents.GetChild(0).parent = scSingleToneForMB<scEffectPanelFrontOfUI>.Instance.transform;
 		}
 		scCameraShaker.Instance.Stop();
 		if (cat != null) {

@@ -177,6 +177,10 @@ public class scStoreSingleItem : MonoBehaviour
             {
                 currentLayout.lbLimitedPurchase.SetActiveSmart(false);
             }
+            else
+            {
+                currentLayout.lbLimitedPurchase.SetActiveSmart(true);
+            }
 
 
             RefreshCooldown();

@@ -147,9 +147,10 @@ public static class Prefabs
 		return t;
 	}
 
+	// "+N" at the score, added up from the score lasers' hits; gone after a moment, so later hits start a new one.
 	static scScoreGainTextForBoard ScoreGainTextForBoard()
 	{
-		var t = Make<scScoreGainTextForBoard>("ScoreGainTextForBoard", null);
+		var t = Lifetime<scScoreGainTextForBoard>("ScoreGainTextForBoard", 1.5f);
 		var lb = Label("BoardScoreGain", t);
 		Set(t, "lb_label", lb);
 		Set(t, "tw_Position", lb.gameObject.AddComponent<TweenPosition>());
