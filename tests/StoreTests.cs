@@ -27,9 +27,29 @@ public class StoreTests : GameTest
 	static void Buy(int row)
 	{
 		EnginePlayer.Tap(Active(row.ToString("000000000") + "0"));
+		Settle();
+	}
+
+	static void Settle()
+	{
 		Frames(2);
 		RunUntil(() => !scNetworkLoading.Instance.IsLoading);
 		Frames(2);
+	}
+
+	/// Runs body with the console (the engine's ad lines, the messages) written to the log it returns.
+	static StringWriter WithConsole(Action<StringWriter> body)
+	{
+		var console = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(log);
+		try {
+			body(log);
+		}
+		finally {
+			Console.SetOut(console);
+		}
+		return log;
 	}
 
 	static scStoreSingleItem Item(int row)
@@ -51,9 +71,7 @@ public class StoreTests : GameTest
 			var forFish = new RefTable.StoreDataRow(8, new DataFile.RowReader("Main|cat.fish2coin.1||CoinForFish|icon_coin|2|300|0|0|0|1|100|0|0|0|0|0|0".Split('|')));
 			Action buyForFish = () => {
 				scStorePurchase.Instance.PurchasingProcess(new scStorePurchase.PurchaseInfo { Item = forFish, MoveFrom = Item(5).gameObject });
-				Frames(2);
-				RunUntil(() => !scNetworkLoading.Instance.IsLoading);
-				Frames(2);
+				Settle();
 			};
 			Assert.Equal(8, scStoreMain.Instance.GetComponentsInChildren<scStoreSingleItem>().Length); // one a row
 			Assert.Equal("10% OFF", Text(Item(3), "Discount"));
@@ -186,15 +204,12 @@ public class StoreTests : GameTest
 			Frames(100);
 			Assert.True(Active("FreeCoinNoty") != null);
 
-			var console = Console.Out;
-			var log = new StringWriter();
-			Console.SetOut(log);
-			try {
+			var log = WithConsole(l => {
 				EnginePlayer.AdSeconds = 1f;           // closed too soon
 				EnginePlayer.Tap(Active("FreeCoin"));
 				Frames(2);
 				RunUntil(() => !scNetworkLoading.Instance.IsLoading);
-				Assert.Contains("[Message] Watch the whole ad to get the reward.", log.ToString());
+				Assert.Contains("[Message] Watch the whole ad to get the reward.", l.ToString());
 				Assert.Equal(500, Coins);
 
 				EnginePlayer.AdSeconds = 5.2f;
@@ -203,10 +218,7 @@ public class StoreTests : GameTest
 				Assert.True(EnginePlayer.Paused);
 				RunUntil(() => !scNetworkLoading.Instance.IsLoading);
 				Frames(2);
-			}
-			finally {
-				Console.SetOut(console);
-			}
+			});
 			Assert.Contains("[Ad] AdMob rewarded video", log.ToString());
 			Assert.Equal(530, Coins);
 			Assert.Equal(2, Save.AdsShowingCount);
@@ -221,10 +233,7 @@ public class StoreTests : GameTest
 	{
 		using (var server = new ServerFixture()) {
 			EnginePlayer.AdsFail = true;               // AdMob's interstitial and video do not load
-			var console = Console.Out;
-			var log = new StringWriter();
-			Console.SetOut(log);
-			try {
+			WithConsole(log => {
 				StartGame();
 				RunUntil(() => log.ToString().Contains("[Ad] AdMob banner shown"));
 
@@ -235,10 +244,7 @@ public class StoreTests : GameTest
 				RunUntil(() => !EnginePlayer.Paused);
 				Frames(2);
 				Assert.True(AdsManager.Instance.ShowAd());   // shown without a callback, it leaves the next one ready
-			}
-			finally {
-				Console.SetOut(console);
-			}
+			});
 		}
 	}
 
