@@ -1,4 +1,4 @@
-// Spending Fish on food upgrades and a bigger cat house, earning cat coins from the coin factory (issue 10).
+// Spending Fish on food upgrades and a bigger cat house, earning cat coins from the coin factory.
 using System;
 using HDModel;
 using UnityEngine;

@@ -30,7 +30,7 @@ public static class MainScene
 		Make<scSkillHomingLaserMaster>("HomingLaserMaster", ui);   // aims the score lasers at the score indicator
 		Make<scCameraForFrontEffect>("CameraForFrontEffect", ui);   // the lasers' trails take its depth
 
-		// ---- Panels: one line each, building the panel from its own file src/Scenes/<Panel>.cs ----
+		// ---- Panels, each built in its own file src/Scenes/<Panel>.cs ----
 		ResourceGainPopup.Build(ui);
 		PuzzleButtons.Build(ui);
 		CatDetail.Build(ui);

@@ -42,7 +42,7 @@ public static class Prefabs
 		p.Effects.BlockCombined_StarParticles = Asset(ref starParticles, () => Lifetime<scHaveLifetime>("BlockCombinedStarParticles", 1f));
 		p.Effects.missionClearEffect = Asset(ref missionClear, MissionClearEffect);
 		p.Effects.BlockCombined = Asset(ref blockCombined, () => Lifetime<UISpriteAnimation>("BlockCombined", 0.5f));
-		// ---- later issues: one line each for the prefabs of their panels, e.g. p.PrefabStoreSingleItem = ...;
+		// ---- the panels' prefabs, each built in its panel's file src/Scenes/<Panel>.cs
 		p.PrefabStoreSingleItem = Store.ItemPrefab();
 		p.PrefabUpgradeSingleItem = UpgradePanel.ItemPrefab();
 		p.PrefabEffectGacha = CatGachaEffect.Prefab();
