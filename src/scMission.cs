@@ -40,7 +40,7 @@ public class scMission : scEventRecverSingleton<scMission>
                 HDModel.StatusHolder<SaveData>.Instance.TodayMissionRefillTime = now;
             }
 
-            if (HDModel.StatusHolder<SaveData>.Instance.TodaysCompletedMissionCount >= 3)
+            if (HDModel.StatusHolder<SaveData>.Instance.TodaysCompletedMissionCount >= RefTable.StubValues.DailyMissionMax)
             {
                 lb_missionText.text = "TodaysAllMissionCompleted".LocaleIt();
             }
@@ -74,7 +74,7 @@ public class scMission : scEventRecverSingleton<scMission>
 
         bool yes = false;
 
-        if (HDModel.StatusHolder<SaveData>.Instance.TodaysCompletedMissionCount < 3 && CurrentMission.MissionType.Value == missiontype)
+        if (HDModel.StatusHolder<SaveData>.Instance.TodaysCompletedMissionCount < RefTable.StubValues.DailyMissionMax && CurrentMission.MissionType.Value == missiontype)
         {
             HDModel.StatusHolder<SaveData>.Instance.CurrentMissionCount += amount;
 
@@ -116,7 +116,7 @@ public class scMission : scEventRecverSingleton<scMission>
 
                 HDModel.StatusHolder<SaveData>.Instance.TotalCompletedMissionCount++;
 
-                if(HDModel.StatusHolder<SaveData>.Instance.TotalCompletedMissionCount % 5 == 0)
+                if(HDModel.StatusHolder<SaveData>.Instance.TotalCompletedMissionCount % RefTable.StubValues.SlackSendTimeForMissionClear == 0)
                 {
                     scSlackLogger.Instance.Send("Daily Mission Clear "+ HDModel.StatusHolder<SaveData>.Instance.TotalCompletedMissionCount +" Times");
                 }

@@ -45,18 +45,18 @@ public class scPuzzleMain : scSingleToneForMB<scPuzzleMain>
         
         long TotalCatcoin_I_have = StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.CatCoin);
         int NeededCatcoin = RevertCatcoinReturnAmount();
-        if (TotalCatcoin_I_have < (NeededCatcoin + 5))
+        if (TotalCatcoin_I_have < (NeededCatcoin + RefTable.StubValues.UndoPrice))
         {
             if (NeededCatcoin == 0)
                 return Defines.UndoState.NotEnoughUndoPrice;
-            if (TotalCatcoin_I_have >= 5) // at least i have 5 enough to revert 5 into 0, but not enough for undo
+            if (TotalCatcoin_I_have >= RefTable.StubValues.UndoPrice) // at least i have 5 enough to revert 5 into 0, but not enough for undo
                 return Defines.UndoState.NotEnoughReturnPrice;
             return Defines.UndoState.NotEnoughUndoPrice;
         }
 
         if (CurrentGame.SceneCount <= 1) // initial state left
             return Defines.UndoState.NoStackLeft;
-        if (StatusHolder<SaveData>.Instance.CurrentUndoCount >= 1)
+        if (StatusHolder<SaveData>.Instance.CurrentUndoCount >= RefTable.StubValues.MaxUndoCount)
             return Defines.UndoState.UndoLimitExceed;
         return Defines.UndoState.OK;
     }
@@ -168,7 +168,7 @@ public class scPuzzleMain : scSingleToneForMB<scPuzzleMain>
         Initialize(g);
 
         StatusHolder<SaveData>.Instance.PlayTimeCount++;
-        if(StatusHolder<SaveData>.Instance.PlayTimeCount % 10 == 0)
+        if(StatusHolder<SaveData>.Instance.PlayTimeCount % RefTable.StubValues.SlackSendTimeFor2048Play == 0)
         {
             scSlackLogger.Instance.Send("NewGame " + StatusHolder<SaveData>.Instance.PlayTimeCount + " Times");
         }
@@ -181,7 +181,7 @@ public class scPuzzleMain : scSingleToneForMB<scPuzzleMain>
     public void GameOverCheck()
     {
         bool CanMove = false;
-        for(int iter = 0; iter < 4; iter++)
+        for(int iter = 0; iter < (int)Defines.PuzzleMoveDirection.CountOf; iter++)
         {
             if(CurrentGame.IsMovable((Defines.PuzzleMoveDirection)iter))
             {
@@ -301,7 +301,7 @@ public class scPuzzleMain : scSingleToneForMB<scPuzzleMain>
         int combine_generated_count = 0;
         float combine_delay = 0.05f;
 
-        float movtime = 0.08f;
+        float movtime = RefTable.StubValues.PuzzleBlockMoveTime;
         float effecttime = movtime * 0.5f;
 
         for (int i = 0; i < 4; i++)

@@ -21,15 +21,15 @@ public class scPuzzleReverter : scSingleToneForMB<scPuzzleReverter> {
             info.Btn2Text = "NO".LocaleIt();
             if (scPuzzleMain.Instance.RevertCatcoinReturnAmount() > 0)
             {
-                info.ShowText = "UndoConfirmMessage1".LocaleIt(scPuzzleMain.Instance.RevertCatcoinReturnAmount(), 5);
+                info.ShowText = "UndoConfirmMessage1".LocaleIt(scPuzzleMain.Instance.RevertCatcoinReturnAmount(), RefTable.StubValues.UndoPrice);
             }
             else
             {
-                info.ShowText = "UndoConfirmMessage2".LocaleIt(5);
+                info.ShowText = "UndoConfirmMessage2".LocaleIt(RefTable.StubValues.UndoPrice);
             }
             info.Btn1Clicked = () =>
             {
-                HDModel.StatusHolder<SaveData>.Instance.AddMoney(Defines.ResourceType.CatCoin, -(scPuzzleMain.Instance.RevertCatcoinReturnAmount() + 5));
+                HDModel.StatusHolder<SaveData>.Instance.AddMoney(Defines.ResourceType.CatCoin, -(scPuzzleMain.Instance.RevertCatcoinReturnAmount() + RefTable.StubValues.UndoPrice));
                 scPuzzleMain.Instance.RegisterRevert();
             };
             scDialog.Create(info);
@@ -40,11 +40,11 @@ public class scPuzzleReverter : scSingleToneForMB<scPuzzleReverter> {
             info.Btn1Text = "OK".LocaleIt();
             if (cur == Defines.UndoState.NoStackLeft)
             {
-                scMessageNoty.Instance.MessageStart("UndoConfirmMessage5".LocaleIt(5));
+                scMessageNoty.Instance.MessageStart("UndoConfirmMessage5".LocaleIt(RefTable.StubValues.UndoPrice));
             }
             else if (cur == Defines.UndoState.NotEnoughUndoPrice)
             {
-                scMessageNoty.Instance.MessageStart("UndoConfirmMessage3".LocaleIt(5));
+                scMessageNoty.Instance.MessageStart("UndoConfirmMessage3".LocaleIt(RefTable.StubValues.UndoPrice));
             }
             else if (cur == Defines.UndoState.NotEnoughReturnPrice)
             {

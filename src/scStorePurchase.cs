@@ -155,7 +155,7 @@ public class scStorePurchase : MonoBehaviour
                     scGoogleAdmobOnOff.Instance.HideBanner();
                 }
                 StatusHolder<SaveData>.Instance.CashUsingTimes++;
-                if ((StatusHolder<SaveData>.Instance.CashUsingTimes % 5) == 0)
+                if ((StatusHolder<SaveData>.Instance.CashUsingTimes % RefTable.StubValues.SlackSendTimeForCashPurchase) == 0)
                 {
                     scSlackLogger.Instance.Send("[Congratulations!] CASH Used in Store! : " + p.Item.PriceAmount.Value + " (total " + StatusHolder<SaveData>.Instance.CashUsingTimes + " times)");
                 }else

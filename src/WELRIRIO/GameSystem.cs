@@ -272,7 +272,7 @@ namespace WELRIRIO
 				{
 					HDModel.StatusHolder<SaveData>.Instance.AdsShowingSucceededCount++;
 					
-					if (HDModel.StatusHolder<SaveData>.Instance.AdsShowingSucceededCount % 5 == 0)
+					if (HDModel.StatusHolder<SaveData>.Instance.AdsShowingSucceededCount % RefTable.StubValues.SlackSendTimeForRewardAdShowingCompleted == 0)
 					{
 						scSlackLogger.Instance.Send("Reward Ad " + HDModel.StatusHolder<SaveData>.Instance.AdsShowingSucceededCount + " Times");
 					}
@@ -440,7 +440,7 @@ namespace WELRIRIO
 			SingleTone<EventInvoker>.Instance.Event_CatGainAfter(already.RefID);
 
 			HDModel.StatusHolder<SaveData>.Instance.TotalCatGachaCount++;
-			if (HDModel.StatusHolder<SaveData>.Instance.TotalCatGachaCount % 5 == 0)
+			if (HDModel.StatusHolder<SaveData>.Instance.TotalCatGachaCount % RefTable.StubValues.SlackSendTimeForCatGacha == 0)
 			{
 				scSlackLogger.Instance.Send("Cat Gacha " + HDModel.StatusHolder<SaveData>.Instance.TotalCatGachaCount + " Times");
 			}
