@@ -44,7 +44,7 @@ public class scAlmanacSingleCat : MonoBehaviour
         
         if (info != null)
         {
-         sp.Create(MyCatInfo.Data_Raw.prefabName, MyCatInfo.Data_Raw.prefabSkin, Defines.SpineAnimationName.Waiting, 70f, scSpineRenderStage.Pair.ScaleSync.X, true);
+         sp.Create(MyCatInfo.Data_Raw.prefabName, MyCatInfo.Data_Raw.prefabSkin, Defines.SpineAnimationName.Waiting, Defines.SpineSizeAlmanac, scSpineRenderStage.Pair.ScaleSync.X, true);
         }
         none.SetActiveSmart(info==null);
 

@@ -61,7 +61,7 @@ public class scAlmanacSingleItem : MonoBehaviour
         bool IsFullCollection = Cats.FindAll(v => v.MyCatInfo == null || v.IsCollected).Count >= 5;
         NonBuffBack.SetActiveSmart(!IsFullCollection);
         BuffBack.SetActiveSmart(IsFullCollection);
-        lb_plusBuff.text = "AlmanacFullCollectionBuff".LocaleIt(5m);
+        lb_plusBuff.text = "AlmanacFullCollectionBuff".LocaleIt(RefTable.StubValues.CatLineFullCollectBuffAmount);
         lb_plusBuff.color = IsFullCollection ? Color.green : Color.gray;
     }
 

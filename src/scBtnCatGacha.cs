@@ -15,7 +15,7 @@ public class scBtnCatGacha : MonoBehaviour
     GameObject ActualButton;
     void OnEnable()
     {
-        lb_price.text = 200.ToString("N0");
+        lb_price.text = RefTable.StubValues.CatGachaPrice.ToString("N0");
     }
 
     public void GachaACat()
@@ -27,13 +27,13 @@ public class scBtnCatGacha : MonoBehaviour
 
     public void GachaClicked()
     {
-        if(StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.CatCoin) < 200L)
+        if(StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.CatCoin) < RefTable.StubValues.CatGachaPrice)
         {
-            scMessageNoty.Instance.MessageStart("NotEnoughCatCoinForGacha".LocaleIt(200) );
+            scMessageNoty.Instance.MessageStart("NotEnoughCatCoinForGacha".LocaleIt(RefTable.StubValues.CatGachaPrice) );
         }
         else
         {
-            StatusHolder<SaveData>.Instance.AddMoney(Defines.ResourceType.CatCoin, -200L);
+            StatusHolder<SaveData>.Instance.AddMoney(Defines.ResourceType.CatCoin, -RefTable.StubValues.CatGachaPrice);
             GachaACat();
         }
     }
@@ -44,7 +44,7 @@ public class scBtnCatGacha : MonoBehaviour
     }
     void RefreshState()
     {
-        bool can_gacha = StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.CatCoin) >= 200L;
+        bool can_gacha = StatusHolder<SaveData>.Instance.GetMoney(Defines.ResourceType.CatCoin) >= RefTable.StubValues.CatGachaPrice;
         Shiner.SetActiveSmart(can_gacha);
         ActualButton.SetActiveSmart(can_gacha);
         if(TweenForOK.enabled != can_gacha)

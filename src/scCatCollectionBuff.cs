@@ -47,7 +47,7 @@ public class scCatCollectionBuff : scSingleToneForMB<scCatCollectionBuff>
 
                 if(AllLockedThenZero)
                 {
-                    TotalBuffPercentage += 5;
+                    TotalBuffPercentage += RefTable.StubValues.CatLineFullCollectBuffAmount;
                 }
 
             }

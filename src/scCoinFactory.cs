@@ -75,9 +75,9 @@ public class scCoinFactory : scSingleToneForMB<scCoinFactory>
         if (canOpen)
         {
             lbToadyLeftPlaytime.SetTerm("TodayFreeCoinAvail");
-            lbTodayLeftCoinCount.SetTerm("TodayFreeCoinLeft", 10 - StatusHolder<SaveData>.Instance.FactoryTodayReceivedCoin);
+            lbTodayLeftCoinCount.SetTerm("TodayFreeCoinLeft", RefTable.StubValues.MaxCoinFactoryReceiveCount - StatusHolder<SaveData>.Instance.FactoryTodayReceivedCoin);
         }
-        else if (10 <= StatusHolder<SaveData>.Instance.FactoryTodayReceivedCoin)
+        else if (RefTable.StubValues.MaxCoinFactoryReceiveCount <= StatusHolder<SaveData>.Instance.FactoryTodayReceivedCoin)
         {
             lbToadyLeftPlaytime.SetTerm("TodayFreeCoinFinished");
             lbTodayLeftCoinCount.SetActiveSmart(false);
@@ -88,7 +88,7 @@ public class scCoinFactory : scSingleToneForMB<scCoinFactory>
             TimeSpan remain = TimeSpan.FromSeconds(passedtime);
 
             lbToadyLeftPlaytime.SetTerm("LeftPlayTime", remain.TimeSpanToReadableText());
-            lbTodayLeftCoinCount.SetTerm("TodayFreeCoinLeft", 10 - StatusHolder<SaveData>.Instance.FactoryTodayReceivedCoin);
+            lbTodayLeftCoinCount.SetTerm("TodayFreeCoinLeft", RefTable.StubValues.MaxCoinFactoryReceiveCount - StatusHolder<SaveData>.Instance.FactoryTodayReceivedCoin);
         }
     }
 

@@ -8,7 +8,7 @@ public class scUserNameChanger : scSingleToneForMB<scUserNameChanger> {
 
     public void Open()
     {
-        System.TimeSpan left = HDModel.StatusHolder<SaveData>.Instance.LastNickTime + System.TimeSpan.FromSeconds(86400) - SingleTone<LoginCache>.Instance.TimeFromLogin.CurrentUTC;
+        System.TimeSpan left = HDModel.StatusHolder<SaveData>.Instance.LastNickTime + System.TimeSpan.FromSeconds(RefTable.StubValues.NicknameChangeCooldown) - SingleTone<LoginCache>.Instance.TimeFromLogin.CurrentUTC;
         if(left.TotalSeconds <= 0)
         {
             this.Content.SetActiveSmart(true);

@@ -72,7 +72,7 @@ public class CatTests : GameTest
 			Assert.NotNull(Active("Adopt"));
 
 			// its day is over: another cat, hungry again
-			Save.TargetedCatUpdatedTime -= TimeSpan.FromSeconds(86400);
+			Save.TargetedCatUpdatedTime -= TimeSpan.FromSeconds(RefTable.StubValues.TargetedCatRefreshTime);
 			Frames(40);
 			Assert.Null(Save.TotalCats.Find(c => c.RefID == Save.TargetedCatRefID));
 			Assert.Equal(0, Save.TargetedCatSatiety);

@@ -52,7 +52,7 @@ namespace WELRIRIO
             
             if (SingleTone<LoginCache>.Instance.TimeFromLogin != null)
             {
-                if (CurrentCat.Value < 0 || LastRefreshTime + System.TimeSpan.FromMinutes(1440) < SingleTone<LoginCache>.Instance.TimeFromLogin.CurrentUTC)
+                if (CurrentCat.Value < 0 || LastRefreshTime + System.TimeSpan.FromMinutes(RefTable.StubValues.ACatRefreshTime) < SingleTone<LoginCache>.Instance.TimeFromLogin.CurrentUTC)
                 {
                     var _catRow = default(RefTable.CatDataRow);
 
