@@ -16,7 +16,7 @@ public class scButtonHideManager : scSingleToneForMB<scButtonHideManager>
 
     IEnumerator waitAndHide()
     {
-        yield return CWait.ForSeconds_IgnorePause(30f);
+        yield return CWait.ForSeconds_IgnorePause(RefTable.StubValues.ButtonHideWaitTime);
         SingleTone<EventInvoker>.Instance.Event_EnterScreenshotMode();
     }
 

@@ -250,7 +250,7 @@ public class scCanHaveRollingChaser : MonoBehaviour
             {
                 if (lsChaser[i] != null)
                 {
-                    lsChaser[i].transform.position = new Vector3(Mathf.Cos(0.017453292f * (lsChaserPos[i % lsChaserPos.Count])) * Radius, Mathf.Sin(0.017453292f * lsChaserPos[i % lsChaserPos.Count]) * Radius, -3f) + transform.position + addrPosition;
+                    lsChaser[i].transform.position = new Vector3(Mathf.Cos(Mathf.Deg2Rad * (lsChaserPos[i % lsChaserPos.Count])) * Radius, Mathf.Sin(Mathf.Deg2Rad * lsChaserPos[i % lsChaserPos.Count]) * Radius, -3f) + transform.position + addrPosition;
                 }
             }
         }

@@ -29,7 +29,7 @@ public class scFieldItemFreeMove : MonoBehaviour
 
 	public bool AmIFollower()
     {
-		if (StatusHolder<SaveData>.Instance.TotalCats.Count <= 20)
+		if (StatusHolder<SaveData>.Instance.TotalCats.Count <= RefTable.StubValues.CatTraceCamLimitMax)
 		{
 			if (scEventRecverSingleton<scFieldItemSelectorManager>.Instance.SelectedCat == null || scEventRecverSingleton<scFieldItemSelectorManager>.Instance.SelectedCat.gameObject != gameObject)
 			{
@@ -82,16 +82,16 @@ public class scFieldItemFreeMove : MonoBehaviour
 		while (true)
 		{
 			bool FollowingExist = false;
-			float limit_dist_x = 350;
+			float limit_dist_x = RefTable.StubValues.MinXdistCam;
 			if (AmIFollower())
 			{
 				FollowingExist = true;
 
 				int cat_count = StatusHolder<SaveData>.Instance.TotalCats.Count;
 
-				if (cat_count < 20 && cat_count > 5)
+				if (cat_count < RefTable.StubValues.CatTraceCamLimitMax && cat_count > RefTable.StubValues.CatTraceCamLimitMin)
 				{
-					limit_dist_x = 350 + (cat_count - 5) * 50;
+					limit_dist_x = RefTable.StubValues.MinXdistCam + (cat_count - RefTable.StubValues.CatTraceCamLimitMin) * RefTable.StubValues.XDistIncreasePerCat;
 				}
 			}
 
@@ -106,7 +106,7 @@ public class scFieldItemFreeMove : MonoBehaviour
 						}
 					}
 
-					if (UnityRandom.value < 0.6f)
+					if (UnityRandom.value < RefTable.StubValues.CatActionProb)
 					{
 						//공격 액션 실행
 						var atk = SpineAnimationName.Attack;
@@ -122,7 +122,7 @@ public class scFieldItemFreeMove : MonoBehaviour
 						break;
 					}
 
-					float wait = UnityRandom.value * 7 + 3;
+					float wait = UnityRandom.value * RefTable.StubValues.FieldCatMoveWaitRandom + RefTable.StubValues.FieldCatMoveWaitMin;
 					yield return CWait.ForSeconds(wait);
 				}
 			}

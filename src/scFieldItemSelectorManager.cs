@@ -28,7 +28,7 @@ public class scFieldItemSelectorManager : scEventRecverSingleton<scFieldItemSele
 
 		if (scEventRecverSingleton<scFieldScrollManager>.Instance.LastDragTotalScrollAmount > 4)
 		{
-			scSingleToneForMB<scFieldScroller>.Instance.Wait(3);
+			scSingleToneForMB<scFieldScroller>.Instance.Wait(RefTable.StubValues.CatScrollDelay);
 		}
 		else
 		{

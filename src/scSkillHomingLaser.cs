@@ -68,16 +68,16 @@ public class scSkillHomingLaser : scAbsObjectPoolIgnoreNotBake
 
                 long target_value = _damage;
 
-                if (target_value > 512)
+                if (target_value > RefTable.StubValues.MaxLaserHeadScore)
                 {
-                    target_value = 512;
+                    target_value = RefTable.StubValues.MaxLaserHeadScore;
                 }
 
                 if (target_value <= 2)
                 {
                     target_value = 1;
                 }
-                float factor = Mathf.Pow(target_value, 0.25f);
+                float factor = Mathf.Pow(target_value, RefTable.StubValues.LaserHeadScalerPow);
 
                 head_of_laser.transform.localScale = Vector3.one * factor;
                 _trail.GetComponent<TrailRenderer>().startWidth = 0.02f * factor;
