@@ -167,7 +167,7 @@ namespace Request {
 
                 dict.Add("app", "cathome2048");
                 dict.Add("os", "and");
-                dict.Add("AppVersion", 30.ToString());
+                dict.Add("AppVersion", Defines.AppVersion.ToString());
                 dict.Add("token", SingleTone<LoginCache>.Instance.GCMToken);
                 dict.Add("country", new ISOCodeGetter().ISOCode);
 

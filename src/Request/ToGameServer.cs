@@ -230,7 +230,7 @@ namespace Request
 				}
 				RunGet(prm("uuid", StatusHolder<SaveData>.Instance.ClientUUID),
 					prm("appName", "cathome2048"),
-					prm("appVersion", 30),
+					prm("appVersion", Defines.AppVersion),
 					prm("accessId", GetAccessId()),
 					prm("token", LoginCache.CloudToken),
 					prm("playTime", (int)StatusHolder<SaveData>.Instance.TotalPlayedSeconds),
@@ -312,7 +312,7 @@ namespace Request
 					prm("accessId", GetAccessId()),
 					prm("playTime", (int)StatusHolder<SaveData>.Instance.TotalPlayedSeconds),
 					prm("maxLevel", 0),
-					prm("appVersion", 30),
+					prm("appVersion", Defines.AppVersion),
 					prm("bytes", System.Convert.ToBase64String(sendbytes)),
 					prm("token", LoginCache.CloudToken),
 				prm("action_count", StatusHolder<SaveData>.Instance.ClientActionCount),
@@ -499,7 +499,7 @@ namespace Request
 					prm("uuid", StatusHolder<SaveData>.Instance.ClientUUID),
 					prm("token", LoginCache.CloudToken),
 					prm("action_count", StatusHolder<SaveData>.Instance.ClientActionCount),
-					prm("appversion", 30),
+					prm("appversion", Defines.AppVersion),
 					prm("locale", ISOCodeGetter.ISO),
 					prm("code", HDUtil.GetCode_Encoded()),
 					prm("os", "and"));
@@ -632,7 +632,7 @@ namespace Request
 					Dictionary<string, object> dict = Json.Deserialize(w.text) as Dictionary<string, object>;
 					var min = dict["min"].ToInt();
 					var last = dict["last"].ToInt();
-					if (30 >= min)
+					if (Defines.AppVersion >= min)
 					{
 						yield break;
 					}
