@@ -30,12 +30,12 @@ public class scFieldScroller : scSingleToneForMB<scFieldScroller>
 
 	public void ScrollToCatOnce(scFieldItem scat = null)
 	{
-		if ((Object)scat == null)
+		if (scat == null)
 		{
 			scat = scEventRecverSingleton<scFieldItemSelectorManager>.Instance.SelectedCat;
 		}
 
-		if ((Object)scat != null)
+		if (scat != null)
 		{
 			float dist = -scat.transform.position.x;
 			Pivot.position += new Vector3(dist, 0);

@@ -272,7 +272,7 @@ public class scPuzzleMain : scSingleToneForMB<scPuzzleMain>
                 break;
         }
         scEventRecverSingleton<scMission>.Instance.AddMission(Defines.MissionType.ScoreGain, (int)created.Gained_Score);
-        scEventRecverSingleton<scMission>.Instance.AddMission(Defines.MissionType.Combination, (int)rs.CombinedNodes.Count);
+        scEventRecverSingleton<scMission>.Instance.AddMission(Defines.MissionType.Combination, rs.CombinedNodes.Count);
         scEventRecverSingleton<scMission>.Instance.AddMission(Defines.MissionType.Make8, rs.CombinedNodes.FindAll(v => v.number == 8).Count);
         scEventRecverSingleton<scMission>.Instance.AddMission(Defines.MissionType.Make16, rs.CombinedNodes.FindAll(v => v.number == 16).Count);
         scEventRecverSingleton<scMission>.Instance.AddMission(Defines.MissionType.Make32, rs.CombinedNodes.FindAll(v => v.number == 32).Count);

@@ -24,7 +24,7 @@ public class scSingleHighscoreBoard : WELRIRIO.scSingleToneForMB<scSingleHighsco
 
 	public void RefreshHiscore ()
 	{
-		var lastSentScore = (int)HDModel.StatusHolder <WELRIRIO.SaveData> .Instance.MyLastSentScore.GetValue<int>(0, 0);
+		var lastSentScore = HDModel.StatusHolder <WELRIRIO.SaveData> .Instance.MyLastSentScore.GetValue((int)Defines.RankingType.Cat2048Score, 0);
 		if (HDModel.StatusHolder <WELRIRIO.SaveData> .Instance.LocalHiscore < scSingleToneForMB<scPuzzleMain>.Instance.CurrentGame.TotalScore) {
 			HDModel.StatusHolder <WELRIRIO.SaveData> .Instance.LocalHiscore = scSingleToneForMB<scPuzzleMain>.Instance.CurrentGame.TotalScore;
 		}

@@ -55,7 +55,7 @@ namespace WELRIRIO
         public void SetRanking(Defines.RankingType rt, int rank, float ratio)
         {
             Ranking.ReplaceAtSurpress((int)rt, rank);
-            Ratio.ReplaceAtSurpress((int)rt, (float)ratio);
+            Ratio.ReplaceAtSurpress((int)rt, ratio);
         }
 
         public override string Serialize()

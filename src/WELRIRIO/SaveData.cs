@@ -23,7 +23,7 @@ namespace WELRIRIO
 			TotalLog = new SlackLog();
 			StoreGachaChoosenCatList = new List<ChoosenCat>();
 			UserMoney = new ListSecValueInt64();
-			UserMoney.ReplaceAtSurpress((int)Defines.ResourceType.CatCoin, (long)RefTable.StubValues.BeginCatCoin, 0L);
+			UserMoney.ReplaceAtSurpress((int)Defines.ResourceType.CatCoin, RefTable.StubValues.BeginCatCoin, 0L);
 			LimitedPurchaseLog = new LimitedPurchased();
 			CooldownedPurchaseLog = new PurchaseCooldown();
 			MyRankingFromServer = new RankingData();
@@ -60,7 +60,7 @@ namespace WELRIRIO
 				return;
 			int before;
 			tally.TryGetValue(rt, out before);
-			tally[rt] = (int)Math.Min((long)int.MaxValue, before + amount);
+			tally[rt] = (int)Math.Min(int.MaxValue, before + amount);
 		}
 
 		// ---- language

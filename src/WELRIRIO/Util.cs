@@ -226,7 +226,7 @@ namespace WELRIRIO
 		public static T Put2DOnly<T>(this T c, GameObject target, Space space = Space.World) where T : Component
 		{
 			if (c == null || target == null) return c;
-			return Put2DOnly(c, (Component)target.transform, space);
+			return Put2DOnly(c, target.transform, space);
 		}
 
 		// The nearest T on a parent of c (c's own object excluded), or null.
