@@ -123,8 +123,7 @@ public class AdmobWrapper : AdsWrapper {
 	
 	public override bool IsAvailable ()
 	{
-		bool Result = mAdsState == AdsResultType.Ready;
-		return Result;
+		return mAdsState == AdsResultType.Ready;
 	}
 	
 	public override void onPause ()

@@ -76,8 +76,7 @@ public class CatInfo : WELRIRIO.Save_SerializeObject
 				{
 					int resultscoreset = WELRIRIO.RefTable.GetGlobalRegInt("ScoreFor" + result.after_index_value);
 					var throughpercentage = catdata.AddScorePercentage(this.level) / 100.0m;
-					int result0 = (int)(throughpercentage * resultscoreset);
-					return result0;
+					return (int)(throughpercentage * resultscoreset);
 				}
 
 			};

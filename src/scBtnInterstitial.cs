@@ -52,9 +52,6 @@ public class scBtnInterstitial : scEventRecver
 
     public void Refresh()
     {
-        bool r = HDModel.StatusHolder<SaveData>.Instance.IsCoinFactoryAvail_AndRefresh();
-        GNoty.SetActiveSmart(
-            r
-            );
+        GNoty.SetActiveSmart(HDModel.StatusHolder<SaveData>.Instance.IsCoinFactoryAvail_AndRefresh());
     }
 }

@@ -30,7 +30,7 @@ public class scBurningSoul : scAbsObjectPoolIgnoreNotBake
         {
             AxisZ *= -1f;
         }
-        _Axis = new Vector3(Random.value + -0.5f, Random.value + -0.5f, AxisZ);
+        _Axis = new Vector3(Random.value - 0.5f, Random.value - 0.5f, AxisZ);
         if (_Axis.magnitude == 0)
         {
             _Axis = Vector3.up;

@@ -75,8 +75,7 @@ public class scCanHaveBurningSoul : MonoBehaviour
         //중간에 연소 정지 시켰을때
         if (lsChaser.Contains(b))
         {
-            scBurningSoul remove_this_burn = lsChaser.Find(bb => bb == b);
-            scBurningSoul one = remove_this_burn;
+            scBurningSoul one = lsChaser.Find(bb => bb == b);
             one.SetTarget(null);
             lsChaser.Remove(one);
             scObjectPool.Instance.DestroyPooled(one.gameObject);

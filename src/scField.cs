@@ -25,19 +25,13 @@ public class scField : scSingleToneForMB<scField>
     {
         get
         {
-            var array = CatParent.ToList().VConvert(v => v.GetComponent<scFieldItem>()).VFilter(v => v!=null);
-            return array;
+            return CatParent.ToList().VConvert(v => v.GetComponent<scFieldItem>()).VFilter(v => v!=null);
         }
     }
 
     public void Clear()
     {
-        CatParent.ToList().VFilter(v => v.GetComponent<scFieldItem>() != null).VRunEach(v =>
-        {
-            Transform del = DeletedItems;
-            v.transform.parent = del;
-            return del;
-        });
+        CatParent.ToList().VFilter(v => v.GetComponent<scFieldItem>() != null).VRunEach(v => v.transform.parent = DeletedItems);
         DeletedItems.DestroyChildren();
     }
 

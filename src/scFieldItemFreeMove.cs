@@ -16,7 +16,7 @@ public class scFieldItemFreeMove : MonoBehaviour
 	CoroutineClass cc;
 	void OnEnable()
 	{
-		cc = VExtentionMethods.VPlay(moveCoroutine());
+		cc = moveCoroutine().VPlay();
 	}
 
 	void OnDisable()

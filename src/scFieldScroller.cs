@@ -12,7 +12,7 @@ public class scFieldScroller : scSingleToneForMB<scFieldScroller>
 	public void Wait(float sec)
 	{
 		cc.StopIfNotNull();
-		cc = VExtentionMethods.VPlay(wait(sec));
+		cc = wait(sec).VPlay();
 		cc.SetFinishFunction(() =>
 		{
 			waiting = false;

@@ -149,8 +149,7 @@ public class scPuzzleMain : scSingleToneForMB<scPuzzleMain>
 
     public scSinglePuzzleItem GetPuzzle(int index)
     {
-        scSinglePuzzleItem pz = ListPuzzleItems.GetValue(index);
-        return pz;
+        return ListPuzzleItems.GetValue(index);
     }
     public int GetRandomIndex()
     {

@@ -29,6 +29,6 @@ public class scRankingSingleItem : scSingleToneForMB<scRankingSingleItem> {
         else
             lbText.text = "SingleRankingText".LocaleIt(rankername, score);
         this.gMyself.SetActiveSmart(isMe);
-        base.name = ranking.ToString("000000000000");
+        name = ranking.ToString("000000000000");
     }
 }

@@ -106,7 +106,6 @@ public class scScoreGainText : MonoBehaviour
 		float current_diff = max_diff;
 		float time = 0.0f;
 		int laser_amount = 0;
-		var scoreText = this;
 		int score_pure = res.GainedScore_Pure;
 		int score_total = 0;
 
@@ -146,15 +145,15 @@ public class scScoreGainText : MonoBehaviour
 			int j = 0;
 			foreach (Simulator.Game.CatMoveResult cr in lsFindex) {
 				if (current_diff.IsZero()) {
-					var oldScore = scoreText.CurrentScore_total;
+					var oldScore = CurrentScore_total;
 					while (j < lsFindex.Count) {
 						var item = lsFindex[j];
 
-						scoreText.AddRatio((float)(item.CatAddPercent) / 100f);
+						AddRatio((float)(item.CatAddPercent) / 100f);
 						j++;
 					}
-					if (oldScore != scoreText.CurrentScore_total) {
-						var plusamount = scoreText.CurrentScore_total - oldScore;
+					if (oldScore != CurrentScore_total) {
+						var plusamount = CurrentScore_total - oldScore;
 						if (RefTable.StubValues.LaserEffectWhenPuzzle || HDModel.StatusHolder <WELRIRIO.SaveData> .Instance.CheatFullEffect) {
 							var laser = SingleTone <GameSystem> .Instance.ShootScoreLaser(res.after_index, plusamount);
 							createdLasers.Add(laser);
@@ -168,11 +167,11 @@ public class scScoreGainText : MonoBehaviour
 					yield return CWait.ForSeconds(current_diff);
 				}
 
-				var old_score = scoreText.CurrentScore_total;
-				scoreText.AddRatio((float)(cr.CatAddPercent) / 100f);
+				var old_score = CurrentScore_total;
+				AddRatio((float)(cr.CatAddPercent) / 100f);
 
-				if (scoreText.CurrentScore_total != old_score) {
-					var plusamount = scoreText.CurrentScore_total - old_score;
+				if (CurrentScore_total != old_score) {
+					var plusamount = CurrentScore_total - old_score;
 					if (RefTable.StubValues.LaserEffectWhenPuzzle || HDModel.StatusHolder <WELRIRIO.SaveData> .Instance.CheatFullEffect) {
 						var laser = SingleTone <GameSystem> .Instance.ShootScoreLaser(res.after_index, plusamount);
 						createdLasers.Add(laser);

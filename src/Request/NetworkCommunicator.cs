@@ -131,9 +131,7 @@ namespace Request {
 
                     if (dict == null) return null;
 
-                    var rg = ParseCoupon(dict);
-
-                    return rg;
+                    return ParseCoupon(dict);
                 }
                 catch (Exception) {
                     return null;
@@ -351,10 +349,9 @@ namespace WELRIRIO
             string jsonStr = Json.Serialize(param);
 
             try {
-                var bodyRaw = jsonStr;
                 var headers = new Dictionary<string, string>();
                 headers.Add("Content-Type", "application/json");
-                var body_data = System.Text.Encoding.ASCII.GetBytes(bodyRaw.ToCharArray());
+                var body_data = System.Text.Encoding.ASCII.GetBytes(jsonStr.ToCharArray());
                 var www = new WWW(URL + apiname, body_data, headers);
 
                 return new Action(www);

@@ -297,11 +297,10 @@ namespace Request
 				MemoryStream ms = new MemoryStream();
 				DataManagerBase.Instance.SaveData(ms, DataManagerBase.Instance.Version());
 				ms.Seek(0, SeekOrigin.Begin);
-				byte[] temp = new byte[ms.Length];
-				ms.Read(temp, 0, temp.Length);
+				byte[] sendbytes = new byte[ms.Length];
+				ms.Read(sendbytes, 0, sendbytes.Length);
 				ms.Dispose();
 
-				var sendbytes = temp;
 				if (sendbytes == null || !CanUseCloud())
 				{
 					scSingleToneForMB<scMessageNoty>.Instance.MessageStart("CloudSaveFailed".LocaleIt());

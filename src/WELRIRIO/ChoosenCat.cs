@@ -20,10 +20,10 @@ namespace WELRIRIO
             try
             {
                 var splited = o.SmartSplitString('/');
-                this.StoreItemIndex = splited[0].ToString();
+                this.StoreItemIndex = splited[0];
                 this.GoodsIndex.Value = splited[1].ToInt(0);
                 this.CurrentCat.Value = splited[2].ToInt(0);
-                this.LastRefreshTime = Util.DateTimeFromTimestamp(splited[3].ToString());
+                this.LastRefreshTime = Util.DateTimeFromTimestamp(splited[3]);
                 
             }
             catch (System.Exception)
@@ -54,7 +54,7 @@ namespace WELRIRIO
             {
                 if (CurrentCat.Value < 0 || LastRefreshTime + System.TimeSpan.FromMinutes(RefTable.StubValues.ACatRefreshTime) < SingleTone<LoginCache>.Instance.TimeFromLogin.CurrentUTC)
                 {
-                    var _catRow = default(RefTable.CatDataRow);
+                    RefTable.CatDataRow _catRow;
 
                     var _unfilteredCatList = HDModel.NonMonoSingleton<RefTable.CatModel>.Instance.FindAll( ( RefTable.CatDataRow v)=> {return true; } );// 전체 리스트로 필터하고 가챠후보군 추출
 

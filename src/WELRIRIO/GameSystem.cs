@@ -231,9 +231,7 @@ namespace WELRIRIO
 			_ads_working = true;
 
 			var dtnow = DateTime.UtcNow;
-			var rtv_result = true;
-
-			rtv_result = AdsManager.Instance.ShowAd(_callback_adsfinish);
+			var rtv_result = AdsManager.Instance.ShowAd(_callback_adsfinish);
 
 			bool adv_timeout = false;
 			if (rtv_result)

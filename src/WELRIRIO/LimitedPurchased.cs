@@ -55,9 +55,7 @@ namespace WELRIRIO
 
 		public int BuyCount(string key)
 		{
-			var getval = PurchasedDetail.GetValue(key, SecValueInt32.Single(0)).Value; ;
-
-			return getval;
+			return PurchasedDetail.GetValue(key, SecValueInt32.Single(0)).Value;
 		}
 	}
 }

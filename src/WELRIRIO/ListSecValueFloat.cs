@@ -123,8 +123,7 @@ namespace WELRIRIO
         }
         public override string Serialize()
         {
-            var this_ret = ANMiniJSON.Json.Serialize(my_value_list.VConvert((Wrapper v) => { return v.Value; }));
-            return this_ret;
+            return ANMiniJSON.Json.Serialize(my_value_list.VConvert((Wrapper v) => { return v.Value; }));
         }
 
         public override bool DeserializeFrom(object o, string if_fail_use_this_data = "")

@@ -75,9 +75,7 @@ namespace WELRIRIO
 
         public override string Serialize()
         {
-            var p=  Json.Serialize(my_value_list.VConvert<Wrapper,int>(v=>v.Value));
-
-            return p;
+            return Json.Serialize(my_value_list.VConvert<Wrapper,int>(v=>v.Value));
         }
 
         public override bool DeserializeFrom(object o, string if_fail_use_this_data = "")
@@ -231,8 +229,7 @@ namespace WELRIRIO
 
         public override string Serialize()
         {
-            var p = Json.Serialize(my_value_list.VConvert<Wrapper, long>(v => v.Value));
-            return p;
+            return Json.Serialize(my_value_list.VConvert<Wrapper, long>(v => v.Value));
         }
 
         public override bool DeserializeFrom(object o, string if_fail_use_this_data = "")

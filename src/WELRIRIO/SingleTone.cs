@@ -1,5 +1,3 @@
-using System;
-
 namespace WELRIRIO
 {
 	public class SingleTone<T> where T : SingleTone<T>, new()
@@ -10,12 +8,11 @@ namespace WELRIRIO
 		{
 			get
 			{
-				bool flag = SingleTone<T>._instance == null;
-				if (flag)
+				if (_instance == null)
 				{
-					SingleTone<T>._instance = Activator.CreateInstance<T>();
+					_instance = new T();
 				}
-				return SingleTone<T>._instance;
+				return _instance;
 			}
 		}
 	}
