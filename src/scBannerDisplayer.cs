@@ -32,7 +32,7 @@ public class scBannerDisplayer : scSingleToneForMB<scBannerDisplayer> {
     }
 
     IEnumerator coroutine_admob( ) {
-        while(scSingleToneForMB<scGoogleAdmobManager>.Instance.BannerLoadFinished == false)
+        while(scSingleToneForMB<scGoogleAdmobManager>.Instance.InterstitialLoadFinished == false)
             yield return null;
         scSingleToneForMB<scGoogleAdmobManager>.Instance.ShowInterstitialAd();
     }

@@ -28,7 +28,7 @@ public class scBtnInterstitial : scEventRecver
     IEnumerator mainloop()
     {
         GrealBtn.SetActiveSmart(false);
-        while (!scSingleToneForMB<scGoogleAdmobManager>.Instance.BannerLoadFinished)
+        while (!scSingleToneForMB<scGoogleAdmobManager>.Instance.InterstitialLoadFinished)
             yield return null;
 
         while (!scGameManager.ReadyToPlay)

@@ -66,14 +66,14 @@ public class scGoogleAdmobManager : scSingleToneForMB<scGoogleAdmobManager> {
         this.interstitialAd.LoadAd(request);
     }
 
-    public bool BannerLoadFinished {
+    public bool InterstitialLoadFinished {
         get {
             return interstitialAd != null && interstitialAd.IsLoaded();
         }
     }
 
     public void HandleOnLoadFinish(object sender, EventArgs args) {
-        if(BannerLoadFinished == false)
+        if(InterstitialLoadFinished == false)
             RequestInterstitialAd();
     }
 

@@ -32,7 +32,7 @@ public class scGoogleAdmobOnOff : scSingleToneForMB<scGoogleAdmobOnOff> {
         scGoogleAdmobManager.Instance.Init(AdSize.SmartBanner);
         admobBackground.SetActiveSmart(!StatusHolder<SaveData>.Instance.BannerAdvertisementDisabled);
         CWait w = new CWait(5.0f);
-        while(scGoogleAdmobManager.Instance.BannerLoadFinished == false && w.NotYet)
+        while(scGoogleAdmobManager.Instance.InterstitialLoadFinished == false && w.NotYet)
             yield return null;
 
         if(!StatusHolder<SaveData>.Instance.BannerAdvertisementDisabled) {
