@@ -39,11 +39,11 @@ public class scAlmanacMain : scSingleToneForMB<scAlmanacMain>
         int TotalCount = 0;
         TotalCount += SortedList.Count; //all singleLines
 
-        foreach (var njm in SortedList)
+        foreach (var gradeCats in SortedList)
         {
-            njm.Value.VSort(v => v.RefID.Value);
-            int count = njm.Value.Count/5;
-            if (njm.Value.Count%5 != 0) count++;
+            gradeCats.Value.VSort(v => v.RefID.Value);
+            int count = gradeCats.Value.Count/5;
+            if (gradeCats.Value.Count%5 != 0) count++;
             TotalCount += count;
         }
 
@@ -64,16 +64,16 @@ public class scAlmanacMain : scSingleToneForMB<scAlmanacMain>
         var SortedSingleItems = tgrid.ToList().VConvert(v => v.GetComponent<scAlmanacSingleItem>());
 
         int count_saveditem = 0;
-        foreach (var njm in SortedList)
+        foreach (var gradeCats in SortedList)
         {
             scAlmanacSingleItem singleLine = SortedSingleItems[count_saveditem++];
-            singleLine.InitializeAsLine(njm.Key);
+            singleLine.InitializeAsLine(gradeCats.Key);
             
-            List<CatDataRow> rows = njm.Value;
+            List<CatDataRow> rows = gradeCats.Value;
             for (int i = 0; i < rows.Count; i += 5)
             {
                 scAlmanacSingleItem catLine = SortedSingleItems[count_saveditem++];
-                catLine.InitializeAsCat(njm.Key, rows[i].RefID.Value);
+                catLine.InitializeAsCat(gradeCats.Key, rows[i].RefID.Value);
             }
         }
 

@@ -146,9 +146,9 @@ public class scBurningSoul : scAbsObjectPoolIgnoreNotBake
         }
     }
 
-    public void SetTarget(GameObject bar)
+    public void SetTarget(GameObject newTarget)
     {
-        target = bar;
+        target = newTarget;
 
         if (target != null)
         {

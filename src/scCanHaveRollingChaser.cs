@@ -36,13 +36,13 @@ public class scCanHaveRollingChaser : MonoBehaviour
         }
         else
         {
-            float defense = lsChaserPos[0];
+            float firstAngle = lsChaserPos[0];
             int count = lsChaser.Count;
             float gap = 360f / count;//젠의 시작위치 360/count
 
             for (int i = 0; i < count; i++)
             {
-                lsChaserPos[i] = defense + gap * i;
+                lsChaserPos[i] = firstAngle + gap * i;
             }
         }
 

@@ -29,7 +29,7 @@ public class scCatCollectionBuff : scSingleToneForMB<scCatCollectionBuff>
         {
             for(int a=0;a<cls.Value.Count;a+=5)
             {
-                bool AllLockedThenZero = true;
+                bool lineFullCollected = true;
                 for(int b=0;b<5;++b)
                 {
                     RefTable.CatDataRow rcat = cls.Value.GetValue(a + b);
@@ -40,12 +40,12 @@ public class scCatCollectionBuff : scSingleToneForMB<scCatCollectionBuff>
                             v.RefID == rcat.RefID.Value);
                     if (obj == null)
                     {
-                        AllLockedThenZero = false;
+                        lineFullCollected = false;
                         break;
                     }
                 }
 
-                if(AllLockedThenZero)
+                if(lineFullCollected)
                 {
                     TotalBuffPercentage += RefTable.StubValues.CatLineFullCollectBuffAmount;
                 }

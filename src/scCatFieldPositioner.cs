@@ -20,7 +20,7 @@ public class scCatFieldPositioner : scSingleToneForMB<scCatFieldPositioner>
         bglist.VSort(v => v.transform.localPosition.x);
         
         
-        Transform LeftBefore = leftup.parent;
+        Transform parentBefore = leftup.parent;
         leftup.parent = scBackground.Instance.Pivot;
         rightbottom.parent = scBackground.Instance.Pivot;
         
@@ -33,8 +33,8 @@ public class scCatFieldPositioner : scSingleToneForMB<scCatFieldPositioner>
         rightbottom.position = catmoveright.transform.position; 
         rightbottom.position = new Vector3(catmoveright.transform.position.x - 0.1f, scField.Instance.Positioner_Cat.DownGlobal, 0f);
 
-        leftup.parent = LeftBefore;
-        rightbottom.parent = LeftBefore;
+        leftup.parent = parentBefore;
+        rightbottom.parent = parentBefore;
     }
 
     IEnumerator mainloop()

@@ -47,9 +47,9 @@ public class scCoinFactory : scSingleToneForMB<scCoinFactory>
     {
         Regex reg = new Regex(@"CoinFactory(.*)");
         var v = NonMonoSingleton<GlobalRegModel>.Instance.FindAll(v1 => reg.IsMatch(v1.KeyName));
-        GlobalRegDataRow welect = v.VGetRandomElem_FollowDistributed(vv => vv.ValueInt.Value);
+        GlobalRegDataRow selected = v.VGetRandomElem_FollowDistributed(vv => vv.ValueInt.Value);
         
-        int amount = welect.KeyName.Replace("CoinFactory", string.Empty).ToInt();
+        int amount = selected.KeyName.Replace("CoinFactory", string.Empty).ToInt();
         
         StatusHolder<SaveData>.Instance.AddMoney(ResourceType.CatCoin, amount);
 
@@ -84,8 +84,8 @@ public class scCoinFactory : scSingleToneForMB<scCoinFactory>
         }
         else
         {
-            float passedtime =  RefTable.StubValues.CoinFactoryRegenTime - StatusHolder<SaveData>.Instance.FactoryAccumTimeSec;
-            TimeSpan remain = TimeSpan.FromSeconds(passedtime);
+            float lefttime =  RefTable.StubValues.CoinFactoryRegenTime - StatusHolder<SaveData>.Instance.FactoryAccumTimeSec;
+            TimeSpan remain = TimeSpan.FromSeconds(lefttime);
 
             lbToadyLeftPlaytime.SetTerm("LeftPlayTime", remain.TimeSpanToReadableText());
             lbTodayLeftCoinCount.SetTerm("TodayFreeCoinLeft", RefTable.StubValues.MaxCoinFactoryReceiveCount - StatusHolder<SaveData>.Instance.FactoryTodayReceivedCoin);

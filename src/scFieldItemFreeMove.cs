@@ -136,7 +136,7 @@ public class scFieldItemFreeMove : MonoBehaviour
 
 			{
 				Vector3 topos = transform.localPosition;
-				int mindist_sqrt = 1;
+				int mindist_sqr = 1;
 
 				float _up = 		scSingleToneForMB<scCatFieldPositioner>.Instance.UpLocal;
 				float _down = 	scSingleToneForMB<scCatFieldPositioner>.Instance.DownLocal;
@@ -146,7 +146,7 @@ public class scFieldItemFreeMove : MonoBehaviour
 				int maxloop = 10;
 				int count = 0;
 				Vector3 vto = Vector3.zero;
-				while ((topos - transform.localPosition).sqrMagnitude < mindist_sqrt && count++ < maxloop)
+				while ((topos - transform.localPosition).sqrMagnitude < mindist_sqr && count++ < maxloop)
 				{
 					float x = UnityRandom.value * (_right - _left) + _left;
 					float y = UnityRandom.value * (_up - _down) + _down;

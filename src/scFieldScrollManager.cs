@@ -60,7 +60,7 @@ public class scFieldScrollManager : scEventRecverSingleton<scFieldScrollManager>
 
     public void Reset()
     {
-        int temp = HDModel.StatusHolder<SaveData>.Instance.InventoryUpgradeLevel;
+        int upgrade_level = HDModel.StatusHolder<SaveData>.Instance.InventoryUpgradeLevel;
 
         scrollElements.Clear();
 
@@ -72,9 +72,9 @@ public class scFieldScrollManager : scEventRecverSingleton<scFieldScrollManager>
             scrollElements.Add(originalScrollElements[i].VRun(v=>v.SetActiveSmart(true)));
         }
 
-        if (temp > 5)
+        if (upgrade_level > 5)
         {
-            for (int j = 5; j < temp; j += 5)
+            for (int j = 5; j < upgrade_level; j += 5)
             {
                 if (originalScrollElements.Count - 1 < i) break;
                 scrollElements.Add(originalScrollElements[i++].VRun(v => v.SetActiveSmart(true)));

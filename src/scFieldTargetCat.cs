@@ -34,13 +34,13 @@ public class scFieldTargetCat : scEventRecverSingleton<scFieldTargetCat>
 
         var find = HDModel.StatusHolder<SaveData>.Instance.TotalCats.Find(v => Refid == v.RefID);
 
-        int a = 0;
+        int owned_level = 0;
         if (find != null)
         {
-            a = find.level;
+            owned_level = find.level;
         }
 
-        cat.level = a + 1;
+        cat.level = owned_level + 1;
 
         catSpine.Initialize(cat);
 

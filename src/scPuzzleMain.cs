@@ -240,10 +240,10 @@ public class scPuzzleMain : scSingleToneForMB<scPuzzleMain>
 
         if(rs.CombinedNodes.Count > 0)
         {
-            int consecutive_max_index = rs.CombinedNodes.ArgMax(v => v.number).number;
-            if(StatusHolder<SaveData>.Instance.ReachedMaxBlockNumber < consecutive_max_index)
+            int max_combined_number = rs.CombinedNodes.ArgMax(v => v.number).number;
+            if(StatusHolder<SaveData>.Instance.ReachedMaxBlockNumber < max_combined_number)
             {
-                StatusHolder<SaveData>.Instance.ReachedMaxBlockNumber = consecutive_max_index;
+                StatusHolder<SaveData>.Instance.ReachedMaxBlockNumber = max_combined_number;
             }
         }
 

@@ -120,9 +120,9 @@ public class scRankingMain : scEventRecverSingleton<scRankingMain> {
                 int score = dic.GetValue("s").ToInt(0);
                 int ranking = dic.GetValue("r").ToInt(0);
                 int uid = dic.GetValue("u").ToInt(0);
-                string ut = dic.GetValue("n").ToStringSmart();
+                string nickname = dic.GetValue("n").ToStringSmart();
                 string sinfo = dic.GetValue("info").ToStringSmart();
-                single.Initialize(ranking, uid, ut, score, sinfo);
+                single.Initialize(ranking, uid, nickname, score, sinfo);
             }
             grid.Reposition();
             scrollView.ResetPosition();

@@ -13,7 +13,7 @@ public class scRankingSingleItem : scSingleToneForMB<scRankingSingleItem> {
     GameObject gMyself;
     public int UID;
 
-    public void Initialize(int ranking, int uid, string rankername, int score, string percentage)
+    public void Initialize(int ranking, int uid, string rankername, int score, string info)
     {
         bool isMe = uid == LoginCache.UID;
 

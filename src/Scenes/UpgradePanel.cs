@@ -6,7 +6,7 @@ using static SceneKit;
 
 public static class UpgradePanel
 {
-	static scUpgradeItem item;
+	static scUpgradeItem itemPrefab;
 
 	public static void Build(Transform ui)
 	{
@@ -21,7 +21,7 @@ public static class UpgradePanel
 
 	public static scUpgradeItem ItemPrefab()
 	{
-		return Asset(ref item, () => {
+		return Asset(ref itemPrefab, () => {
 			var it = Make<scUpgradeItem>("UpgradeItem", null);
 			OnTap(it, "WhenClicked");
 			Set(it, "btn", it.gameObject.AddComponent<HDViewController.HDButton>());

@@ -153,9 +153,9 @@ namespace WELRIRIO
                     yield return scCoroutine.Instance.Begin(v.Event_Test(i));
         }
  
-        public CoroutineClass RunEvent(string eventname, IEnumerator ii)
+        public CoroutineClass RunEvent(string eventname, IEnumerator routine)
         {
-            var coor = ii.VPlay();
+            var coor = routine.VPlay();
             if (coor.br)
             {
                 CurrentRunningEvents

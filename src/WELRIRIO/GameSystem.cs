@@ -10,8 +10,8 @@ namespace WELRIRIO
 	{
 		public int DistanceBlock(int index1, int index2)
 		{
-			int xdist = (index1 / 4 - index2 / 4).Vabs();
-			int ydist = (index1 % 4 - index2 % 4).Vabs();
+			int ydist = (index1 / 4 - index2 / 4).Vabs();
+			int xdist = (index1 % 4 - index2 % 4).Vabs();
 			return xdist + ydist;
 		}
 
@@ -305,7 +305,7 @@ namespace WELRIRIO
 		{
 			int r = spr.height;
 			int l = spr.width;
-			var happpy = spr.keepAspectRatio;
+			var oldKeepAspectRatio = spr.keepAspectRatio;
 			spr.keepAspectRatio = UIWidget.AspectRatioSource.Free;
 			spr.MakePixelPerfect();
 			if (spr.width > spr.height)
@@ -324,7 +324,7 @@ namespace WELRIRIO
 					spr.height = r;
 				}
 			}
-			spr.keepAspectRatio = happpy;
+			spr.keepAspectRatio = oldKeepAspectRatio;
 		}
 
 		public void ResizeHeight_KeepAspectRatio(UISprite spr, int height)

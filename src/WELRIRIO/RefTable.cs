@@ -228,9 +228,9 @@ Home,
 
 			public decimal AddScorePercentage(int level)
 			{
-				decimal destrendamendment=((decimal)N4_Add.Value*(level-1))/1000.0m;
-				decimal incendamendment=(decimal)N4.Value;
-				return incendamendment+destrendamendment;
+				decimal levelBonus=((decimal)N4_Add.Value*(level-1))/1000.0m;
+				decimal baseBonus=N4.Value;
+				return baseBonus+levelBonus;
 			}
 
 			public string CatAbilityForThisLanguage(int level) {
