@@ -180,11 +180,12 @@ public class StoreTests : GameTest
 
 			Save.AddMoney(Defines.ResourceType.CatCoin, 200);
 			chosen = Save.GetChoosenCat("cat.acat.1", 0).GetCurrentCat();
+			DateTime picked = Save.GetChoosenCat("cat.acat.1", 0).LastRefreshTime;
 			Buy(4);                                    // today's cat for 500 coins
 			Assert.Equal(0, Coins);
 			Assert.Contains(Save.TotalCats, c => c.RefID == chosen);
 			int next = Save.GetChoosenCat("cat.acat.1", 0).GetCurrentCat();
-			Assert.NotEqual(chosen, next);             // chosen again, among the cats not owned
+			Assert.True(Save.GetChoosenCat("cat.acat.1", 0).LastRefreshTime > picked);   // chosen again (the bought cat may come again)
 			Assert.Equal(RefTable.GetCat(next).CatNameForThisLanguage, Text(Item(4), "ItemName"));
 
 			var time = SingleTone<LoginCache>.Instance.TimeFromLogin;
